@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder component for Windows.
+/// </summary>
+public class GameEntryWin:MonoBehaviour
+{
+}

@@ -1,0 +1,48 @@
+using Config;
+using Protocol;
+using Protocol.Member;
+using QualeZo;
+using QualeZo.Shader;
+using GameMain;
+
+/// <summary>
+/// 这段主要是为了特化InterGm9下的光圈代码，因此继承了FakeShadowController，并自动访问父类中的对应字段，修改原来需要修改的部分，
+/// 在原父类的对应函数中：lightCycleFlicker函数会被调用，且原本调用提供的本类实现应当都通过接口接入至此
+/// </summary>
+
+public class FakeShadowControllerNine : FakeShadowController
+{
+    public override void lightCycleFlicker(bool value)
+    {
+        if (isFlicker == value)
+        {
+            return;
+        }
+        if (!MLockZPosition.ballActive)
+        {
+            return;
+        }
+        if (lightCycleInstance == null)
+        {
+            return;
+        }
+        isFlicker = value;
+        UnityEngine.Animator anim = lightCycleInstance.GetComponent<UnityEngine.Animator>();
+        if (isFlicker)
+        {
+            if (GameUtilsNine.IsTargetBall(ballNumber, Singleton<TableDataNine>.Instance.TargetID))
+            {
+                lightCycleInstance.SetActive(true);
+                anim.Play("LightCycle");
+            }
+            else
+            {
+                lightCycleInstance.SetActive(false);
+            }
+        }
+        else
+        {
+            lightCycleInstance.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds no members; all behaviour comes from ShotPowerScript.
+/// </summary>
+public class ShotPowerScriptNine : ShotPowerScript
+{
+}
