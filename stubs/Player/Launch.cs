@@ -1,0 +1,129 @@
+// The start: plays the engine's part for the launcher. Lays out the run folder (persistent data,
+// streaming assets with assetsFile.txt and the shipped assemblies as .bytes), serves the update and
+// report replacement on 127.0.0.1, points the launcher's addresses at it, adds GameEntryAndroid to a
+// GameObject and runs frames.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using LocalServer;
+using UnityEngine;
+
+namespace Player
+{
+    public sealed class Launch : IDisposable
+    {
+        public readonly Settings Settings;
+        public readonly FolderServer Server;
+        public GameObject Entry;
+
+        public Launch(Settings settings)
+        {
+            Settings = settings;
+            string run = Path.GetFullPath(settings.Run);
+            Engine.Reset();
+            Engine.platform = RuntimePlatform.Android;
+            Engine.persistentDataPath = Path.Combine(run, "persistent");
+            Engine.streamingAssetsPath = Path.Combine(run, "streaming");
+            Engine.dataPath = Path.Combine(run, "data");
+            Engine.resourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+            Engine.buildScenes.Add("Launch");
+            if (settings.Fresh && Directory.Exists(Engine.persistentDataPath))
+            {
+                Directory.Delete(Engine.persistentDataPath, true);
+            }
+            Directory.CreateDirectory(Engine.persistentDataPath);
+            LayOutStreamingAssets(Engine.streamingAssetsPath);
+
+            AppDomain.CurrentDomain.AssemblyResolve -= ResolveLoaded;
+            AppDomain.CurrentDomain.AssemblyResolve += ResolveLoaded;
+
+            Server = new FolderServer(settings.Serve ?? Path.Combine(run, "server"));
+            GameStatic.UpdateUrl = Server.BaseUrl + "Update/";
+            GameStatic.ConfigCheckUrl = Server.BaseUrl + "config/Version.txt";
+            GameStatic.ConfiZipUrl = Server.BaseUrl + "config/config.zip";
+            GameStatic.GameMainDllPath = Engine.persistentDataPath + "/res/Dll/GameMain.bytes";
+            GameStatic.QualeZoDllPath = Engine.persistentDataPath + "/res/Dll/QualeZo.bytes";
+            GameStatic.GameTablePath = Engine.persistentDataPath + "/res/Dll/Table.bytes";
+            EventReportStartUp.Instance.api = Server.BaseUrl + FolderServer.ReportPath.TrimStart('/');
+            EventReportStartUp.Instance.deviceId = SystemInfo.deviceUniqueIdentifier;
+            if (settings.Log != null)
+            {
+                GameEntryAndroid.LogLevelConfig = (QualeZo.LogLevel)Enum.Parse(typeof(QualeZo.LogLevel), settings.Log, true);
+            }
+        }
+
+        /// <summary>
+        /// Assemblies loaded from bytes find each other by name, as on the engine's runtime, so each
+        /// stands once.
+        /// </summary>
+        static Assembly ResolveLoaded(object sender, ResolveEventArgs e)
+        {
+            string name = new AssemblyName(e.Name).Name;
+            return AppDomain.CurrentDomain.GetAssemblies().LastOrDefault(a => a.GetName().Name == name);
+        }
+
+        /// <summary>
+        /// Streaming assets as the game ships them: the launcher's StreamingAssets (tables),
+        /// Dll/*.bytes, version.json and assetsFile.txt ("path|md5|size" a line, the version on the
+        /// version.json line) listing every file and itself.
+        /// </summary>
+        public static void LayOutStreamingAssets(string sa)
+        {
+            if (Directory.Exists(sa))
+            {
+                Directory.Delete(sa, true);
+            }
+            string shipped = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+            foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(sa, Path.GetRelativePath(shipped, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            Directory.CreateDirectory(Path.Combine(sa, "Dll"));
+            foreach (string dll in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Dll"), "*.dll"))
+            {
+                File.Copy(dll, Path.Combine(sa, "Dll", Path.GetFileNameWithoutExtension(dll) + ".bytes"));
+            }
+            File.WriteAllText(Path.Combine(sa, "version.json"), "{\"version\":\"" + GameStatic.mainVersion + "\"}");
+            StringBuilder list = new StringBuilder();
+            foreach (string file in Directory.GetFiles(sa, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+            {
+                string rel = Path.GetRelativePath(sa, file).Replace('\\', '/');
+                string name = rel == "version.json" ? rel + "@" + GameStatic.mainVersion : rel;
+                list.Append(name + "|" + Md5(File.ReadAllBytes(file)) + "|" + new FileInfo(file).Length + "\n");
+            }
+            byte[] own = Encoding.UTF8.GetBytes(list.ToString());
+            list.Append("assetsFile.txt|" + Md5(own) + "|" + own.Length + "\n");
+            File.WriteAllText(Path.Combine(sa, "assetsFile.txt"), list.ToString());
+        }
+
+        public static string Md5(byte[] data)
+        {
+            return Convert.ToHexString(MD5.HashData(data)).ToLowerInvariant();
+        }
+
+        /// <summary>The boot scene's entry object, then the engine's start-up methods.</summary>
+        public void Start()
+        {
+            Entry = new GameObject("GameEntry");
+            Entry.AddComponent<GameEntryAndroid>();
+            Engine.RunInitializeOnLoadMethods(typeof(GameEntryAndroid).Assembly);
+        }
+
+        /// <summary>Runs frames until the condition holds (or the game quits, or maxFrames pass).</summary>
+        public bool RunUntil(Func<bool> condition, int maxFrames)
+        {
+            return Engine.RunUntil(condition, maxFrames, 1);
+        }
+
+        public void Dispose()
+        {
+            Server.Dispose();
+        }
+    }
+}

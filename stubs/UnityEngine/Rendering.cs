@@ -1,0 +1,281 @@
+// Stand-in for the engine's rendering, animation and audio types (UnityEngine): plain; they keep
+// the values the code sets and draw, animate or play nothing.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
+
+        public static Shader Find(string name)
+        {
+            return new Shader { name = name };
+        }
+
+        public static int PropertyToID(string name)
+        {
+            int id;
+            if (!s_Ids.TryGetValue(name, out id))
+            {
+                id = s_Ids.Count + 1;
+                s_Ids[name] = id;
+            }
+            return id;
+        }
+    }
+
+    public class Material : Object
+    {
+        public Shader shader;
+        public Color color = Color.white;
+        readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
+        readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+        }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            color = source.color;
+        }
+
+        public void SetFloat(int nameID, float value)
+        {
+            m_Floats[nameID] = value;
+        }
+
+        public void SetFloat(string name, float value)
+        {
+            SetFloat(Shader.PropertyToID(name), value);
+        }
+
+        public float GetFloat(int nameID)
+        {
+            float v;
+            return m_Floats.TryGetValue(nameID, out v) ? v : 0f;
+        }
+
+        public void SetTexture(string name, Texture value)
+        {
+            m_Textures[name] = value;
+        }
+
+        public Texture GetTexture(string name)
+        {
+            Texture t;
+            return m_Textures.TryGetValue(name, out t) ? t : null;
+        }
+    }
+
+    public class Texture : Object
+    {
+        public int width;
+        public int height;
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+    }
+
+    public enum SpriteMeshType
+    {
+        FullRect = 0,
+        Tight = 1
+    }
+
+    public class Sprite : Object
+    {
+        public Rect rect;
+        public Texture2D texture;
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
+        {
+            return new Sprite { texture = texture, rect = rect };
+        }
+    }
+
+    public class Font : Object
+    {
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+        Material[] m_Materials;
+
+        public Material material
+        {
+            get { return materials[0]; }
+            set { materials = new[] { value }; }
+        }
+
+        public Material sharedMaterial
+        {
+            get { return material; }
+            set { material = value; }
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                if (m_Materials == null)
+                {
+                    m_Materials = new[] { new Material(Shader.Find("Standard")) };
+                }
+                return m_Materials;
+            }
+            set { m_Materials = value; }
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+    }
+
+    public class Camera : Behaviour
+    {
+        public bool orthographic = true;
+        public float orthographicSize = 5f;
+        public float fieldOfView = 60f;
+        public Color backgroundColor = Color.black;
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in Engine.AllSceneObjects())
+                {
+                    Camera c = go.GetComponentNoCreate(typeof(Camera)) as Camera;
+                    if (c != null && go.activeInHierarchy && go.tag == "MainCamera")
+                    {
+                        return c;
+                    }
+                }
+                return null;
+            }
+        }
+
+        float HalfHeight(float distance)
+        {
+            return orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+        }
+
+        /// <summary>Screen pixels to world: x and y from the view size at depth z, the camera looking along its forward.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            float half = HalfHeight(position.z);
+            float unitsPerPixel = half * 2f / Screen.height;
+            Vector3 local = new Vector3((position.x - Screen.width * 0.5f) * unitsPerPixel, (position.y - Screen.height * 0.5f) * unitsPerPixel, position.z);
+            return transform.position + transform.rotation * local;
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float half = HalfHeight(local.z);
+            float pixelsPerUnit = Screen.height / (half * 2f);
+            return new Vector3(local.x * pixelsPerUnit + Screen.width * 0.5f, local.y * pixelsPerUnit + Screen.height * 0.5f, local.z);
+        }
+    }
+
+    public class Canvas : Behaviour
+    {
+    }
+
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+    }
+
+    public class AudioListener : Behaviour
+    {
+    }
+
+    public enum WrapMode
+    {
+        Default = 0,
+        Once = 1,
+        Loop = 2
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length;
+    }
+
+    public class AnimationState
+    {
+        public AnimationClip clip;
+        public string name;
+    }
+
+    /// <summary>Keeps its clips by name and records what plays.</summary>
+    public class Animation : Behaviour
+    {
+        public WrapMode wrapMode;
+        readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
+        public string playing;
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState s;
+                if (!m_States.TryGetValue(name, out s))
+                {
+                    s = new AnimationState { name = name, clip = new AnimationClip { name = name } };
+                    m_States[name] = s;
+                }
+                return s;
+            }
+        }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            m_States[newName] = new AnimationState { name = newName, clip = clip };
+        }
+
+        public bool Play(string animation)
+        {
+            playing = animation;
+            return true;
+        }
+
+        public bool isPlaying
+        {
+            get { return playing != null; }
+        }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isStopped = true;
+    }
+
+    public static class GUI
+    {
+        /// <summary>Not engine API: the label of the button the scripted input presses this frame.</summary>
+        public static string pressed;
+
+        public static bool Button(Rect position, string text)
+        {
+            return pressed == text;
+        }
+    }
+}

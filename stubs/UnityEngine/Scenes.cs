@@ -1,0 +1,115 @@
+// Stand-in for the engine's scene management (UnityEngine.SceneManagement): scenes in the build
+// load as blank placeholders, the next frame, and sceneLoaded fires.
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode
+    {
+        Single = 0,
+        Additive = 1
+    }
+
+    public enum LocalPhysicsMode
+    {
+        None = 0,
+        Physics2D = 1,
+        Physics3D = 2
+    }
+
+    public struct CreateSceneParameters
+    {
+        public LocalPhysicsMode localPhysicsMode;
+
+        public CreateSceneParameters(LocalPhysicsMode physicsMode)
+        {
+            localPhysicsMode = physicsMode;
+        }
+    }
+
+    public struct Scene
+    {
+        internal readonly SceneData m_Data;
+
+        internal Scene(SceneData data)
+        {
+            m_Data = data;
+        }
+
+        public string name
+        {
+            get { return m_Data != null ? m_Data.name : null; }
+        }
+
+        public int handle
+        {
+            get { return m_Data != null ? m_Data.handle : 0; }
+        }
+
+        public bool isLoaded
+        {
+            get { return m_Data != null && m_Data.isLoaded; }
+        }
+
+        public bool IsValid()
+        {
+            return m_Data != null;
+        }
+
+        public GameObject[] GetRootGameObjects()
+        {
+            return m_Data.roots.ToArray();
+        }
+    }
+
+    public static class SceneManager
+    {
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
+        internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode)
+        {
+            UnityAction<Scene, LoadSceneMode> cb = sceneLoaded;
+            if (cb != null)
+            {
+                cb(scene, mode);
+            }
+        }
+
+        public static void LoadScene(string sceneName)
+        {
+            LoadScene(sceneName, LoadSceneMode.Single);
+        }
+
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        {
+            Engine.RequestLoadScene(sceneName, mode);
+        }
+
+        public static Scene GetActiveScene()
+        {
+            return new Scene(Engine.ActiveSceneData);
+        }
+
+        public static bool SetActiveScene(Scene scene)
+        {
+            Engine.SetActiveScene(scene.m_Data);
+            return true;
+        }
+
+        public static Scene GetSceneByName(string name)
+        {
+            return new Scene(Engine.FindScene(name));
+        }
+
+        public static Scene CreateScene(string sceneName, CreateSceneParameters parameters)
+        {
+            return new Scene(Engine.CreateScene(sceneName));
+        }
+
+        public static void MoveGameObjectToScene(GameObject go, Scene scene)
+        {
+            Engine.MoveToScene(go.transform.root.gameObject, scene.m_Data);
+        }
+    }
+}
