@@ -11,7 +11,17 @@ namespace Tests
 {
     public class LauncherTests
     {
-        const string Stall = "** doLoad 5";
+        class Ticks : ITimer
+        {
+            public int Count;
+
+            public void OnTimer(uint uTimerID)
+            {
+                Count++;
+            }
+        }
+
+        const string End = "** doLoad 7";
 
         static LaunchPanel Panel
         {
@@ -23,14 +33,18 @@ namespace Tests
         {
             using (LaunchRun run = new LaunchRun())
             {
-                run.StartUntil(Stall);
+                run.StartUntil("** doLoad 5");
+                LaunchPanel panel = Panel;
+                Assert.Equal("启动游戏... 75%", panel.textProgress.text);
+                Assert.Equal(0.75f, panel.m_sliderProcess.value);
+                run.RunUntil(End);
+                Assert.Equal("进入游戏... 100%", panel.textProgress.text);
+                Assert.False(panel);
                 GameObject entry = run.Launch.Entry;
                 Assert.NotNull(entry.GetComponent<PrepareRes>());
                 Assert.NotNull(entry.GetComponent<CheckUpdate>());
                 Assert.NotNull(entry.GetComponent<LoadDlls>());
                 Assert.Equal("DontDestroyOnLoad", entry.scene.name);
-                Assert.Equal("启动游戏... 75%", Panel.textProgress.text);
-                Assert.Equal(0.75f, Panel.m_sliderProcess.value);
                 Assert.Contains("Error: Scene 'Scenes/UITest' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.", run.Log);
             }
         }
@@ -40,7 +54,7 @@ namespace Tests
         {
             using (LaunchRun first = new LaunchRun())
             {
-                first.StartUntil("copyIndex:4 maxCount4");
+                first.StartUntil("copyIndex:5 maxCount5");
                 string res = first.Persistent + "/res/";
                 Assert.Equal(File.ReadAllBytes(Application.streamingAssetsPath + "/Dll/QualeZo.bytes"), File.ReadAllBytes(res + "Dll/QualeZo.bytes"));
                 Assert.True(File.Exists(res + "version.json"));
@@ -49,7 +63,7 @@ namespace Tests
                 File.Delete(res + "version.json");
                 using (LaunchRun second = new LaunchRun(first.Folder))
                 {
-                    second.StartUntil(Stall);
+                    second.StartUntil(End);
                     Assert.DoesNotContain(second.Log, l => l.StartsWith("LoadRes 1"));
                     Assert.False(File.Exists(res + "version.json"));
                 }
@@ -63,7 +77,7 @@ namespace Tests
             {
                 run.StartUntil("LoadUpdateConfig  reqUrl:" + GameStatic.UpdateUrl + GameStatic.mainVersion, 3000);
                 Assert.True(run.Launch.RunUntil(() => Panel.textProgress.text == "已是最新版本... 100%", 500));
-                run.RunUntil(Stall);
+                run.RunUntil(End);
             }
         }
 
@@ -91,7 +105,7 @@ namespace Tests
                 File.WriteAllBytes(served + "/Update/" + newVersion + "/assetsFile.txt", list);
             }))
             {
-                run.StartUntil(Stall);
+                run.StartUntil(End);
                 string res = run.Persistent + "/res/";
                 Assert.Equal(version, File.ReadAllBytes(res + "version.json"));
                 Assert.Equal(added, File.ReadAllBytes(res + "table/added.txt"));
@@ -122,7 +136,7 @@ namespace Tests
         {
             using (LaunchRun run = new LaunchRun(prepareServed: served => ServeConfig(served, "20991231000000")))
             {
-                run.StartUntil(Stall);
+                run.StartUntil(End);
                 string table = run.Persistent + "/res/table/";
                 Assert.Equal("[1]", File.ReadAllText(table + "Item.json"));
                 Assert.Equal("[2]", File.ReadAllText(table + "sub/Room.json"));
@@ -130,7 +144,7 @@ namespace Tests
             }
             using (LaunchRun run = new LaunchRun(prepareServed: served => ServeConfig(served, "20000101000000")))
             {
-                run.StartUntil(Stall);
+                run.StartUntil(End);
                 Assert.False(File.Exists(run.Persistent + "/res/table/Item.json"));
                 Assert.Equal(GameStatic.mainVersion, File.ReadAllText(run.Persistent + "/res/table/Version.txt"));
                 Assert.DoesNotContain(run.Launch.Server.Requests, r => r.StartsWith("/config/config.zip"));
@@ -142,10 +156,17 @@ namespace Tests
         {
             using (LaunchRun run = new LaunchRun())
             {
-                run.StartUntil(Stall);
+                run.StartUntil(End);
+                string[] added = run.Launch.Entry.GetComponents<Component>().Select(c => c.GetType().FullName).ToArray();
+                Assert.Contains("QualeZo.QualezoTestMono", added);
+                Assert.Contains("GameMain.TestMono", added);
+                Assert.Contains("GameMain.GameMainInit", added);
                 Component test = run.Launch.Entry.GetComponents<Component>().Single(c => c.GetType().FullName == "QualeZo.QualezoTestMono");
                 Assert.NotSame(typeof(Util).Assembly, test.GetType().Assembly);
-                Assert.Contains("LoadGameMin 4", run.Log);
+                Ticks ticks = new Ticks();
+                Singleton<TimerAxis>.Instance.SetTimer(7, 100, ticks);
+                Engine.RunFrames(26);
+                Assert.Equal(5, ticks.Count);
             }
         }
 
@@ -154,10 +175,10 @@ namespace Tests
         {
             using (LaunchRun run = new LaunchRun())
             {
-                run.StartUntil(Stall);
-                Assert.True(run.Launch.RunUntil(() => run.Launch.Server.Requests.Count(r => r.StartsWith("/dot/")) == 7, 500));
+                run.StartUntil(End);
+                Assert.True(run.Launch.RunUntil(() => run.Launch.Server.Requests.Count(r => r.StartsWith("/dot/")) == 8, 500));
                 string[] events = run.Launch.Server.Requests.Where(r => r.StartsWith("/dot/recordMsgOther.php?")).Select(r => r.Split("&event=")[1].Split('&')[0]).ToArray();
-                string[] expected = { "start_game", "prepare_res", "prepare_res_end", "check_update", "check_update", "check_update", "load_dlls" };
+                string[] expected = { "start_game", "prepare_res", "prepare_res_end", "check_update", "check_update", "check_update", "load_dlls", "load_dlls" };
                 Assert.Equal(expected.OrderBy(e => e), events.OrderBy(e => e));
                 Assert.Contains(run.Launch.Server.Requests, r => r.Contains("&deviceType=Android&env=App_android&event=load_dlls&des=加载dlls&client_version=1.0.0_" + GameStatic.mainVersion));
             }
@@ -171,7 +192,7 @@ namespace Tests
                 Engine.screenHeight = 1600;
                 try
                 {
-                    run.StartUntil(Stall);
+                    run.StartUntil("** doLoad 5");
                     Assert.Equal(new Vector2(900, 1600), Panel.rectTransImgBg.sizeDelta);
                     Panel.btnRepair.onClick.Invoke();
                     Assert.False(Directory.Exists(run.Persistent + "/res"));
