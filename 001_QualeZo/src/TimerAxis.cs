@@ -16,7 +16,7 @@ namespace QualeZo
             public ITimer handler;
             public uint interval;
             public uint callTimes;
-            public float due;
+            public long due;
             public string desc;
         }
 
@@ -36,7 +36,7 @@ namespace QualeZo
                 handler = handler,
                 interval = interval,
                 callTimes = callTimes,
-                due = Time.time + interval / 1000f,
+                due = Now() + interval,
                 desc = desc,
             });
         }
@@ -46,9 +46,15 @@ namespace QualeZo
             mTimers.RemoveAll(t => t.id == timerId && t.handler == handler);
         }
 
+        /// <summary>游戏时间，毫秒</summary>
+        static long Now()
+        {
+            return (long)System.Math.Round(Time.time * 1000.0);
+        }
+
         public void CheckTimer()
         {
-            float now = Time.time;
+            long now = Now();
             List<TimerInfo> due = mTimers.FindAll(t => t.due <= now);
             due.Sort((a, b) => a.due.CompareTo(b.due));
             foreach (TimerInfo t in due)
@@ -63,7 +69,7 @@ namespace QualeZo
                 }
                 else
                 {
-                    t.due += t.interval / 1000f;
+                    t.due += t.interval;
                 }
                 t.handler.OnTimer(t.id);
             }

@@ -39,7 +39,11 @@ namespace UnityEngine
         static LoadSceneMode s_PendingMode;
         static int s_NextHandle = 1;
 
-        internal static float time;
+        static double s_Time;
+        internal static float time
+        {
+            get { return (float)s_Time; }
+        }
         internal static int frameCount;
         internal static float timeScale = 1f;
 
@@ -65,7 +69,7 @@ namespace UnityEngine
             s_DestroyQueue.Clear();
             s_Scenes.Clear();
             s_PendingScene = null;
-            time = 0f;
+            s_Time = 0;
             frameCount = 0;
             timeScale = 1f;
             quitRequested = false;
@@ -121,7 +125,7 @@ namespace UnityEngine
         public static void Step()
         {
             frameCount++;
-            time += FrameTime * timeScale;
+            s_Time += (double)FrameTime * timeScale;
             Input.BeginFrame();
             if (s_PendingScene != null)
             {
