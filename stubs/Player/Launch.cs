@@ -50,6 +50,7 @@ namespace Player
             GameStatic.GameTablePath = Engine.persistentDataPath + "/res/Dll/Table.bytes";
             EventReportStartUp.Instance.api = Server.BaseUrl + FolderServer.ReportPath.TrimStart('/');
             EventReportStartUp.Instance.deviceId = SystemInfo.deviceUniqueIdentifier;
+            EventReportStartUp.Instance.deviceType = Application.platform.ToString();
             if (settings.Log != null)
             {
                 GameEntryAndroid.LogLevelConfig = (QualeZo.LogLevel)Enum.Parse(typeof(QualeZo.LogLevel), settings.Log, true);
