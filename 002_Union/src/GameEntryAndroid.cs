@@ -109,6 +109,13 @@ public class GameEntryAndroid: MonoBehaviour
 
     void HandlePrepareRes()
     {
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            PrepareResIOS iosComp = this.gameObject.AddComponent<PrepareResIOS>();
+            iosComp.bindCallback(HandleCheckUpdate);
+            iosComp.handleRes();
+            return;
+        }
         PrepareRes comp = this.gameObject.AddComponent<PrepareRes>();
         comp.bindCallback(HandleCheckUpdate);
         comp.handleRes();
@@ -116,6 +123,13 @@ public class GameEntryAndroid: MonoBehaviour
 
     void HandleCheckUpdate()
     {
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            CheckUpdateIOS iosComp = this.gameObject.AddComponent<CheckUpdateIOS>();
+            iosComp.bindCallback(HandleLoadDlls);
+            iosComp.checkUpdate();
+            return;
+        }
         CheckUpdate comp = this.gameObject.AddComponent<CheckUpdate>();
         comp.bindCallback(HandleLoadDlls);
         comp.checkUpdate();

@@ -228,6 +228,8 @@ class LoadDlls : MonoBehaviour
          };
         mGameMainInitType.GetMethod("regInstantiate").Invoke(mGameMainInit, new object[] { regInstantiate });
 
+        regRewardVideo();
+
 
 
         Debug.Log("InitGameMain 4");

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Diagnostics;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -18,6 +19,7 @@ namespace Player
     {
         public readonly Settings Settings;
         public readonly FolderServer Server;
+        public readonly Process GameServer;
         public GameObject Entry;
 
         public Launch(Settings settings)
@@ -25,7 +27,7 @@ namespace Player
             Settings = settings;
             string run = Path.GetFullPath(settings.Run);
             Engine.Reset();
-            Engine.platform = RuntimePlatform.Android;
+            Engine.platform = settings.Platform == "ios" ? RuntimePlatform.IPhonePlayer : RuntimePlatform.Android;
             Engine.persistentDataPath = Path.Combine(run, "persistent");
             Engine.streamingAssetsPath = Path.Combine(run, "streaming");
             Engine.dataPath = Path.Combine(run, "data");
@@ -51,10 +53,47 @@ namespace Player
             EventReportStartUp.Instance.api = Server.BaseUrl + FolderServer.ReportPath.TrimStart('/');
             EventReportStartUp.Instance.deviceId = SystemInfo.deviceUniqueIdentifier;
             EventReportStartUp.Instance.deviceType = Application.platform.ToString();
+            GameServer = StartGameServer();
+            string hall = Path.Combine(Engine.persistentDataPath, "hall.txt");
+            if (settings.Mode != null)
+            {
+                File.WriteAllText(hall, settings.Mode);
+            }
+            else if (File.Exists(hall))
+            {
+                File.Delete(hall);
+            }
             if (settings.Log != null)
             {
                 GameEntryAndroid.LogLevelConfig = (QualeZo.LogLevel)Enum.Parse(typeof(QualeZo.LogLevel), settings.Log, true);
             }
+        }
+
+        /// <summary>
+        /// The game server stand-in as its own process on 127.0.0.1; NetService finds it through
+        /// persistent data's server.txt.
+        /// </summary>
+        Process StartGameServer()
+        {
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer", "GameServer.dll") + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            Process p = Process.Start(info);
+            string first = p.StandardOutput.ReadLine();
+            int port = int.Parse(first.Substring(first.LastIndexOf(' ') + 1));
+            new System.Threading.Thread(() =>
+            {
+                string line;
+                while ((line = p.StandardOutput.ReadLine()) != null)
+                {
+                    Console.WriteLine(line);
+                }
+            }) { IsBackground = true }.Start();
+            File.WriteAllText(Path.Combine(Engine.persistentDataPath, "server.txt"), "127.0.0.1:" + port);
+            return p;
         }
 
         /// <summary>
@@ -125,6 +164,14 @@ namespace Player
         public void Dispose()
         {
             Server.Dispose();
+            if (!GameServer.HasExited)
+            {
+                GameServer.StandardInput.Close();
+                if (!GameServer.WaitForExit(2000))
+                {
+                    GameServer.Kill();
+                }
+            }
         }
     }
 }

@@ -16,6 +16,10 @@ namespace Player
         public string Log;
         /// <summary>Start with empty persistent data, as a new install.</summary>
         public bool Fresh;
+        /// <summary>The match mode the hall picks once the game is up (a GameModeType name, e.g. EMGT_ONLINE, MODE_8BALL_AI); none: no match.</summary>
+        public string Mode;
+        /// <summary>The device: android, or ios (the iOS start-up steps).</summary>
+        public string Platform = "android";
 
         public static Settings Parse(string[] args)
         {
@@ -36,6 +40,8 @@ namespace Player
                     case "frames": s.Frames = int.Parse(value); break;
                     case "log": s.Log = value; break;
                     case "fresh": s.Fresh = bool.Parse(value); break;
+                    case "mode": s.Mode = value; break;
+                    case "platform": s.Platform = value.ToLowerInvariant(); break;
                     default: throw new ArgumentException("unknown setting: " + key);
                 }
             }

@@ -1,5 +1,5 @@
 // Stand-in for the engine's Android Java bridge (UnityEngine): there is no Java side here; each
-// call is logged and answers a blank value.
+// call is logged and answers a blank value. As on the engine, the bridge is refused off Android.
 using System;
 
 namespace UnityEngine
@@ -12,6 +12,10 @@ namespace UnityEngine
 
         public AndroidJavaObject(string className, params object[] args)
         {
+            if (Application.platform != RuntimePlatform.Android)
+            {
+                throw new Exception("AndroidJavaObject is not supported on " + Application.platform);
+            }
             m_ClassName = className;
         }
 

@@ -47,6 +47,11 @@ namespace UnityEngine
         internal static int frameCount;
         internal static float timeScale = 1f;
 
+        /// <summary>Raised each frame right after the Update pass (the tween plug-in advances its tweens here).</summary>
+        public static event Action LateTick;
+        /// <summary>Raised by Reset, before the world is thrown away (the tween plug-in drops its tweens here).</summary>
+        public static event Action Resetting;
+
         class InvokeEntry
         {
             public MonoBehaviour target;
@@ -63,6 +68,10 @@ namespace UnityEngine
         /// <summary>Throws the world away: objects, scenes, clock; a boot scene stands empty.</summary>
         public static void Reset()
         {
+            if (Resetting != null)
+            {
+                Resetting();
+            }
             s_Components.Clear();
             s_Coroutines.Clear();
             s_Invokes.Clear();
@@ -121,7 +130,7 @@ namespace UnityEngine
             return condition();
         }
 
-        /// <summary>One frame: scene load, Start, FixedUpdate and physics, Update, Invoke, coroutines, LateUpdate, end of frame, destroys.</summary>
+        /// <summary>One frame: scene load, Start, FixedUpdate and physics, Update, LateTick (tweens), Invoke, coroutines, LateUpdate, end of frame, destroys.</summary>
         public static void Step()
         {
             frameCount++;
@@ -161,6 +170,10 @@ namespace UnityEngine
                     Messages.Send(b, "Update");
                 }
             }
+            if (LateTick != null)
+            {
+                LateTick();
+            }
             RunInvokes();
             ResumeCoroutines(false);
             foreach (Behaviour b in Live())
@@ -170,6 +183,14 @@ namespace UnityEngine
                     Messages.Send(b, "LateUpdate");
                 }
             }
+            foreach (Behaviour b in Live())
+            {
+                if (b.m_Started && b.isActiveAndEnabled)
+                {
+                    Messages.Send(b, "OnGUI");
+                }
+            }
+            GUI.pressed = null;
             ResumeCoroutines(true);
             foreach (KeyValuePair<Object, float> d in s_DestroyQueue.ToArray())
             {

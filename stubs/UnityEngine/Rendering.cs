@@ -148,6 +148,10 @@ namespace UnityEngine
     {
     }
 
+    public class ParticleSystemRenderer : Renderer
+    {
+    }
+
     public class Camera : Behaviour
     {
         public bool orthographic = true;
@@ -263,6 +267,7 @@ namespace UnityEngine
         }
     }
 
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public class ParticleSystem : Component
     {
         public bool isStopped = true;

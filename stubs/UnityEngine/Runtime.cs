@@ -168,6 +168,10 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
+            while (exception is System.Reflection.TargetInvocationException && exception.InnerException != null)
+            {
+                exception = exception.InnerException;
+            }
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
         }
     }

@@ -18,7 +18,7 @@ namespace Tests
         public readonly Launch Launch;
         public readonly List<string> Log = new List<string>();
 
-        public LaunchRun(string folder = null, Action<string> prepareServed = null)
+        public LaunchRun(string folder = null, Action<string> prepareServed = null, string platform = "android")
         {
             Folder = folder ?? Path.Combine(Path.GetTempPath(), "launch-" + Guid.NewGuid().ToString("N"));
             string served = Path.Combine(Folder, "server");
@@ -27,7 +27,7 @@ namespace Tests
             {
                 prepareServed(served);
             }
-            Launch = new Launch(new Settings { Run = Folder });
+            Launch = new Launch(new Settings { Run = Folder, Platform = platform });
             Application.logMessageReceived += Record;
         }
 

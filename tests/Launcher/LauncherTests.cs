@@ -54,12 +54,13 @@ namespace Tests
         {
             using (LaunchRun first = new LaunchRun())
             {
-                first.StartUntil("copyIndex:5 maxCount5");
+                string flag = first.Persistent + "/unzip/" + GameStatic.mainVersion;
+                first.Launch.Start();
+                Assert.True(first.Launch.RunUntil(() => File.Exists(flag), 3000));
                 string res = first.Persistent + "/res/";
                 Assert.Equal(File.ReadAllBytes(Application.streamingAssetsPath + "/Dll/QualeZo.bytes"), File.ReadAllBytes(res + "Dll/QualeZo.bytes"));
                 Assert.True(File.Exists(res + "version.json"));
                 Assert.True(File.Exists(res + "assetsFile.txt"));
-                Assert.True(File.Exists(first.Persistent + "/unzip/" + GameStatic.mainVersion));
                 File.Delete(res + "version.json");
                 using (LaunchRun second = new LaunchRun(first.Folder))
                 {
@@ -114,6 +115,8 @@ namespace Tests
             }
         }
 
+        const string ItemTable = "[{\"Id\":1,\"Name\":\"金币|Coins\",\"Des\":\"\"}]";
+
         static void ServeConfig(string served, string version)
         {
             Directory.CreateDirectory(served + "/config");
@@ -122,9 +125,9 @@ namespace Tests
             {
                 using (StreamWriter w = new StreamWriter(zip.CreateEntry("Item.json").Open()))
                 {
-                    w.Write("[1]");
+                    w.Write(ItemTable);
                 }
-                using (StreamWriter w = new StreamWriter(zip.CreateEntry("sub/Room.json").Open()))
+                using (StreamWriter w = new StreamWriter(zip.CreateEntry("sub/notes.txt").Open()))
                 {
                     w.Write("[2]");
                 }
@@ -138,14 +141,14 @@ namespace Tests
             {
                 run.StartUntil(End);
                 string table = run.Persistent + "/res/table/";
-                Assert.Equal("[1]", File.ReadAllText(table + "Item.json"));
-                Assert.Equal("[2]", File.ReadAllText(table + "sub/Room.json"));
+                Assert.Equal(ItemTable, File.ReadAllText(table + "Item.json"));
+                Assert.Equal("[2]", File.ReadAllText(table + "sub/notes.txt"));
                 Assert.Equal("20991231000000", File.ReadAllText(table + "Version.txt"));
             }
             using (LaunchRun run = new LaunchRun(prepareServed: served => ServeConfig(served, "20000101000000")))
             {
                 run.StartUntil(End);
-                Assert.False(File.Exists(run.Persistent + "/res/table/Item.json"));
+                Assert.NotEqual(ItemTable, File.ReadAllText(run.Persistent + "/res/table/Item.json"));
                 Assert.Equal(GameStatic.mainVersion, File.ReadAllText(run.Persistent + "/res/table/Version.txt"));
                 Assert.DoesNotContain(run.Launch.Server.Requests, r => r.StartsWith("/config/config.zip"));
             }

@@ -36,6 +36,13 @@ namespace GameMain
 
         Action<string> mBuglyUserId;
         Action<string, Action<UnityEngine.Object>> mInstantiate;
+        Action<Action<bool>> mShowRewardVideo;
+        Action<long, Action<bool>> mLoadRewardVideo;
+        Action<Action<int>> mShowFullScreenVideo;
+        Action<long, Action<bool>> mLoadFullScreenVideo;
+        Action mShowInterstitial;
+        Action mLoadInterstitial;
+        Action<bool> mLoadBanner;
 
         public string Ip = "";
         public GameObject RootCanvas;
@@ -52,6 +59,13 @@ namespace GameMain
             Singleton<TimerAxis>.Instance.Create();
             Log.Info("GameMain: TimerAxis ready");
             yield return null;
+            setUpdateProgress("加载配置...", 0.35f);
+            Config.TableManager.Instance.Load();
+            Log.Info("GameMain: tables loaded");
+            yield return null;
+            setUpdateProgress("连接服务器...", 0.38f);
+            NetService.Instance.Init();
+            yield return null;
             setUpdateProgress("初始化游戏...", 0.44f);
             yield return null;
         }
@@ -60,12 +74,26 @@ namespace GameMain
         public void regBuglyUserId(Action<string> callback)
         {
             mBuglyUserId = callback;
+            mBuglyUserId(PlayerModule.Instance.PlayerId.ToString());
         }
 
         /// <summary>启动器交来从它的 Resources 加载的回调</summary>
         public void regInstantiate(Action<string, Action<UnityEngine.Object>> callback)
         {
             mInstantiate = callback;
+        }
+
+        /// <summary>启动器交来广告 SDK 的加载和播放回调</summary>
+        public void regRewardVideo(Action<Action<bool>> show, Action<long, Action<bool>> load, Action<Action<int>> showVideo,
+            Action<long, Action<bool>> loadVideo, Action showInterstitial, Action loadInterstitial, Action<bool> loadBanner)
+        {
+            mShowRewardVideo = show;
+            mLoadRewardVideo = load;
+            mShowFullScreenVideo = showVideo;
+            mLoadFullScreenVideo = loadVideo;
+            mShowInterstitial = showInterstitial;
+            mLoadInterstitial = loadInterstitial;
+            mLoadBanner = loadBanner;
         }
 
         /// <summary>取本机地址</summary>
@@ -84,6 +112,7 @@ namespace GameMain
 
         public void InitAssetBundle()
         {
+            ResourceManager.Instance.InitAssetBundle();
         }
 
         /// <summary>创建根 UI 画布，跨场景保留</summary>
@@ -92,6 +121,7 @@ namespace GameMain
             RootCanvas = new GameObject("UIRoot", typeof(Canvas));
             RootCanvas.AddComponent<EventSystem>();
             DontDestroyOnLoad(RootCanvas);
+            UIManager.Instance.SetRoot(RootCanvas.transform);
             yield return null;
         }
 
@@ -99,6 +129,8 @@ namespace GameMain
         public void UpdateGameMain()
         {
             Singleton<TimerAxis>.Instance.CheckTimer();
+            NetService.Instance.Update();
+            Singleton<HallStandIn>.Instance.Tick();
         }
     }
 }

@@ -1,0 +1,23 @@
+// Stands in for the game's own server, run as its own process by the start (stubs/Player):
+// dotnet GameServer.dll [port]. Prints the port it listens on, then serves until its input closes.
+using System;
+
+namespace LocalServer
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            int port = args.Length > 0 ? int.Parse(args[0]) : 0;
+            using (GameServer server = new GameServer(port))
+            {
+                Console.WriteLine("GameServer port " + server.Port);
+                Console.Out.Flush();
+                while (Console.In.ReadLine() != null)
+                {
+                }
+            }
+            return 0;
+        }
+    }
+}
