@@ -14,5 +14,17 @@ namespace QualeZo
         /// 立刻加载
         /// </summary>
         ELoadPriority_Immdiate,
+
+        /// <summary>
+        /// 高优先级
+        /// </summary>
+        ELP_HIGH,
+
+        HIGHT,
+
+        /// <summary>
+        /// 立刻加载，最高优先级
+        /// </summary>
+        ImmediateHighest,
     }
 }

@@ -78,6 +78,13 @@ public enum EBroadcastEffect
     SMALLGOLD = 46,        //【顺手牵羊】中奖
     //--6.提示--
     SELFSTART = 47,       //就你了 我选你，轮到你开球
+
+    SURPASSSELF1 = 22,     //斯诺克 我方分数超越
+    SURPASSOTHER1 = 23,    //斯诺克 对方分数超越
+    SNKSELFSCORERISE = 24, //斯诺克 我方分数上升
+    SNKOPPOSCORERISE = 25, //斯诺克 对方分数上升
+    ContinueNotInNum = 29, //连续未进球次数
+    ImpactNoEdge = 31,     //未碰库
 }
 
 /// <summary>

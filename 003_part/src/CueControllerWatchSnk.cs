@@ -4,7 +4,6 @@ using System.Linq;
 using DG.Tweening;
 using GameMain;
 using Google.Protobuf;
-using OutGame;
 using QualeZo;
 using UnityEngine;
 

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Protocol;
-using Protocol.Message;
-using QualeZo.Effect;
 using System.Collections.Generic;
 
 /// <summary>

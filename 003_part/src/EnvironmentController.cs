@@ -1,6 +1,4 @@
 using UnityEngine;
-using LuaInterface;
-using QualeZo.Effect;
 using GameMain;
 using QualeZo;
 

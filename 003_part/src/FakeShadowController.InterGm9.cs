@@ -1,8 +1,5 @@
 using Config;
-using Protocol;
-using Protocol.Member;
 using QualeZo;
-using QualeZo.Shader;
 using GameMain;
 
 /// <summary>

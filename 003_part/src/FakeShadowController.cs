@@ -1,9 +1,5 @@
 using UnityEngine;
-using Kit;
-using MK.Glow;
 using System.Linq;
-using LuaInterface;
-using QualeZo.Effect;
 using System;
 using System.Collections.Generic;
 using QualeZo;

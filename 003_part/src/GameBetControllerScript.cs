@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using QualeZo;
 using GameMain;
-using QualeZoLog;
 using DG.Tweening;
 
 public class GameBetControllerScript : MonoBehaviour

@@ -436,7 +436,7 @@ public class GameBroadcastController : MonoBehaviour,ITimer
                         //播音效
                         if (_sd1.Length > 0  && _sd1 != "0")
                         {
-                            Singleton<QualeZo.AudioManager>.Instance.PlayUIEffect("packres/sound/balls/" + _sd1 + ".mp3", null);
+                            GameMain.AudioManager.PlayEffect("packres/sound/balls/" + _sd1 + ".mp3", null);
                         }
                     }
 
@@ -459,7 +459,7 @@ public class GameBroadcastController : MonoBehaviour,ITimer
                         //播音效
                         if (_sd2.Length > 0)
                         {
-                            Singleton<QualeZo.AudioManager>.Instance.PlayUIEffect("packres/sound/balls/" + _sd2 + ".mp3", null);
+                            GameMain.AudioManager.PlayEffect("packres/sound/balls/" + _sd2 + ".mp3", null);
                         }
                     }
                     

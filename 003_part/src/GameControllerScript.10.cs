@@ -1,8 +1,6 @@
 using DG.Tweening;
-using Game50;
 using GameMain;
 using QualeZo;
-using QualeZoUI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,7 +10,6 @@ using UnityEngine.UI;
 public partial class GameControllerScript : MonoBehaviour
 {
 
-    protected int currentImage = 1;//当前背景索引有的背景有超过两张ps2没有处理 
     //背景音乐播放计数器
     private List<int> taskIDs = new List<int>();
     //球被落袋后的动画控制
@@ -248,5 +245,13 @@ public partial class GameControllerScript : MonoBehaviour
     }
     public virtual void UpdateSurplusScore(int score)
     {
+    }
+
+    /// <summary>
+    /// 调试输出
+    /// </summary>
+    protected void _Trace(string msg)
+    {
+        Log.Info(msg);
     }
 }

@@ -5,12 +5,8 @@ using Config;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Physics2DExtention;
-using GameMainProto;
 using Google.Protobuf;
 using QualeZo;
-using HallProto;
-using DataCollectProto;
 
 public partial class GameControllerScript : MonoBehaviour
 {

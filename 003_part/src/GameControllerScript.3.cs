@@ -3,15 +3,11 @@ using System;
 using QualeZo;
 using DG.Tweening;
 using GameMain;
-using MessageProtocol.Pool;
-using MessageProtocol.Table;
 using ScoreType = GameMain.ScoreType;
 using EventID = GameMain.EventID;
 using ResoucePath = GameMain.ResoucePath;
 using ResouceType = GameMain.ResouceType;
 using UnityEngine.UI;
-using MessageProtocol.Script;
-using MessageProtocol.DataSet;
 
 public partial class GameControllerScript : MonoBehaviour
 {

@@ -9,7 +9,7 @@ using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class GameControllerScript : MonoBehaviour
+public partial class GameControllerScript : MonoBehaviour
 {
 	/// <summary>
 	/// Configures the in-match HUD for the current mode: sprites, layout for tall screens, per-mode

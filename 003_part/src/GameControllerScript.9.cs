@@ -629,7 +629,7 @@ public partial class GameControllerScript : MonoBehaviour
     /// Timed modes get a full reset. Both rings are redrawn: the active one full and the other at
     /// 0. In the untimed modes, only the active side is set to 1 and the timer is restarted.
     /// </summary>
-    public void resetTimers(int currentTimer, bool showMessageBool)
+    public void resetTimers(int currentTimer, bool showTurnMessage = false)
     {
         isPlayedSadTips = false;
         timeSoundsStarted = false;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using QualeZo;
-using QualeZo.Log;
 using Google.Protobuf;
 using GameMain;
 using DG.Tweening;

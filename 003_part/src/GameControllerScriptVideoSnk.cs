@@ -6,8 +6,6 @@ using QualeZo;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
-using QualeZoLog;
-using Cue;
 using UnityEngine.Events;
 /// <summary>
 /// Snooker controller: swaps the nine-ball UI for the snooker scoreboard, keeps the lead and

@@ -4,10 +4,6 @@ using QualeZo;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
-using QualeZoLog;
-using Common.CoinEffect;
-using Prototype.NetworkLobby;
-using Cue;
 public class GameControllerScriptWatch : GameControllerScript {
     /// <summary>
     /// Spectator controller: runs the same clock and text conversion as the snooker controller each

@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Ext;
 using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
-using FairyGame.Framework;
 using GameMain;
 using QualeZo;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.Ext;
 using UnityEngine.UI;
 
 public class LockZPositionVideo:LockZPosition

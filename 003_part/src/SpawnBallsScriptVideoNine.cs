@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GameMain;
-using ProtoMsg.DataType;
 using QualeZo;
 using UnityEngine;
 

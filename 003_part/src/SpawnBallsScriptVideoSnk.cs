@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using GameMain;
-using ProtoMsg.DataType;
-using ProtoMsg.ProTable;
 using QualeZo;
 using UnityEngine;
 

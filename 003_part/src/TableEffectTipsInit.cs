@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using Net.Share;
 using GameMain;
-using Shared;
 
 /// <summary>
 /// This banner has no particle shaders to fix, so it only gets self-removal.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using Net.Share;
 using GameMain;
-using Shared;
 
 /// <summary>
 /// Prepares one instance of the "perfect" banner: it makes the banner remove itself when its

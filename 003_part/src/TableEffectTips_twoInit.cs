@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using Net.Share;
 using GameMain;
-using Shared;
 
 /// <summary>
 /// Prepares one instance of the "two" banner in the same way as the perfect banner, only with its

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using Net.Share;
 using GameMain;
-using Shared;
 
 /// <summary>
 /// Prepares one instance of the "up" banner: self-removal plus shaders for its particle renderers.

@@ -33,7 +33,7 @@ public class TableInit : MonoBehaviour
     }
     void doEnterScene(string sceneName)
     {
-        Singleton<QualeZo.ResourceManager>.Instance.loadScene(sceneName);
+        Singleton<GameMain.ResourceManager>.Instance.loadScene(sceneName);
 
     }
 

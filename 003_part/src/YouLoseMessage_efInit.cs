@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using Net.Share;
 using GameMain;
-using Shared;
 
 /// <summary>
 /// Sets shaders on the "you lose" particles. Unlike the other banners, it adds no
