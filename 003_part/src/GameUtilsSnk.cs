@@ -236,7 +236,7 @@ public class GameUtilsSnk
     /// The return value is the red ID 1 unless isFirst is set. Callers read the new target from
     /// TableDataSnk.
     /// </summary>
-    public static int SetTarget( bool isFirst )
+    public static int SetTarget( bool isFirst = true )
     {
         int checkID = ReturnRedBallID();
         if ( isFirst )

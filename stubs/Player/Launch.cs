@@ -32,6 +32,7 @@ namespace Player
             Engine.streamingAssetsPath = Path.Combine(run, "streaming");
             Engine.dataPath = Path.Combine(run, "data");
             Engine.resourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+            Engine.scenesPath = Path.Combine(AppContext.BaseDirectory, "Scenes");
             Engine.buildScenes.Add("Launch");
             if (settings.Fresh && Directory.Exists(Engine.persistentDataPath))
             {

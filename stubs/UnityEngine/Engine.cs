@@ -18,6 +18,8 @@ namespace UnityEngine
         public static string streamingAssetsPath = "";
         public static string dataPath = "";
         public static string resourcesPath = "";
+        /// <summary>Folder of scene data: "&lt;scene&gt;.json" lists the objects of a scene that are inactive when it loads.</summary>
+        public static string scenesPath = "";
         public static string version = "1.0.0";
         public static string deviceUniqueIdentifier = "0000000000000000";
         public static int screenWidth = 720;
@@ -86,6 +88,7 @@ namespace UnityEngine
             s_ActiveScene = new SceneData("Launch", s_NextHandle++, false);
             s_Scenes.Add(s_ActiveScene);
             Input.Reset();
+            SceneManager.Reset();
             PlayerPrefs.Unload();
         }
 
@@ -130,7 +133,7 @@ namespace UnityEngine
             return condition();
         }
 
-        /// <summary>One frame: scene load, Start, FixedUpdate and physics, Update, LateTick (tweens), Invoke, coroutines, LateUpdate, end of frame, destroys.</summary>
+        /// <summary>One frame: scene load, Start, FixedUpdate and physics, mouse messages, Update, LateTick (tweens), Invoke, coroutines, LateUpdate, end of frame, destroys.</summary>
         public static void Step()
         {
             frameCount++;
@@ -158,11 +161,12 @@ namespace UnityEngine
             foreach (Component c in s_Components.ToArray())
             {
                 Rigidbody rb = c as Rigidbody;
-                if (rb != null && !rb.m_Destroyed && rb.gameObject.activeInHierarchy)
+                if (rb != null && !rb.m_Destroyed && rb.gameObject.activeInHierarchy && !SceneOf(rb.gameObject).localPhysics)
                 {
                     rb.Simulate(FrameTime);
                 }
             }
+            Input.SendMouseEvents();
             foreach (Behaviour b in Live())
             {
                 if (b.m_Started && b.isActiveAndEnabled)
@@ -218,6 +222,30 @@ namespace UnityEngine
         internal static void Register(Component c)
         {
             s_Components.Add(c);
+        }
+
+        internal static Component[] AllComponents()
+        {
+            return s_Components.ToArray();
+        }
+
+        /// <summary>The scene an object stands in: its root's.</summary>
+        internal static SceneData SceneOf(GameObject go)
+        {
+            return go.transform.root.gameObject.m_Scene;
+        }
+
+        /// <summary>One physics step for the bodies of one scene's active objects.</summary>
+        internal static void SimulateScene(SceneData scene, float dt)
+        {
+            foreach (Component c in s_Components.ToArray())
+            {
+                Rigidbody rb = c as Rigidbody;
+                if (rb != null && !rb.m_Destroyed && rb.gameObject.activeInHierarchy && SceneOf(rb.gameObject) == scene)
+                {
+                    rb.Simulate(dt);
+                }
+            }
         }
 
         internal static void QueueDestroy(Object obj, float delay)
@@ -541,6 +569,21 @@ namespace UnityEngine
             {
                 s_ActiveScene = scene;
             }
+            // The scene's art is not here: one blank root stands for it and makes each object asked for.
+            GameObject blankRoot = new GameObject(name, true);
+            blankRoot.m_Placeholder = true;
+            MoveToScene(blankRoot, scene);
+            string data = System.IO.Path.Combine(scenesPath, name + ".json");
+            if (System.IO.File.Exists(data))
+            {
+                using (System.Text.Json.JsonDocument doc = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(data)))
+                {
+                    foreach (System.Text.Json.JsonElement path in doc.RootElement.GetProperty("inactive").EnumerateArray())
+                    {
+                        blankRoot.transform.Find(path.GetString()).gameObject.m_ActiveSelf = false;
+                    }
+                }
+            }
             SceneManager.RaiseSceneLoaded(new Scene(scene), s_PendingMode);
         }
     }
@@ -553,6 +596,8 @@ namespace UnityEngine
         public readonly bool placeholder;
         public bool isLoaded = true;
         public readonly List<GameObject> roots = new List<GameObject>();
+        /// <summary>Made with local 3D physics: its bodies move only when its PhysicsScene simulates.</summary>
+        public bool localPhysics;
 
         public SceneData(string name, int handle, bool placeholder)
         {

@@ -372,23 +372,10 @@ namespace UnityEngine
                 }
             }
             SceneData active = Engine.ActiveSceneData;
-            if (active != null && active.placeholder)
+            if (active != null && active.placeholder && active.roots.Count > 0)
             {
-                GameObject root = null;
-                foreach (GameObject r in active.roots)
-                {
-                    if (r.name == parts[0])
-                    {
-                        root = r;
-                        break;
-                    }
-                }
-                if (root == null)
-                {
-                    root = new GameObject(parts[0]);
-                    root.m_Placeholder = true;
-                }
-                return parts.Length == 1 ? root : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1)).gameObject;
+                // The blank root stands for the scene's roots: what is asked for is made under it.
+                return active.roots[0].transform.Find(name.TrimStart('/')).gameObject;
             }
             return null;
         }

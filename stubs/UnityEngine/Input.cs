@@ -1,5 +1,6 @@
 // Stand-in for the engine's Input (UnityEngine): mouse, touch and keys, fed from a script of input
-// events on given frames (the Player's replay of a person's moves).
+// events on given frames (the Player's replay of a person's moves); and the engine's mouse messages
+// (OnMouseDown/Up/Enter/Over/Exit) to the collider under the pointer.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -21,6 +22,8 @@ namespace UnityEngine
         static bool s_ButtonDown;
         static bool s_ButtonUp;
         static Vector3 s_MousePosition;
+        static GameObject s_MouseDownHit;
+        static GameObject s_LastHit;
 
         public static bool multiTouchEnabled = true;
 
@@ -61,6 +64,75 @@ namespace UnityEngine
             s_Keys.Clear();
             s_Button = s_ButtonDown = s_ButtonUp = false;
             s_MousePosition = Vector3.zero;
+            s_MouseDownHit = null;
+            s_LastHit = null;
+        }
+
+        /// <summary>
+        /// The engine's mouse messages, each frame before Update: the collider under the pointer
+        /// (a ray from the main camera, if one stands in a scene) gets OnMouseDown when the button goes down; the object
+        /// pressed gets OnMouseUp when it is released, wherever the pointer is; Enter, Over (each
+        /// frame) and Exit follow the pointer.
+        /// </summary>
+        internal static void SendMouseEvents()
+        {
+            GameObject current = null;
+            Camera cam = Camera.FindMain();
+            RaycastHit hit;
+            if (cam != null && Physics.Cast(cam.ScreenPointToRay(s_MousePosition), 0f, out hit, float.PositiveInfinity, Physics.DefaultRaycastLayers))
+            {
+                current = hit.collider.gameObject;
+            }
+            if (s_ButtonDown)
+            {
+                if (current != null)
+                {
+                    s_MouseDownHit = current;
+                    SendMouse(current, "OnMouseDown");
+                }
+            }
+            else if (!s_Button && s_MouseDownHit != null)
+            {
+                GameObject pressed = s_MouseDownHit;
+                s_MouseDownHit = null;
+                SendMouse(pressed, "OnMouseUp");
+            }
+            if (current == s_LastHit)
+            {
+                if (current != null)
+                {
+                    SendMouse(current, "OnMouseOver");
+                }
+            }
+            else
+            {
+                if (s_LastHit != null)
+                {
+                    SendMouse(s_LastHit, "OnMouseExit");
+                }
+                if (current != null)
+                {
+                    SendMouse(current, "OnMouseEnter");
+                    SendMouse(current, "OnMouseOver");
+                }
+            }
+            s_LastHit = current;
+        }
+
+        /// <summary>As the engine's SendMessage: every behaviour of an active object, enabled or not.</summary>
+        static void SendMouse(GameObject go, string message)
+        {
+            if (go == null || !go.activeInHierarchy)
+            {
+                return;
+            }
+            foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
+            {
+                if (b.m_Awoken)
+                {
+                    Messages.Send(b, message);
+                }
+            }
         }
 
         internal static void BeginFrame()

@@ -6,3 +6,28 @@ namespace UnityEngine.Scripting
     {
     }
 }
+
+namespace UnityEngine.Rendering
+{
+    public enum ShadowCastingMode
+    {
+        Off = 0,
+        On = 1,
+        TwoSided = 2,
+        ShadowsOnly = 3
+    }
+}
+
+namespace UnityEngine.U2D
+{
+    public class SpriteAtlas : Object
+    {
+    }
+}
+
+namespace UnityEngine.PlayerLoop
+{
+    public struct Initialization
+    {
+    }
+}

@@ -152,6 +152,60 @@ namespace UnityEngine
     {
     }
 
+    public enum SpriteMaskInteraction
+    {
+        None = 0,
+        VisibleInsideMask = 1,
+        VisibleOutsideMask = 2
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public Vector2 size = new Vector2(1f, 1f);
+        public SpriteMaskInteraction maskInteraction;
+    }
+
+    public class SpriteMask : Renderer
+    {
+        public int frontSortingLayerID;
+        public int backSortingLayerID;
+    }
+
+    /// <summary>Keeps its points; SetPosition outside the count is refused with the engine's error.</summary>
+    public class LineRenderer : Renderer
+    {
+        public bool useWorldSpace = true;
+        Vector3[] m_Positions = new Vector3[0];
+
+        public int positionCount
+        {
+            get { return m_Positions.Length; }
+            set { System.Array.Resize(ref m_Positions, value); }
+        }
+
+        public void SetPosition(int index, Vector3 position)
+        {
+            if (index < 0 || index >= m_Positions.Length)
+            {
+                Debug.LogError("LineRenderer.SetPosition index out of bounds!");
+                return;
+            }
+            m_Positions[index] = position;
+        }
+
+        public Vector3 GetPosition(int index)
+        {
+            return m_Positions[index];
+        }
+    }
+
+    public class TextMesh : Component
+    {
+        public string text = "";
+    }
+
     public class Camera : Behaviour
     {
         public bool orthographic = true;
@@ -159,17 +213,36 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public Color backgroundColor = Color.black;
 
+        /// <summary>The active camera tagged MainCamera that stands in a scene; null if none (nothing is made).</summary>
+        internal static Camera FindMain()
+        {
+            foreach (GameObject go in Engine.AllSceneObjects())
+            {
+                Camera c = go.GetComponentNoCreate(typeof(Camera)) as Camera;
+                if (c != null && go.activeInHierarchy && go.tag == "MainCamera")
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
         public static Camera main
         {
             get
             {
-                foreach (GameObject go in Engine.AllSceneObjects())
+                Camera found = FindMain();
+                if (found != null)
                 {
-                    Camera c = go.GetComponentNoCreate(typeof(Camera)) as Camera;
-                    if (c != null && go.activeInHierarchy && go.tag == "MainCamera")
-                    {
-                        return c;
-                    }
+                    return found;
+                }
+                // A placeholder scene answers with a blank camera where its art would have one.
+                SceneData active = Engine.ActiveSceneData;
+                if (active != null && active.placeholder && active.roots.Count > 0)
+                {
+                    GameObject camera = active.roots[0].transform.Find("MainCamera").gameObject;
+                    camera.tag = "MainCamera";
+                    return camera.GetComponent<Camera>();
                 }
                 return null;
             }
@@ -196,6 +269,27 @@ namespace UnityEngine
             float pixelsPerUnit = Screen.height / (half * 2f);
             return new Vector3(local.x * pixelsPerUnit + Screen.width * 0.5f, local.y * pixelsPerUnit + Screen.height * 0.5f, local.z);
         }
+
+        /// <summary>From the near plane (0.3 in front) through the screen point: along the forward when orthographic, away from the camera otherwise.</summary>
+        public Ray ScreenPointToRay(Vector3 pos)
+        {
+            Vector3 origin = ScreenToWorldPoint(new Vector3(pos.x, pos.y, NearClip));
+            return new Ray(origin, orthographic ? transform.forward : origin - transform.position);
+        }
+
+        /// <summary>Viewport (0..1 across the screen) to world, at depth z.</summary>
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 p = WorldToScreenPoint(position);
+            return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
+        }
+
+        const float NearClip = 0.3f;
     }
 
     public class Canvas : Behaviour
@@ -267,10 +361,61 @@ namespace UnityEngine
         }
     }
 
+    public enum ParticleSystemScalingMode
+    {
+        Hierarchy = 0,
+        Local = 1,
+        Shape = 2
+    }
+
     [RequireComponent(typeof(ParticleSystemRenderer))]
     public class ParticleSystem : Component
     {
         public bool isStopped = true;
+        ParticleSystemScalingMode m_ScalingMode = ParticleSystemScalingMode.Local;
+
+        /// <summary>A view of the system's main settings: setting through a copy sets the system.</summary>
+        public struct MainModule
+        {
+            internal ParticleSystem m_System;
+
+            public ParticleSystemScalingMode scalingMode
+            {
+                get { return m_System.m_ScalingMode; }
+                set { m_System.m_ScalingMode = value; }
+            }
+        }
+
+        public MainModule main
+        {
+            get { return new MainModule { m_System = this }; }
+        }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        /// <summary>No clips stand behind the states: zero.</summary>
+        public float length
+        {
+            get { return 0f; }
+        }
+    }
+
+    /// <summary>Records the state it plays; it has no clips, so a state lasts no time.</summary>
+    public class Animator : Behaviour
+    {
+        /// <summary>Not engine API: the state last played, for a look at it.</summary>
+        public string playing;
+
+        public void Play(string stateName)
+        {
+            playing = stateName;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo();
+        }
     }
 
     public static class GUI

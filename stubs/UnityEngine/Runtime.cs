@@ -1,5 +1,6 @@
 // Stand-in for the engine's runtime services (UnityEngine): yield instructions, Time, Debug,
-// Application, Screen, SystemInfo, PlayerPrefs (kept in a file in persistent data) and attributes.
+// Application, Screen, SystemInfo, PlayerPrefs (kept in a file in persistent data), Handheld,
+// QualitySettings and attributes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -172,7 +173,8 @@ namespace UnityEngine
             {
                 exception = exception.InnerException;
             }
-            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
+            string stack = exception.StackTrace ?? "";
+            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + "\n" + stack, stack);
         }
     }
 
@@ -390,6 +392,25 @@ namespace UnityEngine
         {
             Values.Clear();
             Save();
+        }
+    }
+
+    public static class Handheld
+    {
+        /// <summary>No device to shake: logs the call.</summary>
+        public static void Vibrate()
+        {
+            Debug.Log("Handheld.Vibrate");
+        }
+    }
+
+    public static class QualitySettings
+    {
+        internal static int s_Level;
+
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges)
+        {
+            s_Level = index;
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the engine's scene management (UnityEngine.SceneManagement): scenes in the build
-// load as blank placeholders, the next frame, and sceneLoaded fires.
+// load as blank placeholders, the next frame, and sceneLoaded fires; a created scene may have its
+// own physics.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -67,12 +68,28 @@ namespace UnityEngine.SceneManagement
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
+        internal static void Reset()
+        {
+            sceneLoaded = null;
+        }
+
         internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode)
         {
             UnityAction<Scene, LoadSceneMode> cb = sceneLoaded;
-            if (cb != null)
+            if (cb == null)
             {
-                cb(scene, mode);
+                return;
+            }
+            foreach (UnityAction<Scene, LoadSceneMode> handler in cb.GetInvocationList())
+            {
+                try
+                {
+                    handler(scene, mode);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
         }
 
@@ -104,7 +121,9 @@ namespace UnityEngine.SceneManagement
 
         public static Scene CreateScene(string sceneName, CreateSceneParameters parameters)
         {
-            return new Scene(Engine.CreateScene(sceneName));
+            SceneData data = Engine.CreateScene(sceneName);
+            data.localPhysics = (parameters.localPhysicsMode & LocalPhysicsMode.Physics3D) != 0;
+            return new Scene(data);
         }
 
         public static void MoveGameObjectToScene(GameObject go, Scene scene)

@@ -1,5 +1,6 @@
 // Stand-in for the engine's Transform and RectTransform (UnityEngine): the hierarchy, local and
-// world position, rotation and scale, sibling order, lookups by path, and the UI rect fields.
+// world position, rotation and scale, sibling order, lookups by path, the UI rect fields, and
+// screen points into a rect's space.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -195,6 +196,10 @@ namespace UnityEngine
                     {
                         return null;
                     }
+                    next = ClaimFromSceneRoot(cur, part);
+                }
+                if (next == null)
+                {
                     GameObject blank = new GameObject(part, true);
                     blank.m_Placeholder = true;
                     if (cur is RectTransform)
@@ -208,6 +213,29 @@ namespace UnityEngine
                 cur = next;
             }
             return cur;
+        }
+
+        /// <summary>
+        /// Under a placeholder scene's blank root, an object that a lookup made without knowing its
+        /// parent (a lookup that searched all roots) belongs to the first of the blank root's
+        /// children to ask for it by name: it moves there, so each path names one object.
+        /// </summary>
+        static Transform ClaimFromSceneRoot(Transform cur, string part)
+        {
+            Transform sceneRoot = cur.m_Parent;
+            if (sceneRoot == null || sceneRoot.m_Parent != null || sceneRoot.gameObject.m_Scene == null || !sceneRoot.gameObject.m_Scene.placeholder)
+            {
+                return null;
+            }
+            foreach (Transform sibling in sceneRoot.m_Children)
+            {
+                if (sibling != cur && sibling.name == part)
+                {
+                    sibling.SetParentInternal(cur, -1);
+                    return sibling;
+                }
+            }
+            return null;
         }
 
         public Vector3 localPosition
@@ -408,6 +436,28 @@ namespace UnityEngine
                 rt.anchorMax = anchorMax;
                 rt.pivot = pivot;
             }
+        }
+    }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>
+        /// The screen point in the rect's local space: a ray from the camera (with no camera, an
+        /// overlay canvas, straight in from 100 in front of the screen pixel) meets the rect's
+        /// plane; false if it never does.
+        /// </summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = Vector2.zero;
+            Ray ray = cam != null ? cam.ScreenPointToRay(screenPoint) : new Ray(new Vector3(screenPoint.x, screenPoint.y, -100f), Vector3.forward);
+            Plane plane = new Plane(rect.rotation * Vector3.back, rect.position);
+            float enter;
+            if (!plane.Raycast(ray, out enter))
+            {
+                return false;
+            }
+            localPoint = rect.InverseTransformPoint(ray.GetPoint(enter));
+            return true;
         }
     }
 }

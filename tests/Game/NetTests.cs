@@ -16,6 +16,7 @@ namespace GameTests
         /// <summary>Points NetService at the server through server.txt in a fresh persistent folder.</summary>
         static void ConnectTo(GameServer server)
         {
+            Engine.Reset();
             Engine.persistentDataPath = Path.Combine(Path.GetTempPath(), "pool-net-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Engine.persistentDataPath);
             File.WriteAllText(Path.Combine(Engine.persistentDataPath, "server.txt"), "127.0.0.1:" + server.Port);

@@ -47,6 +47,8 @@ namespace Config
     public class Cue : TableItem
     {
         public string EffectId;
+        /// <summary>1：高级瞄准，瞄准时不画目标球的走向线</summary>
+        public int LevelAim;
     }
 
     /// <summary>彩金关卡，Id 即闯关关卡的 OrderId</summary>

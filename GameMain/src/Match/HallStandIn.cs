@@ -32,8 +32,31 @@ namespace GameMain
                 Log.Error("HallStandIn: unknown mode " + modeName);
                 return;
             }
-            Log.Info("HallStandIn: mode " + modeName + " on table " + GameManager.Instance.GameMode);
+            EnterRoom();
+            Log.Info("HallStandIn: mode " + modeName + " on table " + (int)GameManager.Instance.GameMode);
             Singleton<EventEngine>.Instance.DispatchEvent(EventID.GameModeChanged, GameManager.Instance.GameMode);
         }
+
+        /// <summary>
+        /// 像大厅进房间那样备好桌台数据：第一个房间的配置，两个座位。自己坐 1 号座位先开球，
+        /// 对手坐 2 号；观战和回放时两个座位都是别人，自己不入座。
+        /// </summary>
+        public static void EnterRoom()
+        {
+            TableData table = Singleton<TableData>.Instance;
+            PlayerModule self = Singleton<PlayerModule>.Instance;
+            table.resetTable();
+            table.CurRoomConfig = Config.TableManager.Instance.GetTableItem<Config.Room>(1);
+            bool seated = !GameManager.Instance.isReplay && GameManager.Instance.GameMode != GameModeType.EMGT_WATCH
+                && GameManager.Instance.GameMode != GameModeType.EMGT_WATCH_NINE && GameManager.Instance.GameMode != GameModeType.EMGT_WATCH_SNK;
+            table.Seats.Add(seated
+                ? new s_room_seat { Userid = self.PlayerId, Nick = self.Name, HeadIcon = self.HeadIcon ?? "", MyTableId = self.TableID, Dressid = self.DressID }
+                : new s_room_seat { Userid = OpponentId + 1, Nick = "Player" });
+            table.Seats.Add(new s_room_seat { Userid = OpponentId, Nick = GameManager.Instance.AIMode ? "AI" : "Opponent" });
+            table.OperateId = 1;
+        }
+
+        /// <summary>对手的用户 id</summary>
+        public const long OpponentId = 20001;
     }
 }
