@@ -152,7 +152,7 @@ public class CueController : MonoBehaviour
         EventID.NEW_RANK_BROATCAST_PLAYER_STATUE, EventID.NEW_RANK_BROATCAST_ANGLE_TO_NEXT_SHOT, EventID.HIDE_CUE,
         EventID.GAME_SYNC_POTED, EventID.GAME_SNK_FIRST_POWER_DIR_SYN, EventID.GAME_SNK_BALL_STATUS_SYN, EventID.GAME_RESULT,
         EventID.GAME_DRAW_RESIT, EventID.GAME_DELETE_ROOM, EventID.GAME_CHECKTARGETBALLSTATUS, EventID.GAME_CHANGEPLAYERTO,
-        EventID.GAME_CALL_POCKET, EventID.FORCE_SEND_LACK_INDEX,
+        EventID.GAME_CALL_POCKET, EventID.FORCE_SEND_LACK_INDEX, EventID.EVENT_QUIT_ROOM_REQ,
     };
 
     void Awake()
@@ -348,6 +348,14 @@ public class CueController : MonoBehaviour
                     connLostIcon.SetActive(true);
                     Singleton<UIManager>.Instance.ShowPanel(PanelID.InGameDisConnectPanel);
                     GameBroadcastController.Instance.HideDisConnect();
+                }
+                break;
+            case EventID.EVENT_QUIT_ROOM_REQ:
+                // AI 对局：房间确认了自己退出（离开就算认输），这一局输了
+                if (GameManager.Instance.AIMode)
+                {
+                    GameManager.Instance.iLost = true;
+                    showResult(false);
                 }
                 break;
         }
@@ -550,6 +558,11 @@ public class CueController : MonoBehaviour
         if (isServer)
         {
             opponentBallsStoped = true;
+            if (GameManager.Instance.offlineMode)
+            {
+                // 离线对局没有服务器发开局的换人：本机开始开球一方的计时
+                gameControllerScript.resetTimers(GameManager.Instance.offlinePlayerTurn);
+            }
             resetOffline();
             if (!GameManager.Instance.ballsStriked && !GameManager.Instance.InfiniteMode)
             {
@@ -579,15 +592,19 @@ public class CueController : MonoBehaviour
         }
     }
 
-    /// <summary>对手出杆：每个物理帧用掉一组收到的球位</summary>
+    /// <summary>
+    /// 收到的球位每个物理帧用掉一组：对局中是对手出杆（自己出杆时不收球位），观战、回放里两个座位出杆都是。
+    /// 放着球位时球在动，放完停稳后 SpawnBallsScript 报停球。
+    /// </summary>
     void FixedUpdate()
     {
-        if (isServer || multiplayerDataArray.Count == 0)
+        if (multiplayerDataArray.Count == 0)
         {
             return;
         }
         fixedCounter++;
         firstShotDone = true;
+        ballsInMovement = true;
         Vector3[] frame = (Vector3[])multiplayerDataArray[0];
         multiplayerDataArray.RemoveAt(0);
         for (int i = 0; i < frame.Length && i < GameManager.Instance.balls.Length; i++)
@@ -664,7 +681,7 @@ public class CueController : MonoBehaviour
         }
     }
 
-    /// <summary>放下拖着的白球：联网时告诉对手白球的位置，杆和线回来</summary>
+    /// <summary>放下拖着的白球：拖球的底收起（白球还在手上，可以再拖），联网时告诉对手白球的位置，杆和线回来</summary>
     public virtual void OnUp()
     {
         if (!isPressMouse)
@@ -672,6 +689,7 @@ public class CueController : MonoBehaviour
             return;
         }
         isPressMouse = false;
+        ballHandBg.GetComponent<BallHandBgController>().hide();
         sendWhiteAndCuePos();
         ShowAllControllers();
         DrawTargetLines();
@@ -1485,7 +1503,7 @@ public class CueController : MonoBehaviour
 
     /// <summary>
     /// 离线对局停球后：判这一杆，犯规了对手自由球（白球进袋的摆回台面），换人或接着打，开始下一杆。
-    /// AI 对局由服务器换人，这里只报停球。
+    /// AI 对局由本机换人（changePlayerAi）。
     /// </summary>
     public virtual void setTurnOffline(bool showTurnMessage, bool isTimeOut = false)
     {
@@ -1538,14 +1556,53 @@ public class CueController : MonoBehaviour
         {
             GameManager.Instance.BallsInPerSteps.Clear();
         }
-        if (GameManager.Instance.AIMode && !isTimeOut)
-        {
-            forceSendStop();
-        }
         if (!GameManager.Instance.AIMode)
         {
             resetOffline();
             GameBroadcastController.Instance.ShowWarnTipOnChange();
+        }
+        else
+        {
+            changePlayerAi();
+        }
+    }
+
+    /// <summary>
+    /// AI 对局没有服务器上的对手（不发停球请求），本机当房间换人：犯规或没有有效进球换到另一个座位
+    /// （犯规时对手自由球），否则出杆的一方接着打；像服务器那样发换人通知，由各桌的换人处理开始下一杆。
+    /// 输了就结束这一局（赢了由制胜的球进袋后显示）。
+    /// </summary>
+    void changePlayerAi()
+    {
+        if (GameManager.Instance.iLost)
+        {
+            showResult(false);
+            return;
+        }
+        if (GameManager.Instance.iWon)
+        {
+            return;
+        }
+        bool change = GameManager.Instance.changeOperater || GameManager.Instance.wasFault;
+        int mySeat = TableData.Instance.getMySeatId();
+        bool selfNext = (gameControllerScript.CurTurn == 1) != change;
+        TableData.Instance.OperateId = selfNext ? mySeat : 3 - mySeat;
+        game_change_player_notify notify = new game_change_player_notify();
+        notify.WhiteFree = change && GameManager.Instance.faultMessageID != 0;
+        Singleton<EventEngine>.Instance.DispatchEvent(EventID.GAME_CHANGE_PLAYER_NOTIFY, notify);
+    }
+
+    /// <summary>一局结束：收起杆、线和手，停下计时和 AI 的这一杆，显示结果（输了把结果标成输）</summary>
+    void showResult(bool won)
+    {
+        RemoveAiAdjusement();
+        HideHand();
+        HideAllControllers();
+        GameManager.Instance.stopTimer = true;
+        youWonMessage.SetActive(true);
+        if (!won)
+        {
+            youWonMessage.GetComponent<YouWinMessageChangeSprite>().changeSprite();
         }
     }
 

@@ -193,7 +193,25 @@ public partial class GameControllerScript : MonoBehaviour
         Singleton<EventEngine>.Instance.AddEventListener(EventID.NET_MSG_ORONMYOJI_USE_SKILL, OnEvent);
         //刚弹出是散开球局监听
         Singleton<EventEngine>.Instance.AddEventListener(EventID.NET_MSG_CENTERBALL_DISPERSE, OnEvent);
+        foreach (EventID id in mSideJobEvents)
+        {
+            Singleton<EventEngine>.Instance.AddEventListener(id, OnEvent);
+        }
     }
+
+    /// <summary>
+    /// Events OnEvent handles that the list above never subscribed: the opponent's behaviour and
+    /// the disconnect close, the PVE pots, sync, stars, tools and bag, the follow messages.
+    /// </summary>
+    static readonly EventID[] mSideJobEvents =
+    {
+        EventID.ROOM_BEHAVIOR, EventID.CLOSE_DISCONNECT_SUCCESS,
+        EventID.EVENT_GAME_BALL_IN, EventID.EVENT_GAME_HIT_STAR_UPDATE, EventID.EVEVT_GAME_PVE_SYNC_INFO,
+        EventID.EVENT_GAME_PVE_SYNC_CONDITION, EventID.EVENT_GESTURE_TIME_OVER, EventID.EVENT_INFINITE_HISTORY_REFRESH_SCORE,
+        EventID.USE_TOOLS, EventID.EVENT_USE_GATEWAY_TOOL, EventID.EVENT_BAG_UPDATE,
+        EventID.COMM_CHECK_FOLLOWING, EventID.COMM_CHECK_FOLLOWER, EventID.COMM_NEW_FOLLOWER_NOTIFY,
+    };
+
     /// <summary>
     /// 删除事件侦听
     /// </summary>
@@ -248,6 +266,10 @@ public partial class GameControllerScript : MonoBehaviour
         Singleton<EventEngine>.Instance.RemoveEventListener(EventID.NET_MSG_ORONMYOJI_USE_SKILL, OnEvent);
         //刚弹出是散开球局监听
         Singleton<EventEngine>.Instance.RemoveEventListener(EventID.NET_MSG_CENTERBALL_DISPERSE, OnEvent);
+        foreach (EventID id in mSideJobEvents)
+        {
+            Singleton<EventEngine>.Instance.RemoveEventListener(id, OnEvent);
+        }
     }
 
     /// <summary>

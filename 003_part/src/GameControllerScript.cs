@@ -192,7 +192,7 @@ public partial class GameControllerScript : MonoBehaviour
     /// <summary>
     /// 记录当前回合轮次
     /// </summary>
-    protected int currentImage = 0;
+    protected int currentImage = 1;
 
     public int CurTurn => currentImage;
     #endregion

@@ -195,6 +195,8 @@ public class PhysicsSceneController3 : MonoBehaviour
                     }
                 }
 
+                lists.Add(list);
+
                 // Stopping needs at least one loop step, so a ball still at rest right after the
                 // strike is simulated once more before the loop ends.
                 if (end && count > 0){

@@ -320,13 +320,9 @@ public class SpawnBallsScript : MonoBehaviour
         return true;
     }
 
-    /// <summary>球 ballIndex 能放到 pos：在台面范围内，且离其他台面上的球至少两个半径</summary>
+    /// <summary>球 ballIndex 能放到 pos：离其他台面上的球至少两个半径（台面范围由调用方管：斯诺克的置球点在八球的台面外）</summary>
     public bool IfCanMove(int ballIndex, Vector3 pos)
     {
-        if (pos.x < GameUtils.tableBottomX || pos.x > GameUtils.tableTopX || pos.y < GameUtils.tableLeftY || pos.y > GameUtils.tableRightY)
-        {
-            return false;
-        }
         float radius = cueController != null && cueController.radius > 0 ? cueController.radius : whiteBallPrefab.GetComponent<SphereCollider>().radius * whiteBallPrefab.transform.localScale.x;
         for (int i = 0; i < balls.Count; i++)
         {

@@ -2,7 +2,8 @@
 // reads the frames (QualeZo.Package), records every message it receives and answers plainly, so the
 // code that waits for a reply can run. No game rules: a received X_tos is answered with X_toc
 // carrying the fields of the same name, when the schema has an X_toc. Any message can be pushed
-// to the client.
+// to the client. It plays the room's other seat (OtherSeat), and to a watcher it can mirror a
+// recorded match (Mirror).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,6 +33,17 @@ namespace LocalServer
         /// </summary>
         public readonly Dictionary<Type, Func<IMessage, IMessage>> Rules = new Dictionary<Type, Func<IMessage, IMessage>>();
 
+        /// <summary>The room's other seat, played by the stand-in.</summary>
+        public readonly OtherSeat Seat = new OtherSeat();
+
+        /// <summary>
+        /// A recorded match (GameMain's PlayBackData file) sent to each client that connects, as the
+        /// server sends a watched match: the messages at their recorded times, from MirrorDelay after
+        /// the client connects (time for the client to enter the table). Null: none.
+        /// </summary>
+        public List<PlayBackMsg> Mirror;
+        public TimeSpan MirrorDelay = TimeSpan.FromSeconds(2);
+
         public GameServer(int port = 0)
         {
             Dictionary<string, MessageDescriptor> byName = new Dictionary<string, MessageDescriptor>();
@@ -48,6 +60,7 @@ namespace LocalServer
                     Rules[tos.ClrType] = msg => Relay(msg, toc);
                 }
             }
+            Seat.SetRules(Rules);
             mListener = new TcpListener(IPAddress.Loopback, port);
             mListener.Start();
             Port = ((IPEndPoint)mListener.LocalEndpoint).Port;
@@ -136,6 +149,34 @@ namespace LocalServer
                 thread.IsBackground = true;
                 thread.Name = "GameServer client";
                 thread.Start(stream);
+                if (Mirror != null)
+                {
+                    Thread mirror = new Thread(SendMirror);
+                    mirror.IsBackground = true;
+                    mirror.Name = "GameServer mirror";
+                    mirror.Start(stream);
+                }
+            }
+        }
+
+        /// <summary>Sends the recorded match to one client at the recorded times.</summary>
+        void SendMirror(object state)
+        {
+            NetworkStream stream = (NetworkStream)state;
+            DateTime start = DateTime.UtcNow + MirrorDelay;
+            Console.WriteLine("GameServer: mirroring a recorded match of " + Mirror.Count + " messages");
+            foreach (PlayBackMsg data in Mirror)
+            {
+                TimeSpan wait = start + TimeSpan.FromSeconds(data.Time) - DateTime.UtcNow;
+                if (wait > TimeSpan.Zero)
+                {
+                    Thread.Sleep(wait);
+                }
+                if (!stream.CanWrite)
+                {
+                    return;
+                }
+                Send(stream, data.Msg);
             }
         }
 
@@ -176,6 +217,26 @@ namespace LocalServer
                     {
                         Send(stream, reply);
                     }
+                }
+                List<IMessage> shot;
+                foreach (IMessage answer in Seat.Answer(msg, out shot))
+                {
+                    Send(stream, answer);
+                }
+                if (shot != null)
+                {
+                    Thread seat = new Thread(() =>
+                    {
+                        Thread.Sleep(OtherSeat.AimTime);
+                        foreach (IMessage m in shot)
+                        {
+                            Send(stream, m);
+                        }
+                        Seat.Shot();
+                    });
+                    seat.IsBackground = true;
+                    seat.Name = "GameServer seat";
+                    seat.Start();
                 }
             }
             lock (mClients)

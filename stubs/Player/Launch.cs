@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Diagnostics;
+using System.Globalization;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -68,15 +69,62 @@ namespace Player
             {
                 GameEntryAndroid.LogLevelConfig = (QualeZo.LogLevel)Enum.Parse(typeof(QualeZo.LogLevel), settings.Log, true);
             }
+            if (settings.InputFile != null)
+            {
+                ScriptInput(settings.InputFile);
+            }
+        }
+
+        /// <summary>
+        /// A person's moves, one a line, on frames counted from the start: "FRAME down X Y",
+        /// "FRAME move X Y", "FRAME up X Y" (the finger at screen pixel X, Y from the bottom left) and
+        /// "FRAME click PATH" (a tap on the UI object at that hierarchy path, or the end of one).
+        /// Blank lines and lines starting with '#' are skipped.
+        /// </summary>
+        public static void ScriptInput(string file)
+        {
+            string[] lines = File.ReadAllLines(file);
+            for (int i = 0; i < lines.Length; i++)
+            {
+                string line = lines[i].Trim();
+                if (line.Length == 0 || line.StartsWith("#", StringComparison.Ordinal))
+                {
+                    continue;
+                }
+                string[] parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                Input.ScriptedEvent e = new Input.ScriptedEvent { frame = int.Parse(parts[0]), kind = parts[1] };
+                if (e.kind == "click")
+                {
+                    e.path = parts[2].Trim();
+                }
+                else if (e.kind == "down" || e.kind == "move" || e.kind == "up")
+                {
+                    string[] xy = parts[2].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    e.position = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f);
+                }
+                else
+                {
+                    throw new ArgumentException(file + ":" + (i + 1) + ": unknown input " + e.kind);
+                }
+                Input.Script(e);
+            }
         }
 
         /// <summary>
         /// The game server stand-in as its own process on 127.0.0.1; NetService finds it through
-        /// persistent data's server.txt.
+        /// persistent data's server.txt. For a watch mode it mirrors the match recorded last in this
+        /// run folder (persistent/record.bytes, kept by GameMain when a PVP or AI match ends), as the
+        /// server sends a watched match.
         /// </summary>
         Process StartGameServer()
         {
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer", "GameServer.dll") + "\"")
+            string args = "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer", "GameServer.dll") + "\"";
+            string record = Path.Combine(Engine.persistentDataPath, "record.bytes");
+            if (Settings.Mode != null && (Settings.Mode.StartsWith("EMGT_WATCH") || Settings.Mode.StartsWith("TrainWatching")) && File.Exists(record))
+            {
+                args += " 0 \"" + record + "\"";
+            }
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", args)
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,

@@ -20,6 +20,8 @@ namespace Player
         public string Mode;
         /// <summary>The device: android, or ios (the iOS start-up steps).</summary>
         public string Platform = "android";
+        /// <summary>File of scripted input, a person's moves replayed (Launch.ScriptInput); none: no input.</summary>
+        public string InputFile;
 
         public static Settings Parse(string[] args)
         {
@@ -42,6 +44,7 @@ namespace Player
                     case "fresh": s.Fresh = bool.Parse(value); break;
                     case "mode": s.Mode = value; break;
                     case "platform": s.Platform = value.ToLowerInvariant(); break;
+                    case "input": s.InputFile = value; break;
                     default: throw new ArgumentException("unknown setting: " + key);
                 }
             }

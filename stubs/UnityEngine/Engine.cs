@@ -580,11 +580,59 @@ namespace UnityEngine
                 {
                     foreach (System.Text.Json.JsonElement path in doc.RootElement.GetProperty("inactive").EnumerateArray())
                     {
-                        blankRoot.transform.Find(path.GetString()).gameObject.m_ActiveSelf = false;
+                        Declare(scene, blankRoot.transform.Find(path.GetString())).gameObject.m_ActiveSelf = false;
+                    }
+                    System.Text.Json.JsonElement objects;
+                    if (doc.RootElement.TryGetProperty("objects", out objects))
+                    {
+                        LayOut(scene, blankRoot, objects);
                     }
                 }
             }
             SceneManager.RaiseSceneLoaded(new Scene(scene), s_PendingMode);
+        }
+
+        /// <summary>
+        /// The scene data's layout of the few objects a person touches or that place others: each
+        /// at its path, with its local "position", uniform "scale", "tag" and a "box" collider of
+        /// that size.
+        /// </summary>
+        static void LayOut(SceneData scene, GameObject blankRoot, System.Text.Json.JsonElement objects)
+        {
+            foreach (System.Text.Json.JsonElement o in objects.EnumerateArray())
+            {
+                Transform t = Declare(scene, blankRoot.transform.Find(o.GetProperty("path").GetString()));
+                System.Text.Json.JsonElement v;
+                if (o.TryGetProperty("position", out v))
+                {
+                    t.localPosition = new Vector3(v[0].GetSingle(), v[1].GetSingle(), v[2].GetSingle());
+                }
+                if (o.TryGetProperty("scale", out v))
+                {
+                    t.localScale = Vector3.one * v.GetSingle();
+                }
+                if (o.TryGetProperty("tag", out v))
+                {
+                    t.gameObject.tag = v.GetString();
+                }
+                if (o.TryGetProperty("box", out v))
+                {
+                    t.gameObject.AddComponent<BoxCollider>().size = new Vector3(v[0].GetSingle(), v[1].GetSingle(), v[2].GetSingle());
+                }
+            }
+        }
+
+        /// <summary>Each object on the path from the blank root is known to the scene by its name (the first of a name).</summary>
+        static Transform Declare(SceneData scene, Transform t)
+        {
+            for (Transform cur = t; cur != null && cur.parent != null; cur = cur.parent)
+            {
+                if (!scene.declared.ContainsKey(cur.name))
+                {
+                    scene.declared.Add(cur.name, cur);
+                }
+            }
+            return t;
         }
     }
 
@@ -598,6 +646,8 @@ namespace UnityEngine
         public readonly List<GameObject> roots = new List<GameObject>();
         /// <summary>Made with local 3D physics: its bodies move only when its PhysicsScene simulates.</summary>
         public bool localPhysics;
+        /// <summary>The objects the scene's data places (and those on their paths), by name.</summary>
+        public readonly Dictionary<string, Transform> declared = new Dictionary<string, Transform>();
 
         public SceneData(string name, int handle, bool placeholder)
         {

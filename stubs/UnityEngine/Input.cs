@@ -1,7 +1,9 @@
 // Stand-in for the engine's Input (UnityEngine): mouse, touch and keys, fed from a script of input
 // events on given frames (the Player's replay of a person's moves); and the engine's mouse messages
-// (OnMouseDown/Up/Enter/Over/Exit) to the collider under the pointer.
+// (OnMouseDown/Up/Enter/Over/Exit) to the collider under the pointer. A scripted click on a UI
+// object is delivered through the event system as a pointer click.
 using System.Collections.Generic;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
@@ -11,9 +13,11 @@ namespace UnityEngine
         public struct ScriptedEvent
         {
             public int frame;
-            public string kind; // "down", "move", "up", "keydown", "keyup"
+            public string kind; // "down", "move", "up", "keydown", "keyup", "click"
             public Vector3 position;
             public KeyCode key;
+            /// <summary>For "click": the hierarchy path of the object clicked (the whole path in the loaded scenes, or its end).</summary>
+            public string path;
         }
 
         static readonly List<ScriptedEvent> s_Script = new List<ScriptedEvent>();
@@ -165,8 +169,40 @@ namespace UnityEngine
                     case "keyup":
                         s_Keys.Remove(e.key);
                         break;
+                    case "click":
+                        Click(e.path);
+                        break;
                 }
             }
+        }
+
+        /// <summary>
+        /// A person taps a UI object: the first active object in the loaded scenes whose hierarchy
+        /// path is, or ends with, the given path gets a pointer click through the event system.
+        /// </summary>
+        static void Click(string path)
+        {
+            foreach (GameObject go in Engine.AllSceneObjects())
+            {
+                if (go.activeInHierarchy && EndsWithPath(go.transform, path.Split('/')))
+                {
+                    ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+                    return;
+                }
+            }
+            Debug.LogError("Input: no active object at " + path + " to click");
+        }
+
+        static bool EndsWithPath(Transform t, string[] names)
+        {
+            for (int i = names.Length - 1; i >= 0; i--, t = t.parent)
+            {
+                if (t == null || t.name != names[i])
+                {
+                    return false;
+                }
+            }
+            return true;
         }
     }
 }

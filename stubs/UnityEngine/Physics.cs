@@ -1,5 +1,6 @@
 // Stand-in for the engine's physics (UnityEngine): plain. A Rigidbody moves by its velocity and
-// slows by its drag each fixed step and sleeps below the engine's threshold; there is no collision
+// slows by its drag and by the friction of its collider's material (as if resting on the table)
+// each fixed step and sleeps below the engine's threshold; there is no collision
 // solving and no collision message is sent (a test calls OnCollisionEnter itself, with a Collision
 // it builds). Raycast and SphereCast are real against sphere colliders and axis-aligned box
 // colliders. A scene made with local physics is stepped only through its PhysicsScene. 2D colliders
@@ -131,6 +132,7 @@ namespace UnityEngine
             }
             velocity *= Mathf.Clamp01(1f - drag * dt);
             angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
+            SlowByFriction(dt);
             if (angularVelocity.magnitude > maxAngularVelocity)
             {
                 angularVelocity = angularVelocity.normalized * maxAngularVelocity;
@@ -144,6 +146,32 @@ namespace UnityEngine
             if (energy < sleepThreshold)
             {
                 Sleep();
+            }
+        }
+
+        /// <summary>The engine's gravity (magnitude); friction is reckoned with it.</summary>
+        const float Gravity = 9.81f;
+
+        /// <summary>
+        /// As if resting on a surface (the table), the friction of its collider's material slows the
+        /// body: dynamicFriction × g against its motion and, on a sphere, that force's torque
+        /// against its spin (5/2 × μg / r for a solid ball), each down to a stop. A body without an
+        /// enabled collider has no friction.
+        /// </summary>
+        void SlowByFriction(float dt)
+        {
+            Collider c = gameObject.GetComponentNoCreate(typeof(Collider)) as Collider;
+            if (c == null || !c.enabled)
+            {
+                return;
+            }
+            float slow = c.dynamicFriction * Gravity * dt;
+            velocity = velocity.magnitude > slow ? velocity - velocity.normalized * slow : Vector3.zero;
+            SphereCollider sphere = c as SphereCollider;
+            if (sphere != null && sphere.worldRadius > 0f)
+            {
+                float spin = 2.5f * slow / sphere.worldRadius;
+                angularVelocity = angularVelocity.magnitude > spin ? angularVelocity - angularVelocity.normalized * spin : Vector3.zero;
             }
         }
     }
@@ -181,6 +209,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Dynamic friction of its material (the engine's default material's, 0.6, when it has none).</summary>
+        internal float dynamicFriction
+        {
+            get { return m_Material != null ? m_Material.dynamicFriction : 0.6f; }
+        }
+
         /// <summary>Where a sphere of the radius moving along the ray first touches this collider, within maxDistance; false if it never does or touches it at the start.</summary>
         internal virtual bool Cast(Ray ray, float radius, float maxDistance, out RaycastHit hit)
         {
@@ -194,6 +228,16 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
         public Vector3 center = Vector3.zero;
+
+        /// <summary>The radius in world units: scaled by the largest scale axis.</summary>
+        internal float worldRadius
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+            }
+        }
 
         internal override bool Cast(Ray ray, float castRadius, float maxDistance, out RaycastHit hit)
         {
@@ -263,8 +307,10 @@ namespace UnityEngine
                     lo = a;
                 }
             }
+            // Within a rounding error: a ray's lowest gap is 0 anywhere inside the box, and the
+            // search may stop just past the box's far side.
             float low = (lo + hi) * 0.5f;
-            if (Gap(o + d * low, c, half) > castRadius)
+            if (Gap(o + d * low, c, half) > castRadius + 1e-4f)
             {
                 return false;
             }

@@ -132,7 +132,10 @@ namespace UnityEngine
             {
                 if (m_Materials == null)
                 {
-                    m_Materials = new[] { new Material(Shader.Find("Standard")) };
+                    // A particle renderer has two slots, as in the engine: its material and its trail material.
+                    m_Materials = this is ParticleSystemRenderer
+                        ? new[] { new Material(Shader.Find("Standard")), new Material(Shader.Find("Standard")) }
+                        : new[] { new Material(Shader.Find("Standard")) };
                 }
                 return m_Materials;
             }

@@ -196,7 +196,7 @@ namespace UnityEngine
                     {
                         return null;
                     }
-                    next = ClaimFromSceneRoot(cur, part);
+                    next = ClaimFromSceneRoot(cur, part) ?? DeclaredInScene(cur, part);
                 }
                 if (next == null)
                 {
@@ -234,6 +234,21 @@ namespace UnityEngine
                     sibling.SetParentInternal(cur, -1);
                     return sibling;
                 }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Under a placeholder scene's blank root, a name that the scene's data placed deeper (its
+        /// layout, "&lt;scene&gt;.json") stands for that object, so a lookup by the bare name finds it.
+        /// </summary>
+        static Transform DeclaredInScene(Transform cur, string part)
+        {
+            SceneData scene = cur.gameObject.m_Scene;
+            Transform t;
+            if (cur.m_Parent == null && scene != null && scene.placeholder && scene.declared.TryGetValue(part, out t) && t != null)
+            {
+                return t;
             }
             return null;
         }

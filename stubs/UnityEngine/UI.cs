@@ -80,7 +80,14 @@ namespace UnityEngine.UI
 
         public Sprite sprite;
         public Sprite overrideSprite;
-        public float fillAmount = 1f;
+        float m_FillAmount = 1f;
+
+        /// <summary>As the engine: kept within 0..1.</summary>
+        public float fillAmount
+        {
+            get { return m_FillAmount; }
+            set { m_FillAmount = Mathf.Clamp01(value); }
+        }
         public Type type;
 
         protected Image()

@@ -18,10 +18,11 @@ namespace GameTests
         public readonly List<string> Log = new List<string>();
         public bool InitComplete;
 
-        public MatchRun(string mode)
+        /// <param name="dir">persistent data, kept from an earlier run (a record); none: a new folder</param>
+        public MatchRun(string mode, string dir = null)
         {
             Engine.Reset();
-            string dir = Path.Combine(Path.GetTempPath(), "match-" + Guid.NewGuid().ToString("N"));
+            dir = dir ?? Path.Combine(Path.GetTempPath(), "match-" + Guid.NewGuid().ToString("N"));
             CopyTables(Path.Combine(dir, "res", "table"));
             Engine.persistentDataPath = dir;
             Engine.scenesPath = Path.Combine(AppContext.BaseDirectory, "Scenes");
@@ -58,13 +59,17 @@ namespace GameTests
             Engine.Resetting += ResetSingletons;
         }
 
-        /// <summary>Each Singleton of the game's types starts anew, as in a new process.</summary>
+        /// <summary>Each Singleton (and SingletonMono) of the game's types starts anew, as in a new process.</summary>
         static void ResetSingletons()
         {
             foreach (Assembly a in new[] { typeof(EventEngine).Assembly, typeof(GameManager).Assembly, typeof(TableInit).Assembly })
             {
                 foreach (Type t in a.GetTypes())
                 {
+                    if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(SingletonMono<>))
+                    {
+                        t.BaseType.GetField("mInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+                    }
                     if (t.IsAbstract || t.IsGenericTypeDefinition || t.IsValueType || t.GetConstructor(Type.EmptyTypes) == null)
                     {
                         continue;
@@ -80,7 +85,7 @@ namespace GameTests
             Directory.CreateDirectory(target);
             foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "table")))
             {
-                File.Copy(file, Path.Combine(target, Path.GetFileName(file)));
+                File.Copy(file, Path.Combine(target, Path.GetFileName(file)), true);
             }
         }
 

@@ -100,6 +100,8 @@ public class GameManager
         { "MODE_9BALL_PVP", (GameModeType.EMGT_ONLINE_NINE, MatchKind.Pvp) },
         { "MODE_9BALL_AI", (GameModeType.EMGT_ONLINE_NINE, MatchKind.Ai) },
         { "TRAINING", (GameModeType.EMGT_ONLINE, MatchKind.Practice) },
+        // 斯诺克的练习场（大厅的名字不在本项目里，取 TRAINING 加桌名）
+        { "TRAINING_SNK", (GameModeType.EMGT_ONLINE_SNK, MatchKind.Practice) },
         { "Preview", (GameModeType.EMGT_ONLINE, MatchKind.Preview) },
         { "PveGame", (GameModeType.EMGT_ONLINE, MatchKind.Pve) },
         { "PveAI", (GameModeType.EMGT_ONLINE, MatchKind.PveAi) },

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using QualeZo;
 using UnityEngine;
@@ -39,7 +40,7 @@ namespace GameMain
 
         /// <summary>
         /// 像大厅进房间那样备好桌台数据：第一个房间的配置，两个座位。自己坐 1 号座位先开球，
-        /// 对手坐 2 号；观战和回放时两个座位都是别人，自己不入座。
+        /// 对手坐 2 号；观战和回放时两个座位都是别人，自己不入座。回放桌摆好后放最近录完的一局。
         /// </summary>
         public static void EnterRoom()
         {
@@ -54,6 +55,26 @@ namespace GameMain
                 : new s_room_seat { Userid = OpponentId + 1, Nick = "Player" });
             table.Seats.Add(new s_room_seat { Userid = OpponentId, Nick = GameManager.Instance.AIMode ? "AI" : "Opponent" });
             table.OperateId = 1;
+            // 先开球的是房主：摆球并把球位发给对手
+            GameManager.Instance.roomOwner = seated;
+            if (GameManager.Instance.isReplay)
+            {
+                Singleton<EventEngine>.Instance.AddEventListener(EventID.GameInitComplete, PlayRecord);
+            }
+        }
+
+        /// <summary>回放桌摆好后从头放最近录完的一局（PlayBackData.CurTotalRecordMsg）；没有录像时桌上什么也不放</summary>
+        static void PlayRecord(object nEventID, object content)
+        {
+            Singleton<EventEngine>.Instance.RemoveEventListener(EventID.GameInitComplete, PlayRecord);
+            List<PlayBackMsg> record = PlayBackData.Instance.CurTotalRecordMsg.Datas;
+            if (record.Count == 0)
+            {
+                Log.Warning("HallStandIn: no record to play");
+                return;
+            }
+            Log.Info("HallStandIn: playing the record, " + record.Count + " messages");
+            RecordPlayMsgManager.Instance.StartPlayMsg(new List<PlayBackMsg>(record));
         }
 
         /// <summary>对手的用户 id</summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Google.Protobuf;
 using QualeZo;
 using UnityEngine;
@@ -26,13 +27,29 @@ namespace GameMain
     /// <summary>
     /// 录像数据：对局中把对手收到的消息（发给客户端的形式）依次记进 m_messageList，
     /// 第一条消息的时刻为录像的 0 秒。ResetData 结束这一局的录像，它成为 CurTotalRecordMsg，
-    /// 重播放的就是它。
+    /// 重播放的就是它；它也存进 persistent data 的 record.bytes，以后启动时（回放桌）从那里读回。
     /// </summary>
     public class PlayBackData
     {
+        public const string RecordFile = "record.bytes";
+
         public static PlayBackData Instance
         {
             get { return Singleton<PlayBackData>.Instance; }
+        }
+
+        public PlayBackData()
+        {
+            string path = RecordPath;
+            if (File.Exists(path))
+            {
+                CurTotalRecordMsg.Datas.AddRange(Load(path));
+            }
+        }
+
+        static string RecordPath
+        {
+            get { return Path.Combine(Application.persistentDataPath, RecordFile); }
         }
 
         /// <summary>正在录的这一局</summary>
@@ -63,8 +80,45 @@ namespace GameMain
             if (m_messageList.Datas.Count > 0)
             {
                 CurTotalRecordMsg = m_messageList;
+                Save(RecordPath, CurTotalRecordMsg.Datas);
             }
             m_messageList = new PlayBackMsgList();
+        }
+
+        /// <summary>录像文件：每条消息依次为时刻、消息名、消息号、消息体长度和消息体</summary>
+        public static void Save(string path, List<PlayBackMsg> datas)
+        {
+            using (BinaryWriter writer = new BinaryWriter(File.Create(path)))
+            {
+                foreach (PlayBackMsg data in datas)
+                {
+                    byte[] body = data.Msg.ToByteArray();
+                    writer.Write(data.Time);
+                    writer.Write(data.TocName);
+                    writer.Write(NetMsgTable.CmdOf(data.Msg.Descriptor));
+                    writer.Write(body.Length);
+                    writer.Write(body);
+                }
+            }
+        }
+
+        /// <summary>读回 Save 存的录像</summary>
+        public static List<PlayBackMsg> Load(string path)
+        {
+            List<PlayBackMsg> datas = new List<PlayBackMsg>();
+            using (BinaryReader reader = new BinaryReader(File.OpenRead(path)))
+            {
+                while (reader.BaseStream.Position < reader.BaseStream.Length)
+                {
+                    PlayBackMsg data = new PlayBackMsg();
+                    data.Time = reader.ReadSingle();
+                    data.TocName = reader.ReadString();
+                    int cmd = reader.ReadInt32();
+                    data.Msg = NetMsgTable.Parse(cmd, reader.ReadBytes(reader.ReadInt32()));
+                    datas.Add(data);
+                }
+            }
+            return datas;
         }
     }
 }

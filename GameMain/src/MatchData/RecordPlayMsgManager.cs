@@ -31,6 +31,7 @@ namespace GameMain
     /// 播放录像：按每条消息记下的时刻（离录像开始的秒数，在帧时钟上）依次把它交给 NetService，
     /// 当作从服务器收到的消息，由 NetService 按它对收到的消息用的事件 id 经 EventEngine 派发，
     /// 和对局中收到时一样。同一帧到时的消息按录下的先后派发；一帧内的误差（千分之一秒）算作到时。
+    /// 回放桌上放完最后一条就打开桌上的结果提示，它在回放模式下弹出"回放结束"（退出或重播）。
     /// </summary>
     public class RecordPlayMsgManager : SingletonMono<RecordPlayMsgManager>
     {
@@ -75,7 +76,21 @@ namespace GameMain
             if (mDatas == datas && datas != null && mNext >= datas.Count)
             {
                 mDatas = null;
+                ShowEnd();
             }
+        }
+
+        /// <summary>放完了：打开结果提示 UICanvas/YouWinMessage。重播后再放完也要弹出，所以开着的先关上</summary>
+        void ShowEnd()
+        {
+            GameObject canvas = GameObject.Find("UICanvas");
+            if (!GameManager.Instance.isReplay || canvas == null)
+            {
+                return;
+            }
+            GameObject end = canvas.transform.Find("YouWinMessage").gameObject;
+            end.SetActive(false);
+            end.SetActive(true);
         }
     }
 }

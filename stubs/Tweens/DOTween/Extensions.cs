@@ -105,9 +105,10 @@ namespace DG.Tweening
             return t;
         }
 
+        /// <summary>A null tween is let go, as the plug-in does (it only warns).</summary>
         public static void Kill(this Tween t)
         {
-            if (t.m_Active)
+            if (t != null && t.m_Active)
             {
                 t.DoKill();
             }
