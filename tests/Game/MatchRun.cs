@@ -80,7 +80,7 @@ namespace GameTests
             }
         }
 
-        static void CopyTables(string target)
+        internal static void CopyTables(string target)
         {
             Directory.CreateDirectory(target);
             foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "table")))

@@ -134,6 +134,8 @@ namespace GameTests
             string dir = Path.Combine(Path.GetTempPath(), "hall_" + Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
             Engine.persistentDataPath = dir;
+            MatchRun.CopyTables(Path.Combine(dir, "res", "table"));
+            Config.TableManager.Instance.Load();
             List<object> got = new List<object>();
             EventCallback listener = (id, content) => got.Add(content);
             EventEngine.Instance.AddEventListener(EventID.GameModeChanged, listener);
