@@ -2,9 +2,10 @@
 // and breaks (GameMain's HallStandIn seats it there); the stand-in sits in seat 2. No game rules:
 // after each ball stop the turn passes to the other seat, and on its own turn seat 2 plays the
 // client's last shot back as its own (the first-power message and the ball frames, in the form the
-// opponent receives them), a moment after the turn came to it, as a player aims first. It keeps no score and no table: a snooker turn change carries 0 to 0,
-// a full table and a red to aim at. The room also answers for itself where the plain relay would not: the turn time asked for
-// at the start, and the seat that quits.
+// opponent receives them), a moment after the turn came to it, as a player aims first. It keeps no
+// score and no table: a snooker turn change carries 0 to 0, a full table and a red to aim at. The
+// room also answers for itself where the plain relay would not: the turn time asked for at the
+// start, and the seat that quits.
 using System;
 using System.Collections.Generic;
 using Google.Protobuf;
@@ -35,18 +36,6 @@ namespace LocalServer
         List<IMessage> mShot;
         /// <summary>The client's last whole shot.</summary>
         List<IMessage> mLastShot = new List<IMessage>();
-
-        /// <summary>The seat that shoots now.</summary>
-        public int Operate
-        {
-            get
-            {
-                lock (mLock)
-                {
-                    return mOperate;
-                }
-            }
-        }
 
         /// <summary>Answers the room gives instead of the plain relay.</summary>
         public void SetRules(Dictionary<Type, Func<IMessage, IMessage>> rules)
