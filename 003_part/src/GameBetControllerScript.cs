@@ -428,7 +428,7 @@ public class GameBetControllerScript : MonoBehaviour
 			else
 			{
 				//机器人模式
-				CancelInvoke("robotRejectBetBet");
+				CancelInvoke("robotRejectBet");
 				// Bot matches send nothing to the server; after 3 seconds the bot always declines.
 				Invoke("robotRejectBet",3);
 				

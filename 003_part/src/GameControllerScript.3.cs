@@ -193,17 +193,16 @@ public partial class GameControllerScript : MonoBehaviour
         Singleton<EventEngine>.Instance.AddEventListener(EventID.NET_MSG_ORONMYOJI_USE_SKILL, OnEvent);
         //刚弹出是散开球局监听
         Singleton<EventEngine>.Instance.AddEventListener(EventID.NET_MSG_CENTERBALL_DISPERSE, OnEvent);
-        foreach (EventID id in mSideJobEvents)
+        foreach (EventID id in mOtherHandledEvents)
         {
             Singleton<EventEngine>.Instance.AddEventListener(id, OnEvent);
         }
     }
 
     /// <summary>
-    /// Events OnEvent handles that the list above never subscribed: the opponent's behaviour and
-    /// the disconnect close, the PVE pots, sync, stars, tools and bag, the follow messages.
+    /// OnEvent 处理、上面没有注册的事件：对手行为和断线关闭，闯关进球、同步、星级、道具和背包，关注消息
     /// </summary>
-    static readonly EventID[] mSideJobEvents =
+    static readonly EventID[] mOtherHandledEvents =
     {
         EventID.ROOM_BEHAVIOR, EventID.CLOSE_DISCONNECT_SUCCESS,
         EventID.EVENT_GAME_BALL_IN, EventID.EVENT_GAME_HIT_STAR_UPDATE, EventID.EVEVT_GAME_PVE_SYNC_INFO,
@@ -266,7 +265,7 @@ public partial class GameControllerScript : MonoBehaviour
         Singleton<EventEngine>.Instance.RemoveEventListener(EventID.NET_MSG_ORONMYOJI_USE_SKILL, OnEvent);
         //刚弹出是散开球局监听
         Singleton<EventEngine>.Instance.RemoveEventListener(EventID.NET_MSG_CENTERBALL_DISPERSE, OnEvent);
-        foreach (EventID id in mSideJobEvents)
+        foreach (EventID id in mOtherHandledEvents)
         {
             Singleton<EventEngine>.Instance.RemoveEventListener(id, OnEvent);
         }
