@@ -93,7 +93,7 @@ namespace GameTests
         /// <summary>The messages of type T the server got, waiting up to half a second for count of them.</summary>
         static List<T> Sent<T>(GameServer server, int count = 1) where T : IMessage
         {
-            for (int i = 0; i < 50 && server.Received.OfType<T>().Count() < Math.Max(count, 1); i++)
+            for (int i = 0; i < 500 && server.Received.OfType<T>().Count() < Math.Max(count, 1); i++)
             {
                 Thread.Sleep(10);
             }

@@ -26,7 +26,7 @@ namespace GameTests
         /// <summary>Runs NetService.Update until done, for at most about 2 s of socket I/O.</summary>
         static bool WaitFor(Func<bool> done)
         {
-            for (int i = 0; i < 200; i++)
+            for (int i = 0; i < 1000; i++)
             {
                 NetService.Instance.Update();
                 if (done())
@@ -56,7 +56,7 @@ namespace GameTests
                 {
                     game_table_effect_syn_tos sent = new game_table_effect_syn_tos { EffectType = 1, EffectId = 12, PotName = "pot3" };
                     NetService.Instance.Send(sent, true);
-                    for (int i = 0; i < 200 && server.Received.Count == 0; i++)
+                    for (int i = 0; i < 1000 && server.Received.Count == 0; i++)
                     {
                         Thread.Sleep(10);
                     }

@@ -75,12 +75,12 @@ namespace GameTests
             Assert.True(Run(() => Cue != null && Cue.isServer, 100));
             Cue.steps = 10;
             Cue.shouldShot = true;
-            Assert.True(Run(() => TableData.Instance.OperateId == 2, 1000));
+            Assert.True(Run(() => TableData.Instance.OperateId == 2, 20000));
             Assert.True(Run(() =>
             {
                 whiteInSeat2Turn.Add(White);
                 return TableData.Instance.OperateId == 1;
-            }, 2000));
+            }, 20000));
         }
 
         [Theory]

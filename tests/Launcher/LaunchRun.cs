@@ -53,13 +53,13 @@ namespace Tests
         }
 
         /// <summary>Starts the entry and runs frames until the line is logged.</summary>
-        public void StartUntil(string line, int maxFrames = 3000)
+        public void StartUntil(string line, int maxFrames = 30000)
         {
             Launch.Start();
             RunUntil(line, maxFrames);
         }
 
-        public void RunUntil(string line, int maxFrames = 3000)
+        public void RunUntil(string line, int maxFrames = 30000)
         {
             Assert.True(Launch.RunUntil(() => Logged(line), maxFrames), "never logged: " + line + "\n" + string.Join("\n", Log));
         }

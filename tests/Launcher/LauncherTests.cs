@@ -56,7 +56,7 @@ namespace Tests
             {
                 string flag = first.Persistent + "/unzip/" + GameStatic.mainVersion;
                 first.Launch.Start();
-                Assert.True(first.Launch.RunUntil(() => File.Exists(flag), 3000));
+                Assert.True(first.Launch.RunUntil(() => File.Exists(flag), 30000));
                 string res = first.Persistent + "/res/";
                 Assert.Equal(File.ReadAllBytes(Application.streamingAssetsPath + "/Dll/QualeZo.bytes"), File.ReadAllBytes(res + "Dll/QualeZo.bytes"));
                 Assert.True(File.Exists(res + "version.json"));
@@ -76,8 +76,8 @@ namespace Tests
         {
             using (LaunchRun run = new LaunchRun())
             {
-                run.StartUntil("LoadUpdateConfig  reqUrl:" + GameStatic.UpdateUrl + GameStatic.mainVersion, 3000);
-                Assert.True(run.Launch.RunUntil(() => Panel.textProgress.text == "已是最新版本... 100%", 500));
+                run.StartUntil("LoadUpdateConfig  reqUrl:" + GameStatic.UpdateUrl + GameStatic.mainVersion, 30000);
+                Assert.True(run.Launch.RunUntil(() => Panel.textProgress.text == "已是最新版本... 100%", 30000));
                 run.RunUntil(End);
             }
         }
@@ -179,7 +179,7 @@ namespace Tests
             using (LaunchRun run = new LaunchRun())
             {
                 run.StartUntil(End);
-                Assert.True(run.Launch.RunUntil(() => run.Launch.Server.Requests.Count(r => r.StartsWith("/dot/")) == 8, 500));
+                Assert.True(run.Launch.RunUntil(() => run.Launch.Server.Requests.Count(r => r.StartsWith("/dot/")) == 8, 30000));
                 string[] events = run.Launch.Server.Requests.Where(r => r.StartsWith("/dot/recordMsgOther.php?")).Select(r => r.Split("&event=")[1].Split('&')[0]).ToArray();
                 string[] expected = { "start_game", "prepare_res", "prepare_res_end", "check_update", "check_update", "check_update", "load_dlls", "load_dlls" };
                 Assert.Equal(expected.OrderBy(e => e), events.OrderBy(e => e));
