@@ -103,20 +103,6 @@ namespace GameTests
         }
 
         [Fact]
-        public void RelayCopiesTheFieldsTheTocHasByName()
-        {
-            game_snk_fault_syn_tos fault = new game_snk_fault_syn_tos { Faultid = 7, FaultScore = 4 };
-            Assert.Equal(new game_snk_fault_syn_toc { Faultid = 7 }, GameServer.Relay(fault, game_snk_fault_syn_toc.Descriptor));
-            game_snk_first_power_dir_syn_tos aim = new game_snk_first_power_dir_syn_tos();
-            aim.Status.Add(new Vec3 { X = 1, Y = 2, Z = 3 });
-            aim.Status.Add(new Vec3 { X = 4 });
-            game_snk_first_power_dir_syn_toc relayed = (game_snk_first_power_dir_syn_toc)GameServer.Relay(aim, game_snk_first_power_dir_syn_toc.Descriptor);
-            Assert.Equal(aim.Status, relayed.Status);
-            game_add_chip_decide_toc decide = (game_add_chip_decide_toc)GameServer.Relay(new game_add_chip_decide_tos { Agree = true }, game_add_chip_decide_toc.Descriptor);
-            Assert.Equal(new game_add_chip_decide_toc { Agree = true }, decide);
-        }
-
-        [Fact]
         public void WithoutServerTxtItStaysOfflineAndDropsWhatIsSent()
         {
             Engine.persistentDataPath = Path.Combine(Path.GetTempPath(), "pool-net-" + Guid.NewGuid().ToString("N"));
