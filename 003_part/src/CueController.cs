@@ -362,6 +362,22 @@ public class CueController : MonoBehaviour
     }
 
     /// <summary>服务器换人：轮到自己就摆好白球（自由球时拿在手上）开始这一杆，否则等对手出杆</summary>
+    /// <summary>轮到自己：没有默认提示时报开球，有时报对方犯规</summary>
+    void announceOwnTurn()
+    {
+        if (!GameManager.Instance.IsInPlayDefultMsg)
+        {
+            if (GameManager.Instance.myLink == 0)
+            {
+                GameBroadcastController.Instance.DispatchEventEffectSelf(EBroadcastEffect.SELFSTART, false);
+            }
+        }
+        else
+        {
+            doHandleFault(GameBroadcastController.Instance.OppoFault(), true, false);
+        }
+    }
+
     void onChangePlayer(game_change_player_notify proto)
     {
         if (GameManager.Instance.NotCallPotClickShotNum > 0)
@@ -375,17 +391,7 @@ public class CueController : MonoBehaviour
         {
             if (self)
             {
-                if (!GameManager.Instance.IsInPlayDefultMsg)
-                {
-                    if (GameManager.Instance.myLink == 0)
-                    {
-                        GameBroadcastController.Instance.DispatchEventEffectSelf(EBroadcastEffect.SELFSTART, false);
-                    }
-                }
-                else
-                {
-                    doHandleFault(GameBroadcastController.Instance.OppoFault(), true, false);
-                }
+                announceOwnTurn();
                 GameManager.Instance.ownSolids = GameManager.Instance.offlinePlayer1OwnSolid;
                 GameManager.Instance.offlinePlayerTurn = 1;
                 if (!GameManager.Instance.iWon && !GameManager.Instance.iLost)
@@ -421,17 +427,7 @@ public class CueController : MonoBehaviour
             }
             if (self)
             {
-                if (!GameManager.Instance.IsInPlayDefultMsg)
-                {
-                    if (GameManager.Instance.myLink == 0)
-                    {
-                        GameBroadcastController.Instance.DispatchEventEffectSelf(EBroadcastEffect.SELFSTART, false);
-                    }
-                }
-                else
-                {
-                    doHandleFault(GameBroadcastController.Instance.OppoFault(), true, false);
-                }
+                announceOwnTurn();
                 if (proto.WhiteFree)
                 {
                     showHand();

@@ -19,11 +19,7 @@ namespace GameTests
         {
             string dir = Path.Combine(Path.GetTempPath(), "pool-config-" + Guid.NewGuid().ToString("N"));
             string tableDir = Path.Combine(dir, "res", "table");
-            Directory.CreateDirectory(tableDir);
-            foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "table")))
-            {
-                File.Copy(file, Path.Combine(tableDir, Path.GetFileName(file)));
-            }
+            MatchRun.CopyTables(tableDir);
             Engine.persistentDataPath = dir;
             TableManager.Instance.Load();
             return tableDir;

@@ -28,11 +28,7 @@ namespace GameTests
             Engine.Reset();
             string dir = Path.Combine(Path.GetTempPath(), "pool-8ball-" + Guid.NewGuid().ToString("N"));
             string tableDir = Path.Combine(dir, "res", "table");
-            Directory.CreateDirectory(tableDir);
-            foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "table")))
-            {
-                File.Copy(file, Path.Combine(tableDir, Path.GetFileName(file)));
-            }
+            MatchRun.CopyTables(tableDir);
             Engine.persistentDataPath = dir;
             TableManager.Instance.Load();
             GameManager.Instance.resetAllData();
