@@ -28,8 +28,7 @@ public enum EBroadcastMessage
 }
 
 /// <summary>
-/// Effect codes with gaps (19, 22–25, 29, 31–32, 39); new entries must not reuse a number that is
-/// already in use.
+/// Effect codes with gaps (19, 32, 39); new entries must not reuse a number that is already in use.
 /// </summary>
 public enum EBroadcastEffect
 {

@@ -87,7 +87,6 @@ namespace GameMain
         LightCycleVisible,
         MOUSE_DOWN,
         MOUSE_UP,
-        NET_MESSAGE,
         NET_MSG_BET_RESULT,
         NET_MSG_BROADCAST_GAME_ROUND_START,
         NET_MSG_BROADCAST_GET_CUPSCORE,
@@ -211,5 +210,7 @@ namespace GameMain
         game_snk_yield_ball_toc,
         game_stop_ball_timeout_notify,
         game_sync_poted_toc,
+        // 人机局里电脑的聊天消息以 NET_MESSAGE 发出，聊天界面按 SendAIMsg 接收
+        NET_MESSAGE = SendAIMsg,
     }
 }

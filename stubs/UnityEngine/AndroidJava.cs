@@ -38,17 +38,6 @@ namespace UnityEngine
             Trace("Call", m_ClassName, methodName, args);
         }
 
-        public T Call<T>(string methodName, params object[] args)
-        {
-            Trace("Call", m_ClassName, methodName, args);
-            return Blank<T>(m_ClassName, methodName);
-        }
-
-        public void CallStatic(string methodName, params object[] args)
-        {
-            Trace("CallStatic", m_ClassName, methodName, args);
-        }
-
         public T CallStatic<T>(string methodName, params object[] args)
         {
             Trace("CallStatic", m_ClassName, methodName, args);

@@ -38,21 +38,6 @@ namespace UnityEngine
             get { return new Color(0f, 0f, 0f, 1f); }
         }
 
-        public static Color clear
-        {
-            get { return new Color(0f, 0f, 0f, 0f); }
-        }
-
-        public static Color red
-        {
-            get { return new Color(1f, 0f, 0f, 1f); }
-        }
-
-        public static Color green
-        {
-            get { return new Color(0f, 1f, 0f, 1f); }
-        }
-
         // Same rule as the engine: compared as 4-vectors, squared distance below kEpsilon^2.
         public static bool operator ==(Color lhs, Color rhs)
         {

@@ -406,11 +406,6 @@ namespace UnityEngine
             s_Invokes.RemoveAll(e => e.target == (object)target && (method == null || e.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return s_Invokes.Any(e => e.target == (object)target && e.method == method);
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeEntry e in s_Invokes.OrderBy(x => x.due).ToArray())
@@ -530,11 +525,6 @@ namespace UnityEngine
             SceneData s = new SceneData(name, s_NextHandle++, false);
             s_Scenes.Add(s);
             return s;
-        }
-
-        internal static void SetActiveScene(SceneData s)
-        {
-            s_ActiveScene = s;
         }
 
         internal static SceneData FindScene(string name)

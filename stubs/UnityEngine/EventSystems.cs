@@ -118,16 +118,6 @@ namespace UnityEngine.EventSystems
             get { return (h, d) => h.OnPointerClick((PointerEventData)d); }
         }
 
-        public static EventFunction<IDragHandler> dragHandler
-        {
-            get { return (h, d) => h.OnDrag((PointerEventData)d); }
-        }
-
-        public static EventFunction<IEndDragHandler> endDragHandler
-        {
-            get { return (h, d) => h.OnEndDrag((PointerEventData)d); }
-        }
-
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             bool handled = false;

@@ -10,8 +10,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public abstract class UnityEventBase
@@ -22,11 +20,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string methodName)
         {
             m_Persistent.Add(new KeyValuePair<Object, string>(target, methodName));
-        }
-
-        public int GetPersistentEventCount()
-        {
-            return m_Persistent.Count;
         }
 
         public abstract void RemoveAllListeners();
@@ -86,42 +79,6 @@ namespace UnityEngine.Events
                 try
                 {
                     call();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
-        }
-    }
-
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call)
-        {
-            m_Calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            m_Calls.Remove(call);
-        }
-
-        public override void RemoveAllListeners()
-        {
-            m_Calls.Clear();
-        }
-
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent(new object[] { arg0 });
-            foreach (UnityAction<T0> call in m_Calls.ToArray())
-            {
-                try
-                {
-                    call(arg0);
                 }
                 catch (Exception e)
                 {

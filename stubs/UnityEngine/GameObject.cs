@@ -59,11 +59,6 @@ namespace UnityEngine
             set { m_Tag = value; }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return m_Tag == tag;
-        }
-
         public bool activeSelf
         {
             get { return m_ActiveSelf; }
@@ -84,15 +79,6 @@ namespace UnityEngine
                     return m_Scene != null && m_Scene.isLoaded;
                 }
                 return p.gameObject.activeInHierarchy;
-            }
-        }
-
-        public Scene scene
-        {
-            get
-            {
-                SceneData root = m_Transform.root.gameObject.m_Scene;
-                return new Scene(root);
             }
         }
 
@@ -191,12 +177,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
+                if (GetComponentNoCreate(req.m_Type0) == null)
                 {
-                    if (t != null && GetComponentNoCreate(t) == null)
-                    {
-                        AddComponent(t);
-                    }
+                    AddComponent(req.m_Type0);
                 }
             }
             Component c = CreateComponent(componentType);
@@ -285,19 +268,6 @@ namespace UnityEngine
         {
             T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.parent)
-            {
-                Component c = t.gameObject.GetComponentNoCreate(typeof(T));
-                if (c != null)
-                {
-                    return (T)(object)c;
-                }
-            }
-            return default(T);
         }
 
         public T[] GetComponentsInChildren<T>()

@@ -50,32 +50,6 @@ namespace UnityEngine
                 m_Height = value.y;
             }
         }
-
-        public Vector2 position
-        {
-            get { return new Vector2(m_XMin, m_YMin); }
-            set
-            {
-                m_XMin = value.x;
-                m_YMin = value.y;
-            }
-        }
-
-        public Vector2 center
-        {
-            get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); }
-            set
-            {
-                m_XMin = value.x - m_Width / 2f;
-                m_YMin = value.y - m_Height / 2f;
-            }
-        }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= m_XMin && point.x < m_XMin + m_Width
-                && point.y >= m_YMin && point.y < m_YMin + m_Height;
-        }
     }
 
     public struct Ray
@@ -118,18 +92,6 @@ namespace UnityEngine
             m_Distance = -Vector3.Dot(m_Normal, inPoint);
         }
 
-        public Vector3 normal
-        {
-            get { return m_Normal; }
-            set { m_Normal = value; }
-        }
-
-        public float distance
-        {
-            get { return m_Distance; }
-            set { m_Distance = value; }
-        }
-
         // Engine semantics: false when the ray is parallel (enter = 0); otherwise enter is the
         // signed distance along the ray and the result is whether it lies in front (enter > 0).
         public bool Raycast(Ray ray, out float enter)
@@ -154,11 +116,6 @@ namespace UnityEngine
         {
             get { return m_Mask; }
             set { m_Mask = value; }
-        }
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.m_Mask;
         }
 
         public static implicit operator LayerMask(int intVal)

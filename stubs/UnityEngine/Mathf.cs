@@ -35,11 +35,6 @@ namespace UnityEngine
             return a < b ? a : b;
         }
 
-        public static int Min(int a, int b)
-        {
-            return a < b ? a : b;
-        }
-
         public static float Sqrt(float f)
         {
             return (float)Math.Sqrt(f);
@@ -50,30 +45,15 @@ namespace UnityEngine
             return (float)Math.Ceiling(f);
         }
 
-        public static float Floor(float f)
-        {
-            return (float)Math.Floor(f);
-        }
-
         public static int FloorToInt(float f)
         {
             return (int)Math.Floor(f);
-        }
-
-        public static int CeilToInt(float f)
-        {
-            return (int)Math.Ceiling(f);
         }
 
         // Banker's rounding (Math.Round default), as the engine does.
         public static int RoundToInt(float f)
         {
             return (int)Math.Round(f);
-        }
-
-        public static float Round(float f)
-        {
-            return (float)Math.Round(f);
         }
 
         public static float Clamp(float value, float min, float max)
@@ -130,16 +110,6 @@ namespace UnityEngine
             return (float)Math.Sin(f);
         }
 
-        public static float Atan2(float y, float x)
-        {
-            return (float)Math.Atan2(y, x);
-        }
-
-        public static float Acos(float f)
-        {
-            return (float)Math.Acos(f);
-        }
-
         public static float Lerp(float a, float b, float t)
         {
             return a + (b - a) * Clamp01(t);
@@ -159,11 +129,6 @@ namespace UnityEngine
     public static class Random
     {
         private static System.Random generator = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            generator = new System.Random(seed);
-        }
 
         public static float value
         {

@@ -91,11 +91,6 @@ namespace UnityEngine.Networking
             get { return m_Done && m_HttpError; }
         }
 
-        public long responseCode
-        {
-            get { return m_ResponseCode; }
-        }
-
         public float downloadProgress
         {
             get { return m_Done ? 1f : 0f; }
@@ -177,14 +172,6 @@ namespace UnityEngine.Networking
             m_Done = true;
         }
 
-        public void Abort()
-        {
-            if (m_Cancel != null)
-            {
-                m_Cancel.Cancel();
-            }
-        }
-
         public void Dispose()
         {
             if (downloadHandler != null)
@@ -232,11 +219,6 @@ namespace UnityEngine
         public byte[] bytes
         {
             get { return m_Request.downloadHandler.data; }
-        }
-
-        public string text
-        {
-            get { return m_Request.downloadHandler.text; }
         }
 
         public void Dispose()

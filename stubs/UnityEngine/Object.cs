@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         string m_Name = "";
         internal bool m_Destroyed;
-        internal bool m_DestroyQueued;
         static int s_NextId = 1;
         readonly int m_Id = s_NextId++;
 
@@ -139,14 +138,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            Object clone = Instantiate((Object)original);
-            GameObject go = clone as GameObject ?? ((Component)clone).gameObject;
-            go.transform.SetParent(parent, false);
-            return (T)clone;
         }
 
         public static Object Instantiate(Object original)

@@ -25,12 +25,6 @@ namespace UnityEngine
         FreezePositionX = 2,
         FreezePositionY = 4,
         FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
     }
 
     public class Rigidbody : Component
@@ -41,7 +35,6 @@ namespace UnityEngine
         public float angularDrag = 0.05f;
         public float mass = 1f;
         public bool isKinematic;
-        public bool useGravity = true;
         public RigidbodyConstraints constraints;
         public float maxAngularVelocity = 7f;
         public float sleepThreshold = 0.005f;
@@ -116,12 +109,6 @@ namespace UnityEngine
         public void MovePosition(Vector3 position)
         {
             transform.position = position;
-        }
-
-        public Vector3 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
         }
 
         internal void Simulate(float dt)
@@ -374,12 +361,6 @@ namespace UnityEngine
     public struct ContactPoint
     {
         Vector3 m_Normal;
-
-        /// <summary>Not engine API (the engine makes contacts): a contact with the given normal, for a test to hand to OnCollisionEnter.</summary>
-        public ContactPoint(Vector3 normal)
-        {
-            m_Normal = normal;
-        }
 
         public Vector3 normal
         {

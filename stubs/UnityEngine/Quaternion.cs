@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public struct Quaternion
     {
-        private const float kEpsilon = 0.000001f;
-
         public float x;
         public float y;
         public float z;
@@ -131,11 +129,6 @@ namespace UnityEngine
             return result;
         }
 
-        public static Quaternion LookRotation(Vector3 forward)
-        {
-            return LookRotation(forward, Vector3.up);
-        }
-
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;
@@ -228,16 +221,6 @@ namespace UnityEngine
                 return new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w);
             }
             return new Quaternion(-rotation.x / sqr, -rotation.y / sqr, -rotation.z / sqr, rotation.w / sqr);
-        }
-
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w), 1f);
-            if (dot > 1f - kEpsilon)
-            {
-                return 0f;
-            }
-            return (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
         }
 
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)

@@ -37,20 +37,9 @@ namespace UnityEngine
             this.shader = shader;
         }
 
-        public Material(Material source)
-        {
-            shader = source.shader;
-            color = source.color;
-        }
-
         public void SetFloat(int nameID, float value)
         {
             m_Floats[nameID] = value;
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            SetFloat(Shader.PropertyToID(name), value);
         }
 
         public float GetFloat(int nameID)
@@ -62,12 +51,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value)
         {
             m_Textures[name] = value;
-        }
-
-        public Texture GetTexture(string name)
-        {
-            Texture t;
-            return m_Textures.TryGetValue(name, out t) ? t : null;
         }
     }
 
@@ -88,7 +71,6 @@ namespace UnityEngine
 
     public enum SpriteMeshType
     {
-        FullRect = 0,
         Tight = 1
     }
 
@@ -118,12 +100,6 @@ namespace UnityEngine
         {
             get { return materials[0]; }
             set { materials = new[] { value }; }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return material; }
-            set { material = value; }
         }
 
         public Material[] materials
@@ -157,9 +133,7 @@ namespace UnityEngine
 
     public enum SpriteMaskInteraction
     {
-        None = 0,
         VisibleInsideMask = 1,
-        VisibleOutsideMask = 2
     }
 
     public class SpriteRenderer : Renderer
@@ -196,11 +170,6 @@ namespace UnityEngine
                 return;
             }
             m_Positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
         }
     }
 
@@ -310,7 +279,6 @@ namespace UnityEngine
 
     public enum WrapMode
     {
-        Default = 0,
         Once = 1,
         Loop = 2
     }
@@ -357,18 +325,11 @@ namespace UnityEngine
             playing = animation;
             return true;
         }
-
-        public bool isPlaying
-        {
-            get { return playing != null; }
-        }
     }
 
     public enum ParticleSystemScalingMode
     {
-        Hierarchy = 0,
         Local = 1,
-        Shape = 2
     }
 
     [RequireComponent(typeof(ParticleSystemRenderer))]

@@ -53,11 +53,6 @@ namespace UnityEngine
         {
             get { return m_IsDone(); }
         }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
     }
 
     public abstract class CustomYieldInstruction : IEnumerator
@@ -91,11 +86,6 @@ namespace UnityEngine
             get { return Engine.FrameTime * Engine.timeScale; }
         }
 
-        public static float unscaledDeltaTime
-        {
-            get { return Engine.FrameTime; }
-        }
-
         public static float fixedDeltaTime
         {
             get { return Engine.FrameTime; }
@@ -112,18 +102,11 @@ namespace UnityEngine
         {
             get { return Engine.frameCount; }
         }
-
-        public static float realtimeSinceStartup
-        {
-            get { return Engine.frameCount * Engine.FrameTime; }
-        }
     }
 
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
-        Warning = 2,
         Log = 3,
         Exception = 4
     }
@@ -147,24 +130,9 @@ namespace UnityEngine
             Write(LogType.Log, message == null ? "Null" : message.ToString(), "");
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
-        public static void LogWarning(object message)
-        {
-            Write(LogType.Warning, message == null ? "Null" : message.ToString(), "");
-        }
-
         public static void LogError(object message)
         {
             Write(LogType.Error, message == null ? "Null" : message.ToString(), Environment.StackTrace);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            LogError(string.Format(format, args));
         }
 
         public static void LogException(Exception exception)
@@ -181,19 +149,14 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXEditor = 0,
-        OSXPlayer = 1,
         WindowsPlayer = 2,
         WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
     }
 
     public enum NetworkReachability
     {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 
@@ -356,17 +319,6 @@ namespace UnityEngine
             Set(key, "i", value.ToString());
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            string v = Get(key, "f");
-            return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, "f", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return Get(key, "s") ?? defaultValue;
@@ -380,12 +332,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
         }
 
         public static void DeleteAll()
@@ -423,17 +369,10 @@ namespace UnityEngine
     public class RequireComponent : Attribute
     {
         internal readonly Type m_Type0;
-        internal readonly Type m_Type1;
 
         public RequireComponent(Type requiredComponent)
         {
             m_Type0 = requiredComponent;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
         }
     }
 
@@ -454,12 +393,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Space = 32,
         UpArrow = 273,
         DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        Escape = 27
     }
 }

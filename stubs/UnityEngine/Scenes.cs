@@ -9,13 +9,10 @@ namespace UnityEngine.SceneManagement
     public enum LoadSceneMode
     {
         Single = 0,
-        Additive = 1
     }
 
     public enum LocalPhysicsMode
     {
-        None = 0,
-        Physics2D = 1,
         Physics3D = 2
     }
 
@@ -41,21 +38,6 @@ namespace UnityEngine.SceneManagement
         public string name
         {
             get { return m_Data != null ? m_Data.name : null; }
-        }
-
-        public int handle
-        {
-            get { return m_Data != null ? m_Data.handle : 0; }
-        }
-
-        public bool isLoaded
-        {
-            get { return m_Data != null && m_Data.isLoaded; }
-        }
-
-        public bool IsValid()
-        {
-            return m_Data != null;
         }
 
         public GameObject[] GetRootGameObjects()
@@ -106,17 +88,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene()
         {
             return new Scene(Engine.ActiveSceneData);
-        }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            Engine.SetActiveScene(scene.m_Data);
-            return true;
-        }
-
-        public static Scene GetSceneByName(string name)
-        {
-            return new Scene(Engine.FindScene(name));
         }
 
         public static Scene CreateScene(string sceneName, CreateSceneParameters parameters)

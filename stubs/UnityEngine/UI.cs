@@ -31,8 +31,6 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
-        public Material material;
-
         protected bool useLegacyMeshGeneration { get; set; }
 
         public RectTransform rectTransform
@@ -70,14 +68,6 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type
-        {
-            Simple = 0,
-            Sliced = 1,
-            Tiled = 2,
-            Filled = 3
-        }
-
         public Sprite sprite;
         public Sprite overrideSprite;
         float m_FillAmount = 1f;
@@ -88,8 +78,6 @@ namespace UnityEngine.UI
             get { return m_FillAmount; }
             set { m_FillAmount = Mathf.Clamp01(value); }
         }
-        public Type type;
-
         protected Image()
         {
         }

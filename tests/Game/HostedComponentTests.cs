@@ -246,7 +246,7 @@ namespace GameTests
                 preview.lineRenderer3 = new GameObject("line3").AddComponent<LineRenderer>();
                 Engine.RunFrames(10);
 
-                Scene physics = SceneManager.GetSceneByName("PhysicsTestScene");
+                Scene physics = (Scene)typeof(PhysicsSceneController3).GetField("mPhysicsTestScene", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(preview);
                 GameObject[] copies = physics.GetRootGameObjects();
                 Assert.Equal(new[] { "Table_PhysicsScene", "Ball_PhysicsScene" }, copies.Select(c => c.name.Replace("(Clone)", "")).ToArray());
                 PhysicsSceneBallController3 ball = copies[1].GetComponent<PhysicsSceneBallController3>();
@@ -278,7 +278,7 @@ namespace GameTests
             using (MatchRun run = new MatchRun("EMGT_ONLINE"))
             {
                 Engine.RunFrames(10);
-                PlayerPrefs.DeleteKey("LoggedType");
+                PlayerPrefs.DeleteAll();
                 StartScriptController start = new GameObject("Start").AddComponent<StartScriptController>();
                 start.splashCanvas = new GameObject("Splash");
                 start.LoginCanvas = new GameObject("Login");

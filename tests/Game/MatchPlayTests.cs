@@ -222,7 +222,7 @@ namespace GameTests
                 Assert.True(result.activeSelf);
                 Assert.True(GameManager.Instance.iLost);
                 Engine.RunFrames(10);
-                Assert.Contains(result.transform.parent.GetComponentsInChildren<Transform>(true), t => t.name == "youlose_effect");
+                Assert.Contains(result.transform.parent.gameObject.GetComponentsInChildren<Transform>(true), t => t.name == "youlose_effect");
                 Engine.RunFrames(90);
                 Assert.True(UIManager.Instance.IsShowPanel(PanelID.DESKTOP));
                 Assert.False(GameManager.Instance.isInGameScene);

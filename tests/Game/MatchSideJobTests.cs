@@ -171,9 +171,10 @@ namespace GameTests
                 Assert.Equal("0S", chat.textChatTime.text);
                 Assert.False(ChatData.Instance.ChatCD);
 
-                // The computer's message shows as the opponent's, on seat 2.
-                Dispatch(EventID.SendAIMsg, new object[] { 0, "103" });
-                Assert.Equal("好球！", chat.chatText2.text);
+                // The computer's scheduled message (sent as NET_MESSAGE) shows as the opponent's, on seat 2.
+                GameObject.Find("GameController").GetComponent<GameControllerScript>().Invoke("_aiSendMsg", 0f);
+                Run(0.1f);
+                Assert.Contains(chat.chatText2.text, new[] { "你好，很高兴认识你！", "加油！" });
                 Assert.True(chat.chatMsg2.gameObject.activeSelf);
                 NoErrors(run);
             }

@@ -107,10 +107,26 @@ namespace GameTests
         {
             Engine.persistentDataPath = Path.Combine(Path.GetTempPath(), "pool-net-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Engine.persistentDataPath);
-            NetService service = new NetService();
-            service.Init();
-            service.Send(new game_snk_yield_ball_tos(), true);
-            service.Update();
+            using (GameServer server = new GameServer())
+            {
+                List<object> got = new List<object>();
+                EventCallback listener = (id, content) => got.Add(content);
+                EventEngine.Instance.AddEventListener(EventID.game_snk_yield_ball_toc, listener);
+                try
+                {
+                    NetService service = new NetService();
+                    service.Init();
+                    service.Send(new game_snk_yield_ball_tos(), true);
+                    Thread.Sleep(200);
+                    service.Update();
+                    Assert.Empty(server.Received);
+                    Assert.Empty(got);
+                }
+                finally
+                {
+                    EventEngine.Instance.RemoveEventListener(EventID.game_snk_yield_ball_toc, listener);
+                }
+            }
         }
     }
 }

@@ -67,28 +67,5 @@ namespace GameTests
             Assert.Equal("leavecancel", got);
             Assert.Equal(0, ui.getPopTypeCount());
         }
-
-        [Fact]
-        public void AudioKeepsMusicEffectsAndMuteStateAndMuteCoversBoth()
-        {
-            AudioPlayer audio = new AudioPlayer();
-            bool called = false;
-            audio.PlayMusic("packres/sound/game_bgm.mp3");
-            audio.PlayUIEffect("packres/sound/COUNTDOWN.mp3", () => called = true);
-            Assert.True(called);
-            Assert.True(audio.IsEffectPlaying("packres/sound/COUNTDOWN.mp3"));
-            audio.StopUIEffect("packres/sound/COUNTDOWN.mp3");
-            Assert.False(audio.IsEffectPlaying("packres/sound/COUNTDOWN.mp3"));
-
-            audio.Mute(true);
-            Assert.True(audio.IsMusicMuted && audio.IsEffectMuted);
-            audio.PlayUIEffect("packres/sound/pocket.mp3", null);
-            Assert.False(audio.IsEffectPlaying("packres/sound/pocket.mp3"));
-            audio.PlayMusic("packres/sound/SOUND_ID__MAIN_MUSIC.mp3");
-            audio.MuteMusic(false);
-            Assert.False(audio.IsMusicMuted);
-            Assert.True(audio.IsEffectMuted);
-            Assert.Equal("packres/sound/SOUND_ID__MAIN_MUSIC.mp3", audio.CurrentMusic);
-        }
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using QualeZo;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -44,7 +45,7 @@ namespace Tests
                 Assert.NotNull(entry.GetComponent<PrepareRes>());
                 Assert.NotNull(entry.GetComponent<CheckUpdate>());
                 Assert.NotNull(entry.GetComponent<LoadDlls>());
-                Assert.Equal("DontDestroyOnLoad", entry.scene.name);
+                Assert.DoesNotContain(entry, SceneManager.GetActiveScene().GetRootGameObjects());
                 Assert.Contains("Error: Scene 'Scenes/UITest' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.", run.Log);
             }
         }

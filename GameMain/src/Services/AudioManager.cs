@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using QualeZo;
 using UnityEngine;
 
@@ -11,11 +10,6 @@ namespace GameMain
     public static class AudioManager
     {
         static readonly AudioPlayer mAudio = new AudioPlayer();
-
-        public static AudioPlayer Audio
-        {
-            get { return mAudio; }
-        }
 
         /// <summary>SoundID 的声音文件</summary>
         static string GetPath(SoundID id)
@@ -45,55 +39,21 @@ namespace GameMain
     }
 
     /// <summary>
-    /// IAudio 的实现。没有音频设备也没有声音文件，什么都不出声，只记状态：
-    /// 当前音乐（静音时照样切换，取消静音后就是它）、在播的 UI 音效（开始了还没停的，
-    /// 倒计时这类循环音效由调用者 StopUIEffect）、静音开关。
-    /// 音效没有长度，回调在开始时立即调用；效果静音时音效不开始，回调照样调用。
+    /// IAudio 的实现。没有音频设备也没有声音文件，什么都不出声；
+    /// 音效没有长度，回调在开始时立即调用。
     /// </summary>
     public class AudioPlayer : IAudio
     {
-        AudioListener mListener;
-        string mMusic;
-        readonly HashSet<string> mEffects = new HashSet<string>();
-        bool mMuteMusic;
-        bool mMuteEffect;
-
-        public string CurrentMusic
-        {
-            get { return mMusic; }
-        }
-
-        public bool IsMusicMuted
-        {
-            get { return mMuteMusic; }
-        }
-
-        public bool IsEffectMuted
-        {
-            get { return mMuteEffect; }
-        }
-
-        public bool IsEffectPlaying(string strEffect)
-        {
-            return mEffects.Contains(strEffect);
-        }
-
         public void SetListener(AudioListener listener)
         {
-            mListener = listener;
         }
 
         public void PlayMusic(string strMusic)
         {
-            mMusic = strMusic;
         }
 
         public void PlayUIEffect(string strEffect, Action callback, float volume = 1)
         {
-            if (!mMuteEffect)
-            {
-                mEffects.Add(strEffect);
-            }
             if (callback != null)
             {
                 callback();
@@ -102,33 +62,26 @@ namespace GameMain
 
         public void StopAllEffect()
         {
-            mEffects.Clear();
         }
 
         public void StopMusic()
         {
-            mMusic = null;
         }
 
         public void StopUIEffect(string strEffect)
         {
-            mEffects.Remove(strEffect);
         }
 
         public void Mute(bool mute)
         {
-            MuteMusic(mute);
-            MuteEffect(mute);
         }
 
         public void MuteMusic(bool mute)
         {
-            mMuteMusic = mute;
         }
 
         public void MuteEffect(bool mute)
         {
-            mMuteEffect = mute;
         }
     }
 }

@@ -43,13 +43,5 @@ namespace Spine
             m_Tracks[trackIndex] = entry;
             return entry;
         }
-
-        /// <summary>The animation set on the track, or null.</summary>
-        public TrackEntry GetCurrent(int trackIndex)
-        {
-            TrackEntry entry;
-            m_Tracks.TryGetValue(trackIndex, out entry);
-            return entry;
-        }
     }
 }
