@@ -39,7 +39,6 @@ namespace UnityEngine
         static SceneData s_ActiveScene;
         static string s_PendingScene;
         static LoadSceneMode s_PendingMode;
-        static int s_NextHandle = 1;
 
         static double s_Time;
         internal static float time
@@ -84,8 +83,8 @@ namespace UnityEngine
             frameCount = 0;
             timeScale = 1f;
             quitRequested = false;
-            s_DontDestroyScene = new SceneData("DontDestroyOnLoad", s_NextHandle++, false);
-            s_ActiveScene = new SceneData("Launch", s_NextHandle++, false);
+            s_DontDestroyScene = new SceneData("DontDestroyOnLoad", false);
+            s_ActiveScene = new SceneData("Launch", false);
             s_Scenes.Add(s_ActiveScene);
             Input.Reset();
             SceneManager.Reset();
@@ -522,7 +521,7 @@ namespace UnityEngine
 
         internal static SceneData CreateScene(string name)
         {
-            SceneData s = new SceneData(name, s_NextHandle++, false);
+            SceneData s = new SceneData(name, false);
             s_Scenes.Add(s);
             return s;
         }
@@ -553,7 +552,7 @@ namespace UnityEngine
                     s_Scenes.Remove(old);
                 }
             }
-            SceneData scene = new SceneData(name, s_NextHandle++, true);
+            SceneData scene = new SceneData(name, true);
             s_Scenes.Add(scene);
             if (s_PendingMode == LoadSceneMode.Single)
             {
@@ -630,7 +629,6 @@ namespace UnityEngine
     internal class SceneData
     {
         public readonly string name;
-        public readonly int handle;
         public readonly bool placeholder;
         public bool isLoaded = true;
         public readonly List<GameObject> roots = new List<GameObject>();
@@ -639,10 +637,9 @@ namespace UnityEngine
         /// <summary>The objects the scene's data places (and those on their paths), by name.</summary>
         public readonly Dictionary<string, Transform> declared = new Dictionary<string, Transform>();
 
-        public SceneData(string name, int handle, bool placeholder)
+        public SceneData(string name, bool placeholder)
         {
             this.name = name;
-            this.handle = handle;
             this.placeholder = placeholder;
         }
     }

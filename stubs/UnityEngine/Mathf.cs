@@ -128,7 +128,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random generator = new System.Random();
+        private static readonly System.Random generator = new System.Random();
 
         public static float value
         {

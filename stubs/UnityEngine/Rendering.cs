@@ -30,7 +30,6 @@ namespace UnityEngine
         public Shader shader;
         public Color color = Color.white;
         readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
-        readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
 
         public Material(Shader shader)
         {
@@ -50,7 +49,6 @@ namespace UnityEngine
 
         public void SetTexture(string name, Texture value)
         {
-            m_Textures[name] = value;
         }
     }
 
