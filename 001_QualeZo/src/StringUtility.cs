@@ -71,6 +71,11 @@ namespace QualeZo
             string str = strPathFileName.Replace("\\", "/");
 
             int pos = str.LastIndexOf(".");
+            // A dot that only appears in the directory part does not start an extension.
+            if (pos >= 0 && pos < str.LastIndexOf("/"))
+            {
+                pos = -1;
+            }
             // The last dot sits after the first character, so there is an extension. "a/b/c.txt"
             // gives path "a/b", name "c.txt", base "c" and extension "txt".
             if (pos > 0)
@@ -110,7 +115,7 @@ namespace QualeZo
             }
             else if (pos == -1)
             {
-                // With no dot, the whole input is the path, taken before slash normalisation and
+                // With no dot in the file name, the whole input is the path, taken before slash normalisation and
                 // keeping any trailing "/".
                 strPath = strPathFileName;
             }
