@@ -19,6 +19,7 @@ internal class PrepareRes : MonoBehaviour
     private float mUnZipProgress;
     private bool mStartUnZip;
     private bool mMakeFlagDone;
+    private bool mCopyFailed;
 
     void Awake()
     {
@@ -292,6 +293,8 @@ internal class PrepareRes : MonoBehaviour
                     continue;
                 }
                 Debug.Log("解压失败了" + item.Key);
+                copyIndex++;
+                mCopyFailed = true;
                 req.Dispose();
                 continue;
             }
@@ -327,7 +330,10 @@ internal class PrepareRes : MonoBehaviour
         if (copyIndex >= maxCount && !mMakeFlagDone)
         {
             mMakeFlagDone = true;
-            setUnZipFlag();
+            if (!mCopyFailed)
+            {
+                setUnZipFlag();
+            }
             done();
         }
     }
