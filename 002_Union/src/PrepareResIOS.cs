@@ -17,6 +17,7 @@ internal class PrepareResIOS : MonoBehaviour
     private float mUnZipProgress;
     private bool mStartUnZip;
     private bool mMakeFlagDone;
+    private bool mLoadFailed;
 
     void Awake()
     {
@@ -135,7 +136,10 @@ internal class PrepareResIOS : MonoBehaviour
                 }
             }
 
-            StartCoroutine(copyFile(splitRes));
+            if (eachCopyCount > 0 || maxCount == 0)
+            {
+                StartCoroutine(copyFile(splitRes));
+            }
 
         }
         Debug.Log("LoadRes 6");
@@ -177,6 +181,7 @@ internal class PrepareResIOS : MonoBehaviour
             else
             {
                 Debug.Log("解压失败了" + item.Key);
+                mLoadFailed = true;
             }
             req.Dispose();
 
@@ -184,7 +189,10 @@ internal class PrepareResIOS : MonoBehaviour
         if (copyIndex >= maxCount && !mMakeFlagDone)
         {
             mMakeFlagDone = true;
-            setUnZipFlag();
+            if (!mLoadFailed)
+            {
+                setUnZipFlag();
+            }
             done();
         }
     }
