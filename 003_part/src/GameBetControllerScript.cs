@@ -412,7 +412,7 @@ public class GameBetControllerScript : MonoBehaviour
             }
 			//发起加注
 			//判断平台币是否足够
-			if (Singleton<PlayerModule>.Instance.Coin < Singleton<TableData>.Instance.CurRoomConfig.GamblePrice)
+			if (Singleton<TableData>.Instance.CurRoomConfig != null && Singleton<PlayerModule>.Instance.Coin < Singleton<TableData>.Instance.CurRoomConfig.GamblePrice)
 			{
 				hideBet();
 				return;
