@@ -193,6 +193,7 @@ public class GameBroadcastController : MonoBehaviour,ITimer
                 effect.EffectType = effectType;
                 effect.EffectId = effectID;
                 effect.PotName = poteName;
+                StartCoroutine(sendEffect(effect));
             }
 
             if (GameManager.Instance.PVPMode || GameManager.Instance.AIMode)
@@ -201,6 +202,7 @@ public class GameBroadcastController : MonoBehaviour,ITimer
                 effect.EffectType = effectType;
                 effect.EffectId = effectID;
                 effect.PotName = poteName;
+                StartCoroutine(addEffect(effect));
             }
 
 
@@ -952,6 +954,7 @@ public class GameBroadcastController : MonoBehaviour,ITimer
         {
             if (messageBubbleTrans != null)
             {
+                messageBubbleTrans.GetComponent<RectTransform>().DOKill();
                 messageBubbleTrans.GetComponent<RectTransform>().localScale = new Vector3(0, 1, 1);
                 // The bubble reopens at a fixed spot with zero width and grows to full width over
                 // 0.3s. HideBubble moves it off-screen to y -1000.
@@ -1212,15 +1215,25 @@ public class GameBroadcastController : MonoBehaviour,ITimer
 
             HideAllMessage();
             m_disconnectTime = 20;
-            // The hide time of 20 matches the 20-tick countdown. The "20s" text is set only once
-            // here.
+            // The hide time of 20 matches the 20-tick countdown. The "20s" text is set here and
+            // counted down in setDisConnectTime.
             ShowMessage(EBroadcastMessage.OPPODISCONTENT, new object[] { m_disconnectTime + "s" }, 20f, false, 0.2f);
         }
 
         void setDisConnectTime()
         {
-            updateMsgTxt("","");
             m_disconnectTime--;
+            Broadcast2 config = TableManager.Instance.GetTableItem<Broadcast2>((uint)EBroadcastMessage.OPPODISCONTENT, -1);
+            if (config != null)
+            {
+                string[] parts = CommonFun.ReturnTxt(config.BroadcastName).Split(new string[] { "@$@" }, StringSplitOptions.None);
+                string txt = parts[0];
+                for (int i = 1; i < parts.Length; i++)
+                {
+                    txt += (i == 1 ? m_disconnectTime + "s" : "") + parts[i];
+                }
+                updateMsgTxt(txt, "");
+            }
             if (m_disconnectTime <= 0)
             {
                 HideDisConnect();

@@ -123,6 +123,11 @@ namespace GameTests
                 Assert.NotNull(tip);
                 Assert.NotNull(tip.GetComponent<AutoRemoveOnAniEnd>());
 
+                // An own effect goes to the opponent two seconds later.
+                broadcast.DispatchEventEffectSelf(3);
+                Run(2.1f);
+                Assert.Equal(3, Sent<game_table_effect_syn_tos>(server).Single().EffectId);
+
                 // A disconnect warning shows at once; a delay warning waits for the turn change.
                 Dispatch(EventID.SYN_BROADCAST, BROADCAST_TYPE.DISCONNECT_NETWORK);
                 Assert.True(UIManager.Instance.IsShowPanel(PanelID.MESSAGETIP));
@@ -132,14 +137,15 @@ namespace GameTests
                 broadcast.ShowWarnTipOnChange();
                 Assert.True(UIManager.Instance.IsShowPanel(PanelID.MESSAGETIP));
 
-                // The opponent drops: after a 5 s lead-in the bubble shows the 20 s countdown, whose
-                // first tick clears the text.
+                // The opponent drops: after a 5 s lead-in the bubble shows the 20 s countdown, which
+                // stays up and counts down each second.
                 Dispatch(EventID.ROOM_BEHAVIOR, new room_behavior_toc { PlayerId = HallStandIn.OpponentId, ActionId = 6 });
                 float shownAfter = Until(() => broadcast.messageBubbleTrans.gameObject.activeSelf, 10f);
                 Assert.InRange(shownAfter, 5f, 5.3f);
                 Assert.Equal("对方已经断线，请等待服务器判决 20s", broadcast.messageBubbleText.text);
                 Run(1f);
-                Assert.Equal("", broadcast.messageBubbleText.text);
+                Assert.True(broadcast.messageBubbleTrans.gameObject.activeSelf);
+                Assert.Equal("对方已经断线，请等待服务器判决 19s", broadcast.messageBubbleText.text);
                 NoErrors(run);
             }
         }

@@ -56,6 +56,20 @@ namespace DG.Tweening
             s_Tweens.Add(tween);
         }
 
+        internal static int Kill(UnityEngine.Object target)
+        {
+            int killed = 0;
+            foreach (Tween t in s_Tweens.ToArray())
+            {
+                if (t.m_Active && ReferenceEquals(t.m_Target, target))
+                {
+                    t.DoKill();
+                    killed++;
+                }
+            }
+            return killed;
+        }
+
         internal static void Remove(Tween tween)
         {
             s_Tweens.Remove(tween);

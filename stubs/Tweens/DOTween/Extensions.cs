@@ -1,5 +1,5 @@
-// Stand-in for the tween library's extension methods (DG.Tweening): the transform shortcuts
-// (ShortcutExtensions), the UI shortcuts of the older layout (ShortcutExtensions46), control
+// Stand-in for the tween library's extension methods (DG.Tweening): the transform shortcuts and
+// DOKill (ShortcutExtensions), the UI shortcuts of the older layout (ShortcutExtensions46), control
 // (TweenExtensions) and settings and sequence building (TweenSettingsExtensions).
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
@@ -54,6 +54,12 @@ namespace DG.Tweening
         static TweenerCore<Vector3, Vector3, VectorOptions> Vector(Transform target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
         {
             return DOTween.Play(new TweenerCore<Vector3, Vector3, VectorOptions>(getter, setter, endValue, duration, Vector3.Lerp), target);
+        }
+
+        /// <summary>Kills every tween playing on target; gives how many.</summary>
+        public static int DOKill(this Component target)
+        {
+            return DOTween.Kill(target);
         }
 
         static Quaternion LerpEuler(Quaternion start, Vector3 end, float t)
