@@ -168,7 +168,7 @@ public partial class GameControllerScript : MonoBehaviour
         Singleton<EventEngine>.Instance.AddEventListener(EventID.NET_MSG_BET_RESULT, OnEvent);
         Singleton<EventEngine>.Instance.AddEventListener(EventID.NET_MSG_PLAYERDATE_RESULT, OnEvent);
 
-        // The PVE battle-win event is registered here but has no matching removal below.
+        // The PVE battle-win event is registered here and removed in the list below.
         Singleton<EventEngine>.Instance.AddEventListener(PVEScriptEventID.NET_MSG_PVE_BATTLE_WIN, OnEvent);
 
         Singleton<EventEngine>.Instance.AddEventListener(EventID.NET_MSG_POOLED_READY, OnEvent);
@@ -242,6 +242,8 @@ public partial class GameControllerScript : MonoBehaviour
         Singleton<EventEngine>.Instance.RemoveEventListener(EventID.NET_MSG_SERVER_GAME_READY, OnEvent);
         Singleton<EventEngine>.Instance.RemoveEventListener(EventID.NET_MSG_BET_RESULT, OnEvent);
         Singleton<EventEngine>.Instance.RemoveEventListener(EventID.NET_MSG_PLAYERDATE_RESULT, OnEvent);
+
+        Singleton<EventEngine>.Instance.RemoveEventListener(PVEScriptEventID.NET_MSG_PVE_BATTLE_WIN, OnEvent);
         
         Singleton<EventEngine>.Instance.RemoveEventListener(EventID.NET_MSG_POOLED_READY, OnEvent);
         Singleton<EventEngine>.Instance.RemoveEventListener(EventID.NET_MSG_FOLLOWGAME_RESULT, OnEvent);
