@@ -258,7 +258,10 @@ public partial class GameControllerScript : MonoBehaviour
 
             Util.GetChildComponent<Text>(uiCanvas, "UIRect/Player1/Coin1/CoinNum1").text = PlayerModule.Instance.CoinStr;
             red.gameObject.SetActive(false);
-            Util.GetChildComponent<Text>(uiCanvas, "UIRect/RoomShow/Text").text = TableData.Instance.CurRoomConfig.RewardMoney.ToString();
+            if (TableData.Instance.CurRoomConfig != null)
+            {
+                Util.GetChildComponent<Text>(uiCanvas, "UIRect/RoomShow/Text").text = TableData.Instance.CurRoomConfig.RewardMoney.ToString();
+            }
             // The red marker on the cash envelope lights only at exactly 100 progress.
             Util.FindTransform(uiCanvas, "UIRect/RedEnvelopes1/RedEnvelopesRed").gameObject.SetActive(CashHandleData.Instance.GetCurCashProgress() == StaticNum.Hundred);
             // Offline matches outside AIMode have no seat data, so both sides show the local

@@ -233,7 +233,7 @@ public partial class GameControllerScript : MonoBehaviour
 			Util.GetChildComponent<Image>(uiCanvas, "UIRect/Player1/AvatarClock1/ImageClockBg1/ImageClock1").enabled = true;
 			Util.FindTransform(uiCanvas, "UpUIAnim/Score1").gameObject.SetActive(value: false);
 			Util.FindTransform(uiCanvas, "UpUIAnim/Score2").gameObject.SetActive(value: false);
-			int priceTye = TableManager.Instance.GetTableItem<Config.Room>(Singleton<TableData>.Instance.CurRoomConfig.RoomId).PriceTye;
+			int priceTye = (Singleton<TableData>.Instance.CurRoomConfig != null) ? TableManager.Instance.GetTableItem<Config.Room>(Singleton<TableData>.Instance.CurRoomConfig.RoomId).PriceTye : 0;
 			cueControllerScript.ballHandBg.transform.position = new Vector3(GameUtils.tabledMidX, GameUtils.tableDividinglineY, -0.13f);
 			Util.FindTransform(uiCanvas, "UpUIAnim/tool_btn").gameObject.SetActive(value: false);
 			Util.FindTransform(uiCanvas, "UpUIAnim/infiniteImg").gameObject.SetActive(value: false);
@@ -263,7 +263,7 @@ public partial class GameControllerScript : MonoBehaviour
 			Util.FindTransform(uiCanvas, "UpUIAnim/Score1").gameObject.SetActive(value: false);
 			Util.FindTransform(uiCanvas, "UpUIAnim/Score2").gameObject.SetActive(value: false);
 			// The online reward display is set up only when the room's PriceTye is non-zero.
-			if (TableManager.Instance.GetTableItem<Config.Room>(Singleton<TableData>.Instance.CurRoomConfig.RoomId).PriceTye != 0)
+			if (Singleton<TableData>.Instance.CurRoomConfig != null && TableManager.Instance.GetTableItem<Config.Room>(Singleton<TableData>.Instance.CurRoomConfig.RoomId).PriceTye != 0)
 			{
 				setOnlineReward();
 			}

@@ -457,7 +457,7 @@ public partial class GameControllerScript : MonoBehaviour {
             case EventID.VERTICAL_RED_PACK_COUNT_CHANGE:
                 // The online reward is shown only in paid PVP or AI rooms; a PriceTye of 0 or
                 // friend mode skips it. A missing Room config throws.
-                if ((GameManager.Instance.PVPMode || GameManager.Instance.AIMode) && (!GameManager.Instance.FriendMode && Config.TableManager.Instance.GetTableItem<Config.Room>((uint)TableData.Instance.CurRoomConfig.RoomId).PriceTye != 0)) {
+                if ((GameManager.Instance.PVPMode || GameManager.Instance.AIMode) && (!GameManager.Instance.FriendMode && TableData.Instance.CurRoomConfig != null && Config.TableManager.Instance.GetTableItem<Config.Room>((uint)TableData.Instance.CurRoomConfig.RoomId).PriceTye != 0)) {
                     setOnlineReward();
                 }
                 break;
