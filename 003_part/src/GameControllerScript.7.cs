@@ -390,21 +390,14 @@ public partial class GameControllerScript: MonoBehaviour {
         if (CommonFun.ReturnPropertyEnough(3, GameConst.EACH_GAME_CONSUMES_POWER))
         {
             if (GameManager.Instance.pveBonusMode) {
-                // When CueID is non-zero, the nested check returns before the start message is
-                // sent. In bonus mode, a start request is sent only when the outer and inner
-                // checks agree.
-                if (PveData.Instance.CurrConfig.CueID != 0) {
+                // In bonus mode, the bonus config is refreshed and a start request is sent.
                 PveData.Instance.CurrBonusConfg = TableManager.Instance.GetTableItem<Bonus>((uint)PveData.Instance.CurrConfig.OrderId);
                 GameManager.Instance.pveBonusCue = 0;
-                if (PveData.Instance.CurrConfig.CueID != 0) {
-                    return;
-                }
                 game_pve_start_tos _msg = new game_pve_start_tos();
                 _msg.Section = PveData.Instance.CurrSection.Id;
                 _msg.Level = PveData.Instance.CurrConfig.OrderId;
                 _msg.IsTrial = false;
                 NetService.Instance.Send(_msg);
-                }
             } else {
                 game_pve_start_tos _msg = new game_pve_start_tos();
                 _msg.Section = PveData.Instance.CurrSection.Id;
