@@ -324,7 +324,7 @@ public class GameControllerScriptVideoSnk : GameControllerScriptSnk {
                         GameManager.Instance.balls[i].GetComponent<LockZPosition>()._CanelInvoke();
                         // Position and active state come from ballsState as recorded for the shot.
                         GameManager.Instance.balls[i].transform.position = GameManager.Instance.ballsState[i].positon;
-                        GameManager.Instance.balls[i].gameObject.SetActive(true);
+                        GameManager.Instance.balls[i].gameObject.SetActive(stateBall);
                     }
                 }
                 GameManager.Instance.stopTimer = true;
