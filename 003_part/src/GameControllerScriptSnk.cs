@@ -273,7 +273,7 @@ public class GameControllerScriptSnk : GameControllerScript
                         GameManager.Instance.balls[i].GetComponent<LockZPosition>()._CanelInvoke();
 
                         GameManager.Instance.balls[i].transform.position = GameManager.Instance.ballsState[i].positon;
-                        GameManager.Instance.balls[i].gameObject.SetActive(true);
+                        GameManager.Instance.balls[i].gameObject.SetActive(state);
                     }
                 }
                 //计时器

@@ -310,7 +310,7 @@ public class GameControllerScriptWatchSnk : GameControllerScriptSnk
 						GameManager.Instance.balls[i].GetComponent<LockZPosition>().resetMoveData();
 						GameManager.Instance.balls[i].GetComponent<LockZPosition>()._CanelInvoke();
 						GameManager.Instance.balls[i].transform.position = GameManager.Instance.ballsState[i].positon;
-						GameManager.Instance.balls[i].gameObject.SetActive(true);
+						GameManager.Instance.balls[i].gameObject.SetActive(b);
 					}
 				}
 				// The clock is stopped before the turn is handed back through the offline let.
