@@ -11,6 +11,8 @@ public class GameEntranceController : MonoBehaviour {
     public GameObject table;
     public GameObject role1;
     public GameObject role2;
+    private int wave1;
+    private int wave2;
 
     /// <summary>
     /// Clears render textures left by earlier UI before the table and roles load. Only the room
@@ -68,7 +70,8 @@ public class GameEntranceController : MonoBehaviour {
         }
 
         // The cue and animation bind to the placeholder role objects. The async role swap in
-        // updateRole can replace them later, and the new instances do not get this binding here.
+        // updateRole can replace them later, and it applies the same binding to the new instances.
+        wave1 = waveType;
         Singleton<ForUI3DManager>.Instance.BindCue(role1, 100001);
         Animation anim = role1.GetComponentInChildren<Animation>();
         anim.Play("wave" + waveType);
@@ -80,6 +83,7 @@ public class GameEntranceController : MonoBehaviour {
         else {
             waveType = 1;
         }
+        wave2 = waveType;
         Singleton<ForUI3DManager>.Instance.BindCue(role2, 100001);
         Animation anim2 = role2.GetComponentInChildren<Animation>();
         anim2.Play("wave" + waveType);
@@ -87,6 +91,13 @@ public class GameEntranceController : MonoBehaviour {
     }
 
     void initBall() {
+    }
+
+    private void bindRole(GameObject role, int waveType) {
+        Singleton<ForUI3DManager>.Instance.BindCue(role, 100001);
+        Animation anim = role.GetComponentInChildren<Animation>();
+        anim.Play("wave" + waveType);
+        anim.wrapMode = WrapMode.Loop;
     }
 
     /// <summary>
@@ -113,6 +124,9 @@ public class GameEntranceController : MonoBehaviour {
                 }
 
                 this.role1 = newRole;
+                if (wave1 > 0) {
+                    bindRole(newRole, wave1);
+                }
             }
         });
 
@@ -135,6 +149,9 @@ public class GameEntranceController : MonoBehaviour {
                 }
 
                 this.role2 = newRole;
+                if (wave2 > 0) {
+                    bindRole(newRole, wave2);
+                }
             }
         });
     }
