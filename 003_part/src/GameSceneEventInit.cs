@@ -48,10 +48,10 @@ public class GameSceneEventInit
         getObject("UICanvas/betPanel/BetCloseBtn").GetComponent<Button>().onClick.AddListener(getObject("GameBetControllerScript").GetComponent<GameBetControllerScript>().hideBet);
         getObject("UICanvas/betPanel/BtnOk").GetComponent<Button>().onClick.AddListener(getObject("GameBetControllerScript").GetComponent<GameBetControllerScript>().onOkClick);
         getObject("UICanvas/betPanel/Button").GetComponent<Button>().onClick.AddListener(getObject("GameBetControllerScript").GetComponent<GameBetControllerScript>().onCancelClick);
-        // Setting onClick to null drops the whole click event on BtnSim and BtnReal, so any
+        // Setting onClick to a new empty event drops the whole click event on BtnSim and BtnReal, so any
         // listener given to them earlier no longer fires.
-        getObject("UICanvas/BtnSim").GetComponent<Button>().onClick = null;
-        getObject("UICanvas/BtnReal").GetComponent<Button>().onClick = null;
+        getObject("UICanvas/BtnSim").GetComponent<Button>().onClick = new Button.ButtonClickedEvent();
+        getObject("UICanvas/BtnReal").GetComponent<Button>().onClick = new Button.ButtonClickedEvent();
         getObject("UICanvas/LuckyTip/BtnBuy").GetComponent<Button>().onClick.AddListener(getObject("GameController").GetComponent<GameControllerScript>().LuckyBuyBtn);
         getObject("UICanvas/UIRect/Player1/AvatarClock1/Avatar1").GetComponent<Button>().onClick.AddListener(getObject("GameController").GetComponent<GameControllerScript>().showPlayerInfo1);
         getObject("UICanvas/UIRect/Player2/AvatarClock2/BtnDisMsg").GetComponent<Button>().onClick.AddListener(getObject("GameController").GetComponent<GameControllerScript>().SetMsgShow);
