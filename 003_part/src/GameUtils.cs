@@ -75,13 +75,14 @@ public class GameUtils {
     }
 
     /// <summary>
-    /// Only x, y and z are copied, so w stays at its default 0.
+    /// Copies x, y, z and w.
     /// </summary>
     public static UnityEngine.Quaternion getVector4(Vec4 v) {
         UnityEngine.Quaternion vec4 = new UnityEngine.Quaternion();
         vec4.x = v.X;
         vec4.y = v.Y;
         vec4.z = v.Z;
+        vec4.w = v.W;
         return vec4;
     }
 
