@@ -296,8 +296,9 @@ public class LockZPositionNine : LockZPosition
             }
             else
             {
-                // At this point ballId is still 0 unless the nine-ball branch above filled it, so
-                // the list gets 0 for most balls.
+                // ballId is read from the tag first, as the nine-ball branch above may have been
+                // skipped.
+                ballId = GameUtils.BallTagNum(transform);
                 if (ballId != 9)
                 {
                     GameManager.Instance.BallsInPerTurn.Add(ballId);
