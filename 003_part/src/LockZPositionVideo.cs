@@ -379,9 +379,9 @@ public class LockZPositionVideo:LockZPosition
                     GameBroadcastController.Instance.ShowTipsImmediately(43u, GameManager.Instance.pveBonusLinkIn);
                 }
                 // The 8 is never added to BallsInPerTurn.
-                if (!GameManager.Instance.InfiniteMode && num != 8)
+                if (!GameManager.Instance.InfiniteMode && GameUtils.BallTagNum(transform) != 8)
                 {
-                    GameManager.Instance.BallsInPerTurn.Add(num);
+                    GameManager.Instance.BallsInPerTurn.Add(GameUtils.BallTagNum(transform));
                 }
                 // When the ball held in cameraLookList[1] is potted, the camera moves to look
                 // index 3.
