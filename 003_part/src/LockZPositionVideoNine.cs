@@ -245,6 +245,7 @@ public class LockZPositionVideoNine : LockZPositionNine
             else
             {
                 // 其它球的处理
+                num = GameUtils.BallTagNum(transform);
                 if (num != 9)
                 {
                     GameManager.Instance.BallsInPerTurn.Add(num);
@@ -256,8 +257,8 @@ public class LockZPositionVideoNine : LockZPositionNine
                         GameManager.Instance.curLookIndex = 3;
                     }
                 }
-                // Read again because num is still 0 when the earlier branch was skipped, for
-                // example after the first pot or in infinite mode.
+                // Read again so num holds this ball's tag number for the server-side checks
+                // below.
                 num = GameUtils.BallTagNum(transform);
 
                 if (cueController.isServer)
