@@ -417,8 +417,8 @@ public class LockZPositionWatch : LockZPosition
                     GameBroadcastController.Instance.ShowTipsImmediately(43, GameManager.Instance.pveBonusLinkIn);
                 }
 
-                // ballId is still 0 here unless the block above just set it, so BallsInPerTurn can
-                // receive 0 for later pots. It is reassigned from the tag right after.
+                // ballId is read from this ball's tag before it is recorded in BallsInPerTurn.
+                ballId = GameUtils.BallTagNum(transform);
                 if (!GameManager.Instance.InfiniteMode)
                 {
                     if (ballId != 8)

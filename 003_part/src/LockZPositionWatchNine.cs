@@ -254,8 +254,8 @@ public class LockZPositionWatchNine : LockZPositionNine
         }
         else
         {
-            // num2 is still 0 unless set above, so on the non-first path a 0 is added to
-            // BallsInPerTurn.
+            // num2 is read from the tag first, as it is set above only on the first pot.
+            num2 = GameUtils.BallTagNum(transform);
             if (num2 != 9)
             {
                 GameManager.Instance.BallsInPerTurn.Add(num2);
