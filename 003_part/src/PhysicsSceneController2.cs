@@ -81,7 +81,7 @@ public class PhysicsSceneController2 : MonoBehaviour
         tableCanvasMaterial = tableCanvas.GetComponent<MeshCollider>().material;
 
         // Copies are made only for balls active at this moment; slots for inactive balls stay
-        // null, yet Reset and the friction loops touch every slot of the 16-long array.
+        // null, and Reset and the friction loops skip them.
         for (int i = 0; i < GameManager.Instance.balls.Length; i++)
         {
             if (GameManager.Instance.balls[i].activeSelf) {
@@ -131,7 +131,7 @@ public class PhysicsSceneController2 : MonoBehaviour
                 balls[i].transform.localScale = origeBall.transform.localScale;
                 ballsRigidbody[i].velocity = Vector3.zero;
                 ballsRigidbody[i].angularVelocity = Vector3.zero;
-            }else{
+            }else if (balls[i] != null){
                 balls[i].SetActive(false);
                 ballsRigidbody[i].velocity = Vector3.zero;
                 ballsRigidbody[i].angularVelocity = Vector3.zero;
@@ -171,7 +171,7 @@ public class PhysicsSceneController2 : MonoBehaviour
         {
             // Real balls may exceed the default angular velocity cap; without raising it the
             // simulated spin would be clipped.
-            balls[i].GetComponent<Rigidbody>().maxAngularVelocity = GameManager.Instance.ballMaxAngularVelocity;
+            if (balls[i] != null) balls[i].GetComponent<Rigidbody>().maxAngularVelocity = GameManager.Instance.ballMaxAngularVelocity;
         }
 
         simShot(out Vector3 queTotalRet, out Vector3 forceRet, out Vector3 forcePosRet);
@@ -285,7 +285,7 @@ public class PhysicsSceneController2 : MonoBehaviour
             Vector3 dir2CircleDir = angularVelocity2.normalized;
             float distance = Vector3.Distance(trickShotAdd, cueController.transform.position);
 
-            float percent = steps / cueController.getMaxSteps();
+            float percent = (float)cueController.steps / cueController.getMaxSteps();
  
             // The cross product is zero when the spin offset is parallel to the shot direction. A
             // fixed +z axis is used then, and the lever arm is scaled from the spin value, e.g. 45
@@ -324,14 +324,14 @@ public class PhysicsSceneController2 : MonoBehaviour
             tableCanvasMaterial.dynamicFriction = 0.2f;
             for (int i = 0; i < balls.Length; i++)
             {
-                balls[i].GetComponent<SphereCollider>().material.dynamicFriction = 0;
+                if (balls[i] != null) balls[i].GetComponent<SphereCollider>().material.dynamicFriction = 0;
             }
         }else{
             whiteBall.gameObject.layer = 8;
             tableCanvasMaterial.dynamicFriction = 0;
             for (int i = 0; i < balls.Length; i++)
             {
-                balls[i].GetComponent<SphereCollider>().material.dynamicFriction = 0.2f;
+                if (balls[i] != null) balls[i].GetComponent<SphereCollider>().material.dynamicFriction = 0.2f;
             }
         }
 
@@ -361,7 +361,7 @@ public class PhysicsSceneController2 : MonoBehaviour
 
         for (int i = 0; i < balls.Length; i++)
         {
-            balls[i].GetComponent<SphereCollider>().material.staticFriction = staticFriction;
+            if (balls[i] != null) balls[i].GetComponent<SphereCollider>().material.staticFriction = staticFriction;
         }
 
     }
