@@ -236,8 +236,8 @@ public override void SetSomeArr(){
 
 	/// <summary>
 	/// Offsets accumulate on x, so from the spot the probes go +0.1, then back to 0, then -0.1,
-	/// then +0.1. This alternates and widens until IfCanMove is false. It is unbounded, and the
-	/// position returned is the first x where IfCanMove is false.
+	/// then +0.1. This alternates and widens until IfCanMove is true. It is unbounded, and the
+	/// position returned is the first x where IfCanMove is true.
 	/// </summary>
 	private Vector3 setOptimalPos(int ballID, Vector3 tempPos){
 		Vector3 pos = Vector3.zero;
@@ -250,7 +250,7 @@ public override void SetSomeArr(){
 		while (condition) {
 			condition = false;
 			tempV3.x = tempV3.x + tempValue;
-			condition = IfCanMove (ballID, tempV3);
+			condition = !IfCanMove (ballID, tempV3);
 			if (condition) {
 				if (toggle == -1) {
 					tempValue = tempValue * toggle;

@@ -312,13 +312,12 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
         bool flag = true;
         float distance = 0;
         int moveDirection = 1;
-        // Loops while the trial x keeps passing IfCanMove and returns the first x that fails, so
-        // the result depends on what IfCanMove returns.
+        // Loops while the trial x fails IfCanMove and returns the first x that passes.
         while (flag)
         {
             flag = false;
             optimalPos.x += distance;
-            flag = IfCanMove(ballID, optimalPos);
+            flag = !IfCanMove(ballID, optimalPos);
             if (flag)
             {
                 if (moveDirection == -1)

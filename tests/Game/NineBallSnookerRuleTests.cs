@@ -162,6 +162,17 @@ namespace GameTests
                 Assert.True(script.ballActive && !script.poted && Ball(pink).activeSelf);
                 Assert.Equal(GameUtilsSnk.SnkPinkBallPos, Ball(pink).transform.position);
             }
+            // With its spot and every other colour's taken, it goes on the first free place beside its spot.
+            using (Match("TRAINING_SNK"))
+            {
+                int pink = GameUtilsSnk.ReturnPinkBallID();
+                Hit(3);
+                Pot(pink);
+                Ball(5).transform.position = GameUtilsSnk.SnkPinkBallPos;
+                ShotEnds();
+                Assert.Equal(GameUtilsSnk.SnkPinkBallPos.y, Ball(pink).transform.position.y);
+                Assert.True(GameObject.FindObjectOfType<SpawnBallsScript>().IfCanMove(pink, Ball(pink).transform.position));
+            }
         }
     }
 }
