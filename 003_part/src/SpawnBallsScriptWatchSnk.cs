@@ -267,7 +267,7 @@ public class SpawnBallsScriptWatchSnk : SpawnBallsScriptSnk
         {
             ifCanMove = false;
             testPos.x += dis;
-            ifCanMove = IfCanMove(ballID, testPos);
+            ifCanMove = !IfCanMove(ballID, testPos);
             if (ifCanMove)
             {
                 if (pos == -1)
