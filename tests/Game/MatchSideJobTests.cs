@@ -207,6 +207,11 @@ namespace GameTests
 
                     // The opponent raises: 30 s to answer, then it is declined for us.
                     server.Push(new game_add_chip_req_toc { Userid = HallStandIn.OpponentId, Chip = 100 });
+                    for (int i = 0; i < 500 && !bet.betPanel.activeSelf; i++)
+                    {
+                        Thread.Sleep(10);
+                        NetService.Instance.Update();
+                    }
                     Run(0.1f);
                     Assert.True(bet.betPanel.activeSelf);
                     Assert.Equal("对方请求加注:金币x100", bet.msgTxt.text);
