@@ -10,7 +10,7 @@ using Xunit;
 namespace GameTests
 {
     /// <summary>
-    /// The components nothing in the code creates (jobs-map §1c) and the prefab initializers whose
+    /// The components nothing in the code creates and the prefab initializers whose
     /// prefab nothing clones, joined to their host: each test plays the engine's part (adds the
     /// component to an object, clones the prefab through GameUtils.Instantiate as the game does,
     /// loads the scene) and sends the messages and input it handles. Blank art stands for the prefabs.
@@ -37,10 +37,10 @@ namespace GameTests
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors));
         }
 
-        // ---- T19 achievement summary (on the result screen after a match) ----
+        // ---- achievement summary (on the result screen after a match) ----
 
         [Fact]
-        public void T19_TheAchievementRowsSlideIn1Point5sApartWithTheirExpTipsThenThePanelCloses()
+        public void TheAchievementRowsSlideIn1Point5sApartWithTheirExpTipsThenThePanelCloses()
         {
             using (MatchRun run = new MatchRun("EMGT_ONLINE"))
             {
@@ -87,10 +87,10 @@ namespace GameTests
                 .Select(t => t.Find("TextExpAdd").GetComponent<Text>().text).ToArray();
         }
 
-        // ---- T28 entrance scene ----
+        // ---- entrance scene ----
 
         [Fact]
-        public void T28_TheEntranceSceneWiresItsControllerAndShadersAsItLoads()
+        public void TheEntranceSceneWiresItsControllerAndShadersAsItLoads()
         {
             Engine.Reset();
             // The engine's part: the entrance scene loads, and its loaded callback hands it to GameEntranceInit.
@@ -134,10 +134,10 @@ namespace GameTests
             Assert.Same(Shader("Alpha2"), ShaderOf(camera, "Main Camera/Plane", 0));
         }
 
-        // ---- T29 cue, table and effect visuals ----
+        // ---- cue, table and effect visuals ----
 
         [Fact]
-        public void T29_TheVisualPrefabsAreSetUpAsTheyAreClonedAndTheirComponentsDoTheirPart()
+        public void TheVisualPrefabsAreSetUpAsTheyAreClonedAndTheirComponentsDoTheirPart()
         {
             using (MatchRun run = new MatchRun("EMGT_ONLINE"))
             {
@@ -198,10 +198,10 @@ namespace GameTests
             return SceneManager.GetActiveScene().GetRootGameObjects().Count(g => g.name == "New Game Object" && g.GetComponent<SpriteRenderer>() != null);
         }
 
-        // ---- T13, T18 prefab initializers nothing clones ----
+        // ---- prefab initializers nothing clones ----
 
         [Fact]
-        public void T13_T18_ThePocketAndResultPrefabsAreSetUpAsTheyAreCloned()
+        public void ThePocketAndResultPrefabsAreSetUpAsTheyAreCloned()
         {
             using (MatchRun run = new MatchRun("EMGT_ONLINE"))
             {
@@ -229,10 +229,10 @@ namespace GameTests
             }
         }
 
-        // ---- T30 shot-path preview ----
+        // ---- shot-path preview ----
 
         [Fact]
-        public void T30_TheShotPreviewCopiesTableAndCueBallIntoItsOwnPhysicsSceneAndRecordsThePath()
+        public void TheShotPreviewCopiesTableAndCueBallIntoItsOwnPhysicsSceneAndRecordsThePath()
         {
             using (MatchRun run = new MatchRun("EMGT_ONLINE"))
             {
@@ -270,10 +270,10 @@ namespace GameTests
             }
         }
 
-        // ---- T31 legacy lobby leftovers ----
+        // ---- legacy lobby leftovers ----
 
         [Fact]
-        public void T31_TheLobbyLeftoversShowSplashOrLoginPickATableAndClearThePrefs()
+        public void TheLobbyLeftoversShowSplashOrLoginPickATableAndClearThePrefs()
         {
             using (MatchRun run = new MatchRun("EMGT_ONLINE"))
             {
@@ -317,10 +317,10 @@ namespace GameTests
             }
         }
 
-        // ---- T7 the hand (lockHandRotation) ----
+        // ---- the hand (lockHandRotation) ----
 
         [Fact]
-        public void T7_TheHandIsPinnedToTheIdentityRotationOnlyInTheGameScene()
+        public void TheHandIsPinnedToTheIdentityRotationOnlyInTheGameScene()
         {
             Engine.Reset();
             GameObject hand = new GameObject("Hand", typeof(lockHandRotation));

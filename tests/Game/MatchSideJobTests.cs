@@ -16,7 +16,7 @@ using Xunit;
 namespace GameTests
 {
     /// <summary>
-    /// The side jobs the match reaches (jobs-map T12, T15–T17, T21–T23, T26, T27): a match entered
+    /// The side jobs the match reaches: a match entered
     /// through TableInit, driven by clicking the Buttons GameSceneEventInit wired and by dispatching
     /// events as GameMain and the server would. Each frame also plays GameMainInit.UpdateGameMain's
     /// part (timers, received messages). Sends are watched on the game server stand-in.
@@ -105,10 +105,10 @@ namespace GameTests
             Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors));
         }
 
-        // ---- T15 commentary ----
+        // ---- commentary ----
 
         [Fact]
-        public void T15_TipsWarningsAndTheDisconnectCountdownFollowTheirEvents()
+        public void TipsWarningsAndTheDisconnectCountdownFollowTheirEvents()
         {
             using (GameServer server = new GameServer())
             using (MatchRun run = Enter("EMGT_ONLINE", server))
@@ -150,10 +150,10 @@ namespace GameTests
             }
         }
 
-        // ---- T16 chat ----
+        // ---- chat ----
 
         [Fact]
-        public void T16_BtnChatOpensTheChatPanelAndAMessageShowsInTheBubbleWithA5sCooldown()
+        public void BtnChatOpensTheChatPanelAndAMessageShowsInTheBubbleWithA5sCooldown()
         {
             using (GameServer server = new GameServer())
             using (MatchRun run = Enter("EMGT_ONLINE", server))
@@ -186,10 +186,10 @@ namespace GameTests
             }
         }
 
-        // ---- T17 bet ----
+        // ---- bet ----
 
         [Fact]
-        public void T17_ARaiseIsSentTheOpponentsRaiseIsAnsweredWithin30sAndTheComputerDeclinesAfter3s()
+        public void ARaiseIsSentTheOpponentsRaiseIsAnsweredWithin30sAndTheComputerDeclinesAfter3s()
         {
             using (GameServer server = new GameServer())
             {
@@ -240,7 +240,7 @@ namespace GameTests
             }
         }
 
-        // ---- T21 campaign ----
+        // ---- campaign ----
 
         /// <summary>A level as the hall's level select hands it over: the white and two balls, tools 0 and 2.</summary>
         static void PveLevel()
@@ -259,7 +259,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void T21_ALevelStartSendsGamePveStartAndItsToolsStarsAndHeartsFollowTheEvents()
+        public void ALevelStartSendsGamePveStartAndItsToolsStarsAndHeartsFollowTheEvents()
         {
             using (GameServer server = new GameServer())
             using (MatchRun run = Enter("PveGame", server, PveLevel))
@@ -296,10 +296,10 @@ namespace GameTests
             }
         }
 
-        // ---- T22 rewards ----
+        // ---- rewards ----
 
         [Fact]
-        public void T22_TheRedPacketAndCoinBankButtonsOpenTheirRewardPopUps()
+        public void TheRedPacketAndCoinBankButtonsOpenTheirRewardPopUps()
         {
             using (GameServer server = new GameServer())
             using (MatchRun run = Enter("EMGT_ONLINE", server))
@@ -315,10 +315,10 @@ namespace GameTests
             }
         }
 
-        // ---- T23 opponent and social ----
+        // ---- opponent and social ----
 
         [Fact]
-        public void T23_TheAvatarsFollowAndUseTableButtonsSendTheirMessages()
+        public void TheAvatarsFollowAndUseTableButtonsSendTheirMessages()
         {
             using (GameServer server = new GameServer())
             using (MatchRun run = Enter("EMGT_ONLINE", server))
@@ -341,10 +341,10 @@ namespace GameTests
             }
         }
 
-        // ---- T26 camera ----
+        // ---- camera ----
 
         [Fact]
-        public void T26_TheCameraLooksDownOnTheTableAndFitsItsWidthToTheScreen()
+        public void TheCameraLooksDownOnTheTableAndFitsItsWidthToTheScreen()
         {
             using (GameServer server = new GameServer())
             using (MatchRun run = Enter("EMGT_ONLINE", server))
@@ -374,10 +374,10 @@ namespace GameTests
             }
         }
 
-        // ---- T27 item tooltip ----
+        // ---- item tooltip ----
 
         [Fact]
-        public void T27_TheItemTooltipShowsTheItemsNameAndTextAndPopsUpAtThePoint()
+        public void TheItemTooltipShowsTheItemsNameAndTextAndPopsUpAtThePoint()
         {
             using (GameServer server = new GameServer())
             using (MatchRun run = Enter("EMGT_ONLINE", server))
@@ -397,7 +397,7 @@ namespace GameTests
             }
         }
 
-        // ---- T12 shadows, trails and rings ----
+        // ---- shadows, trails and rings ----
 
         /// <summary>One of the objects a ball's FakeShadowController made (shadow, ring, trail).</summary>
         static GameObject Part(GameObject ball, string field)
@@ -406,7 +406,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void T12_ShotIdleRingsTheLegalTargetsAndAMovingBallDropsItsRingAndCarriesItsShadowAndTrail()
+        public void ShotIdleRingsTheLegalTargetsAndAMovingBallDropsItsRingAndCarriesItsShadowAndTrail()
         {
             using (GameServer server = new GameServer())
             using (MatchRun run = Enter("EMGT_ONLINE", server))
