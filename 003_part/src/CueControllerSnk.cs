@@ -52,30 +52,30 @@ public class CueControllerSnk : CueController
 		{
 			hideLoseIcon();
 			game_snk_ball_status_syn_toc msg = (game_snk_ball_status_syn_toc)content;
-			var tempArray = new Vector3[msg.Status.Count];
+			var frame = new Vector3[msg.Status.Count];
 			for (var i = 0; i < msg.Status.Count; i++)
 			{
-				tempArray[i] = GameUtils.getVector3(msg.Status[i]);
+				frame[i] = GameUtils.getVector3(msg.Status[i]);
 			}
 
 			// Normally the cue is locked only once four frames have arrived. When the first shot's
 			// step count is between 1 and 9, it is locked on the very first frame, because a short
 			// shot can end before four frames would arrive.
-			var tmp = 4;
+			var fixCounter = 4;
 			counterFixPositionMulti++;
 			if (multiFirstSteps.x > 0 && multiFirstSteps.x < 10 && counterFixPositionMulti == 1)
 			{
-				tmp = 0;
+				fixCounter = 0;
 			}
 
-			if (!waitForShotOpponentTurn && counterFixPositionMulti >= tmp)
+			if (!waitForShotOpponentTurn && counterFixPositionMulti >= fixCounter)
 			{
 				waitForShotOpponentTurn = true;
 				setCueEnable(false);
 				targetLine.SetActive(false);
 			}
 
-			multiplayerDataArray.Add(tempArray);
+			multiplayerDataArray.Add(frame);
 		}
 		else if (!isServer && id == GameMain.EventID.game_snk_first_power_dir_syn_toc)
 		{
@@ -131,9 +131,9 @@ public class CueControllerSnk : CueController
 			if (GameManager.Instance.BallsInPerSteps.Count > 0 && GameManager.Instance.BallsInPerSteps.IndexOf(0) < 0)
 			{
 				//简单起球,直接复制 GameManager.Instance.BallsInPerSteps
-				var tempBallsCue = new List<int>();
-				tempBallsCue.AddRange(GameManager.Instance.BallsInPerSteps);
-				GameBroadcastController.Instance.ShowMessage(EBroadcastMessage.HITINSCORE, new object[] { tempBallsCue, Singleton<TableDataSnk>.Instance.OffsetScore }, 3f, false, 0.2f);
+				var pottedBalls = new List<int>();
+				pottedBalls.AddRange(GameManager.Instance.BallsInPerSteps);
+				GameBroadcastController.Instance.ShowMessage(EBroadcastMessage.HITINSCORE, new object[] { pottedBalls, Singleton<TableDataSnk>.Instance.OffsetScore }, 3f, false, 0.2f);
 				GameManager.Instance.BallsInPerSteps.Clear();
 			}
 
@@ -145,18 +145,18 @@ public class CueControllerSnk : CueController
 				GameBroadcastController.Instance.DispatchEventEffectSelf(EBroadcastEffect.SNKADDMATCH, false);
 				Singleton<TableDataSnk>.Instance.SaveIfAddMatch = false;
 				GetNewWhiteBallPosition(false);
-				var oldPos = GameManager.Instance.whiteBall.transform.position;
-				oldPos.z = ballHand.transform.position.z;
-				ballHand.transform.position = oldPos;
+				var handPos = GameManager.Instance.whiteBall.transform.position;
+				handPos.z = ballHand.transform.position.z;
+				ballHand.transform.position = handPos;
 				if (Singleton<TableData>.Instance.OperateId == Singleton<TableData>.Instance.getMySeatId())
 				{
 					showHand();
 				}
 
 				List<snk_restatus> lastBalls = new List<snk_restatus>();
-				var tempBall = new snk_restatus();
-				tempBall.Ballid = GameUtilsSnk.ReturnBlackBallID();
-				lastBalls.Add(tempBall);
+				var blackBall = new snk_restatus();
+				blackBall.Ballid = GameUtilsSnk.ReturnBlackBallID();
+				lastBalls.Add(blackBall);
 				getOutBall(lastBalls);
 			}
 
@@ -164,8 +164,8 @@ public class CueControllerSnk : CueController
 			{
 				if (Singleton<TableData>.Instance.OperateId == Singleton<TableData>.Instance.getMySeatId())
 				{
-					var letNum = Singleton<TableDataSnk>.Instance.IsCanLetSelf;
-					gameControllerScript.SetLet(letNum);
+					var canLet = Singleton<TableDataSnk>.Instance.IsCanLetSelf;
+					gameControllerScript.SetLet(canLet);
 					gameControllerScript.SetGiveUp(Singleton<TableDataSnk>.Instance.IsCanGiveUpSelf);
 					if (GameManager.Instance.myLink == 0)
 					{
@@ -210,8 +210,8 @@ public class CueControllerSnk : CueController
 				hideLoseIcon();
 				if (Singleton<TableData>.Instance.OperateId == Singleton<TableData>.Instance.getMySeatId())
 				{
-					var letNum = Singleton<TableDataSnk>.Instance.IsCanLetSelf;
-					gameControllerScript.SetLet(letNum);
+					var canLet = Singleton<TableDataSnk>.Instance.IsCanLetSelf;
+					gameControllerScript.SetLet(canLet);
 					gameControllerScript.SetGiveUp(Singleton<TableDataSnk>.Instance.IsCanGiveUpSelf);
 					if (GameManager.Instance.myLink == 0)
 					{
@@ -356,20 +356,20 @@ public class CueControllerSnk : CueController
 			// skipped.
 			if (msg.PotNum.Count == GameManager.Instance.balls.Length)
 			{
-				bool tmp = true;
+				bool isRight = true;
 				for (int i = 1; i < GameManager.Instance.balls.Length; i++)
 				{
 					var ball = GameManager.Instance.balls[i];
 
 					if (ball != null)
 					{
-						var tmpScript = ball.GetComponent<LockZPosition>();
-						if (msg.PotNum[i] != tmpScript.potedNum)
+						var script = ball.GetComponent<LockZPosition>();
+						if (msg.PotNum[i] != script.potedNum)
 						{
 							Log.Error("game_sync_poted_toc ball = " + i);
 							Log.Error("game_sync_poted_toc server = " + msg.PotNum[i]);
-							Log.Error("game_sync_poted_toc ball = " + tmpScript.potedNum);
-							tmp = false;
+							Log.Error("game_sync_poted_toc ball = " + script.potedNum);
+							isRight = false;
 						}
 						else
 						{
@@ -383,13 +383,13 @@ public class CueControllerSnk : CueController
 							// table.
 							if (msg.PotNum[i] == -1 && ball.activeSelf == false)
 							{
-								tmp = false;
+								isRight = false;
 							}
 						}
 					}
 				}
 
-				if (!tmp)
+				if (!isRight)
 				{
 					sendReplay();
 				}
@@ -720,9 +720,9 @@ public class CueControllerSnk : CueController
 			{
 				GameManager.Instance.whiteBall.GetComponent<FakeShadowController>().enabled = true;
 				GameManager.Instance.whiteBall.transform.position = pos;
-				var oldPos = GameManager.Instance.whiteBall.transform.position;
-				oldPos.z = ballHand.transform.position.z;
-				ballHand.transform.position = oldPos;
+				var handPos = GameManager.Instance.whiteBall.transform.position;
+				handPos.z = ballHand.transform.position.z;
+				ballHand.transform.position = handPos;
 			}
 			else
 			{
@@ -905,9 +905,9 @@ public class CueControllerSnk : CueController
 		if (faultMessageID.Equals(GameBroadcastController.Instance.WhiteBallIn()))
 		{
 			GetNewWhiteBallPosition(false);
-			var oldPos = GameManager.Instance.whiteBall.transform.position;
-			oldPos.z = ballHand.transform.position.z;
-			ballHand.transform.position = oldPos;
+			var handPos = GameManager.Instance.whiteBall.transform.position;
+			handPos.z = ballHand.transform.position.z;
+			ballHand.transform.position = handPos;
 		}
 
 		steps = 0;
@@ -1267,10 +1267,10 @@ public class CueControllerSnk : CueController
 		for (var i = 1; i < GameManager.Instance.balls.Length; i++)
 		{
 			var ball = GameManager.Instance.balls[i];
-			var num = i;
+			var ballNum = i;
 			if (ball.activeSelf && GameUtils.isBallInTable(ball))
 			{
-				if (GameUtilsSnk.IsTargetBall(num, Singleton<TableDataSnk>.Instance.TargetID))
+				if (GameUtilsSnk.IsTargetBall(ballNum, Singleton<TableDataSnk>.Instance.TargetID))
 				{
 					RaycastHit hit;
 					result = ifCanHit(transform.position, ball.transform.position, out hit, ball.transform);
@@ -1352,22 +1352,22 @@ public class CueControllerSnk : CueController
 	/// </summary>
 	protected override void autoMoveWhiteBall()
 	{
-		Vector3 tmpPos = Vector3.zero;
-		bool tmpIfCanPot = false;
+		Vector3 whitePos = Vector3.zero;
+		bool canPot = false;
 		for (var i = 0; i < GameUtilsSnk.AiAutoMovePos.Length; i++)
 		{
-			tmpPos = GameUtilsSnk.AiAutoMovePos[i];
-			if (spawnBallsScript.IfCanMove(0, tmpPos))
+			whitePos = GameUtilsSnk.AiAutoMovePos[i];
+			if (spawnBallsScript.IfCanMove(0, whitePos))
 			{
-				tmpIfCanPot = aiIfCanHitPot(tmpPos);
-				if (tmpIfCanPot)
+				canPot = aiIfCanHitPot(whitePos);
+				if (canPot)
 				{
 					break;
 				}
 			}
 		}
 
-		if (tmpIfCanPot && tmpPos != GameManager.Instance.whiteBall.transform.position)
+		if (canPot && whitePos != GameManager.Instance.whiteBall.transform.position)
 		{
 			if (GameManager.Instance.PVPMode || GameManager.Instance.AIMode)
 			{
@@ -1377,9 +1377,9 @@ public class CueControllerSnk : CueController
 			}
 
 			gameObject.GetComponent<SphereCollider>().enabled = false;
-			Sequence s = DOTween.Sequence();
-			s.AppendInterval(2f);
-			s.AppendCallback(() =>
+			Sequence seq = DOTween.Sequence();
+			seq.AppendInterval(2f);
+			seq.AppendCallback(() =>
 			{
 				setCueEnable(false);
 				DOTween.Sequence().AppendCallback(() =>
@@ -1395,9 +1395,9 @@ public class CueControllerSnk : CueController
 				}).AppendInterval(0.05f).SetLoops(5);
 			});
 
-			var sequenceWhiteBallAnim = DOTween.To(() => { return transform.position; }, newPos => { transform.position = newPos; }, tmpPos, 0.2f);
-			s.Append(sequenceWhiteBallAnim);
-			s.Play().OnComplete(() =>
+			var sequenceWhiteBallAnim = DOTween.To(() => { return transform.position; }, newPos => { transform.position = newPos; }, whitePos, 0.2f);
+			seq.Append(sequenceWhiteBallAnim);
+			seq.Play().OnComplete(() =>
 			{
 				if (GameManager.Instance.PVPMode || GameManager.Instance.AIMode)
 				{
@@ -1418,7 +1418,7 @@ public class CueControllerSnk : CueController
 				gameObject.GetComponent<SphereCollider>().enabled = true;
 			});
 
-			GameManager.Instance.SequencesList.Add(s);
+			GameManager.Instance.SequencesList.Add(seq);
 		}
 	}
 
@@ -1430,17 +1430,17 @@ public class CueControllerSnk : CueController
 	private bool aiIfCanHitPot(Vector3 whitePos)
 	{
 		var result = false;
-		var list = new List<STHitInfo>();
+		var stHitInfos = new List<STHitInfo>();
 		for (int i = 1; i < GameManager.Instance.balls.Length; i++)
 		{
-			GameObject go = GameManager.Instance.balls[i];
-			var ballNum = GameUtils.BallTagNum(go);
-			if (go.activeSelf == false)
+			GameObject ball = GameManager.Instance.balls[i];
+			var ballNum = GameUtils.BallTagNum(ball);
+			if (ball.activeSelf == false)
 			{
 				continue;
 			}
 
-			if (!GameUtils.isBallInTable(go))
+			if (!GameUtils.isBallInTable(ball))
 			{
 				continue;
 			}
@@ -1452,9 +1452,9 @@ public class CueControllerSnk : CueController
 
 			for (int j = 0; j < potsList.Length; j++)
 			{
-				Vector3 v3Age;
-				var potGoScript = potsList[j];
-				int potNum = int.Parse(potGoScript.transform.tag.Replace("Pot", ""));
+				Vector3 potPos;
+				var pot = potsList[j];
+				int potNum = int.Parse(pot.transform.tag.Replace("Pot", ""));
 
 				var count = 1;
 				if (!mIsAiHitBest)
@@ -1466,30 +1466,30 @@ public class CueControllerSnk : CueController
 				{
 					if (count == 2)
 					{
-						v3Age = GameUtils.getPotAge(potNum, k);
+						potPos = GameUtils.getPotAge(potNum, k);
 					}
 					else
 					{
-						v3Age = potGoScript.transform.position;
+						potPos = pot.transform.position;
 					}
 
-					Vector3 ballToPot = new Vector3(v3Age.x, v3Age.y, go.transform.position.z) - go.transform.position;
+					Vector3 ballToPot = new Vector3(potPos.x, potPos.y, ball.transform.position.z) - ball.transform.position;
 					ballToPot = ballToPot.normalized;
 					// The contact point sits just under two radii behind the ball, on the far side
 					// from the pocket. A sphere placed there touches the target ball.
-					Vector3 endV3 = ballToPot * -1 * (2 - Physics.defaultContactOffset) * radius + go.transform.position; // 发力点位置
-					var dis = Vector3.Distance(new Vector3(v3Age.x, v3Age.y, go.transform.position.z), endV3);
-					RaycastHit hitInfo;
-					if (Physics.SphereCast(new Ray(endV3, ballToPot), radius, out hitInfo, dis + Physics.defaultContactOffset, layerMask.value))
+					Vector3 castPointPos = ballToPot * -1 * (2 - Physics.defaultContactOffset) * radius + ball.transform.position; // 发力点位置
+					var distance = Vector3.Distance(new Vector3(potPos.x, potPos.y, ball.transform.position.z), castPointPos);
+					RaycastHit hit;
+					if (Physics.SphereCast(new Ray(castPointPos, ballToPot), radius, out hit, distance + Physics.defaultContactOffset, layerMask.value))
 					{
 						continue;
 					}
 
-					Vector3 point2Cue = endV3 - whitePos;
+					Vector3 point2Cue = castPointPos - whitePos;
 					point2Cue = point2Cue.normalized;
 					var ray2Cue = new Ray(whitePos, point2Cue);
-					var dis2Cue = Vector3.Distance(endV3, whitePos);
-					if (Physics.SphereCast(ray2Cue, radius, out hitInfo, dis2Cue - Physics.defaultContactOffset, layerMask.value))
+					var dis2Cue = Vector3.Distance(castPointPos, whitePos);
+					if (Physics.SphereCast(ray2Cue, radius, out hit, dis2Cue - Physics.defaultContactOffset, layerMask.value))
 					{
 						continue;
 					}
@@ -1497,18 +1497,18 @@ public class CueControllerSnk : CueController
 					STHitInfo hitData;
 					hitData.hitPotNum = potNum;
 					hitData.ang = Vector3.Angle(ballToPot, point2Cue);
-					hitData.desPos = endV3;
-					list.Add(hitData);
+					hitData.desPos = castPointPos;
+					stHitInfos.Add(hitData);
 				}
 			}
 		}
 
 		var minAngle = 180f;
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < stHitInfos.Count; i++)
 		{
-			if (list[i].ang < minAngle)
+			if (stHitInfos[i].ang < minAngle)
 			{
-				minAngle = list[i].ang;
+				minAngle = stHitInfos[i].ang;
 			}
 		}
 
@@ -1522,13 +1522,13 @@ public class CueControllerSnk : CueController
 
 	private bool aiCheckCanPot2(Vector3 whitePos)
 	{
-		bool tmpRes = false;
+		bool result = false;
 		for (float angle = 0f; angle < 360f; angle += 1f)
 		{
-			tmpRes = false;
+			result = false;
 		}
 
-		return tmpRes;
+		return result;
 	}
 
 	protected override Vector3 aiFirstRotate()
@@ -1564,8 +1564,8 @@ public class CueControllerSnk : CueController
 		Vector3 point2Cue = transform.position - posDetector.transform.position;
 		point2Cue.z = 0f;
 		point2Cue = point2Cue.normalized;
-		Vector3 Pos2 = transform.position;
-		Pos2.z = -3f;
+		Vector3 whitePos = transform.position;
+		whitePos.z = -3f;
 		ray.origin = transform.position;
 		ray.direction = point2Cue;
 		var isHit = Physics.SphereCast(ray, radius, out hitInfo, 20f, layerMask.value);
@@ -1576,10 +1576,10 @@ public class CueControllerSnk : CueController
 				return;
 			}
 
-			var num = GameUtils.BallTagNum(hitInfo.transform);
-			if (num != 0 && GameUtilsSnk.IsTargetBall(num, Singleton<TableDataSnk>.Instance.TargetID))
+			var ballID = GameUtils.BallTagNum(hitInfo.transform);
+			if (ballID != 0 && GameUtilsSnk.IsTargetBall(ballID, Singleton<TableDataSnk>.Instance.TargetID))
 			{
-				drawLineEx(Pos2, hitInfo.transform.gameObject, 0, point2Cue);
+				drawLineEx(whitePos, hitInfo.transform.gameObject, 0, point2Cue);
 			}
 		}
 	}

@@ -118,11 +118,11 @@ public class CueControllerVideo : CueController
         } 
         else if (id == GameMain.EventID.SYN_OPPONENT_CUE_WHITE_BALL_POS)
         {
-            game_white_pos_syn_toc pos = (game_white_pos_syn_toc)content;
+            game_white_pos_syn_toc whitePosSyn = (game_white_pos_syn_toc)content;
             Vector3 whiteBallPos = new Vector3();
-            whiteBallPos.x = pos.Status.X;
-            whiteBallPos.y = pos.Status.Y;
-            whiteBallPos.z = pos.Status.Z;
+            whiteBallPos.x = whitePosSyn.Status.X;
+            whiteBallPos.y = whitePosSyn.Status.Y;
+            whiteBallPos.z = whitePosSyn.Status.Z;
 
             // Only positions at z ≈ -0.24 are applied; any other z discards the whole update,
             // including the frame-buffer clear below.
@@ -137,10 +137,10 @@ public class CueControllerVideo : CueController
             // is placed on the ball.
             multiplayerDataArray.Clear();
             // Only x and y follow the ball; the cue keeps its own z depth.
-            Vector3 total = cue.transform.position;
-            total.x = whiteBallPos.x;
-            total.y = whiteBallPos.y;
-            cue.transform.position = total;
+            Vector3 cuePos = cue.transform.position;
+            cuePos.x = whiteBallPos.x;
+            cuePos.y = whiteBallPos.y;
+            cue.transform.position = cuePos;
             return;
         }
         else if (id == GameMain.EventID.ACK_EXIT_GAME_SUCCESS)
@@ -535,14 +535,14 @@ public class CueControllerVideo : CueController
         {
             if ((GameManager.Instance.AIMode || GameManager.Instance.pveAIMode) && gameControllerScript.CurTurn == 2)
             {
-                DG.Tweening.Sequence s1 = DOTween.Sequence();
-                s1.AppendInterval(0.25f);
-                s1.AppendCallback(delegate ()
+                DG.Tweening.Sequence showSequence = DOTween.Sequence();
+                showSequence.AppendInterval(0.25f);
+                showSequence.AppendCallback(delegate ()
                 {
                     ShowAllControllers();
                     DrawTargetLines();
                 });
-                GameManager.Instance.AddSequence(s1);
+                GameManager.Instance.AddSequence(showSequence);
 
                 if (GuideManager.Instance.IsGuide && GameManager.Instance.isInGameScene && GuideManager.Instance.IfNextTarget)
                 {
@@ -550,13 +550,13 @@ public class CueControllerVideo : CueController
                     // each shot before the next guide step is shown.
                     if (GuideManager.Instance.CurrGuideConfig.TargetId != 14 || GuideManager.Instance.IsShowBallUINext <= 0)
                     {
-                        DG.Tweening.Sequence s = DOTween.Sequence();
-                        s.AppendInterval(0.75f);
-                        s.AppendCallback(delegate ()
+                        DG.Tweening.Sequence guideSequence = DOTween.Sequence();
+                        guideSequence.AppendInterval(0.75f);
+                        guideSequence.AppendCallback(delegate ()
                         {
                             GuideManager.Instance.ShowNextTargetGuide();
                         });
-                        GameManager.Instance.AddSequence(s);
+                        GameManager.Instance.AddSequence(guideSequence);
                     } else
                     {
                         GuideManager.Instance.IsShowBallUINext--;
@@ -567,9 +567,9 @@ public class CueControllerVideo : CueController
             }
             else
             {
-                DG.Tweening.Sequence s1 = DOTween.Sequence();
-                s1.AppendInterval(0.25f);
-                s1.AppendCallback(delegate ()
+                DG.Tweening.Sequence showSequence = DOTween.Sequence();
+                showSequence.AppendInterval(0.25f);
+                showSequence.AppendCallback(delegate ()
                 {
                     if (GameManager.Instance.pveMode || GameManager.Instance.pveBonusMode)
                     {
@@ -593,19 +593,19 @@ public class CueControllerVideo : CueController
                     }
                     DrawTargetLines();
                 });
-                GameManager.Instance.AddSequence(s1);
+                GameManager.Instance.AddSequence(showSequence);
 
                 if (GuideManager.Instance.IsGuide && GameManager.Instance.isInGameScene && GuideManager.Instance.IfNextTarget)
                 {
                     if (GuideManager.Instance.CurrGuideConfig.TargetId != 14 || GuideManager.Instance.IsShowBallUINext <= 0)
                     {
-                        DG.Tweening.Sequence s = DOTween.Sequence();
-                        s.AppendInterval(0.75f);
-                        s.AppendCallback(delegate ()
+                        DG.Tweening.Sequence guideSequence = DOTween.Sequence();
+                        guideSequence.AppendInterval(0.75f);
+                        guideSequence.AppendCallback(delegate ()
                         {
                             GuideManager.Instance.ShowNextTargetGuide();
                         });
-                        GameManager.Instance.AddSequence(s);
+                        GameManager.Instance.AddSequence(guideSequence);
                     }
                     else
                     {
@@ -843,7 +843,7 @@ public class CueControllerVideo : CueController
         if (isServer)
         {
             long type;
-            var flag = true;
+            var isNoCollideBand = true;
 
             // From 3 missed shots in a row, each further miss repeats the effect.
             if (GameManager.Instance.myNotPotCount >= 3)
@@ -854,16 +854,16 @@ public class CueControllerVideo : CueController
                 GameManager.Instance.ballHitType.Add((int)type);
             }
 
-            // flag stays true only if no ball touched a cushion during the shot.
-            foreach (GameObject g in GameManager.Instance.balls)
+            // isNoCollideBand stays true only if no ball touched a cushion during the shot.
+            foreach (GameObject ball in GameManager.Instance.balls)
             {
-                if (g.GetComponent<LockZPosition>().hitAdgeCount != 0)
+                if (ball.GetComponent<LockZPosition>().hitAdgeCount != 0)
                 {
-                    flag = false;
+                    isNoCollideBand = false;
                     break;
                 }
             }
-            if (!GameManager.Instance.validPot && GameManager.Instance.targetBall != null && flag)
+            if (!GameManager.Instance.validPot && GameManager.Instance.targetBall != null && isNoCollideBand)
             {
                 Log.LogGroup("DevLog", "击球无碰边");
                 type = (int)EBroadcastEffect.ImpactNoEdge;
@@ -996,7 +996,7 @@ public class CueControllerVideo : CueController
 
         // If balls are still moving, the turn is put on hold with the timer stopped, and no cue is
         // shown until they stop.
-        bool notHandleNonAcceptStyle = !spawnBallsScript.allBallStop();
+        bool isBallsMoving = !spawnBallsScript.allBallStop();
         if (!GameManager.Instance.whiteBall.activeSelf)
         {
             GetNewWhiteBallPosition(Singleton<TableData>.Instance.IsFirstHit);
@@ -1007,7 +1007,7 @@ public class CueControllerVideo : CueController
         }
         bool autoShowController = false;
         HideHand();
-        if (notHandleNonAcceptStyle)
+        if (isBallsMoving)
         {
             CanShowControllers = true;
             HideAllControllers();
@@ -1053,10 +1053,10 @@ public class CueControllerVideo : CueController
             cue.transform.rotation = cueRota;
         }
 
-        Vector3 total = cue.transform.position;
-        total.x = GameManager.Instance.whiteBall.transform.position.x;
-        total.y = GameManager.Instance.whiteBall.transform.position.y;
-        cue.transform.position = total;
+        Vector3 cuePos = cue.transform.position;
+        cuePos.x = GameManager.Instance.whiteBall.transform.position.x;
+        cuePos.y = GameManager.Instance.whiteBall.transform.position.y;
+        cue.transform.position = cuePos;
 
         steps = 0f;
         ballsInMovement = false;

@@ -109,10 +109,10 @@ public class CueControllerWatch : CueController {
                 // Queued stroke frames are dropped because they belong to the white ball's
                 // previous position. The cue's z stays unchanged.
                 multiplayerDataArray.Clear();
-                Vector3 tmp = cue.transform.position;
-                tmp.x = position.x;
-                tmp.y = position.y;
-                cue.transform.position = tmp;
+                Vector3 cuePos = cue.transform.position;
+                cuePos.x = position.x;
+                cuePos.y = position.y;
+                cue.transform.position = cuePos;
             }
             break;
             case EventID.TurnStartHideBallsMsg: {

@@ -65,8 +65,8 @@ public class CueControllerWatchNine : CueControllerNine
                     // instead of the self-start effect.
                     if (GameManager.Instance.IsInPlayDefultMsg)
                     {
-                        int num = GameBroadcastController.Instance.OppoFault();
-                        this.doHandleFault(num, true, false);
+                        int faultId = GameBroadcastController.Instance.OppoFault();
+                        this.doHandleFault(faultId, true, false);
                     }
                     else
                     {
@@ -138,8 +138,8 @@ public class CueControllerWatchNine : CueControllerNine
                 {
                     if (GameManager.Instance.IsInPlayDefultMsg)
                     {
-                        int num = GameBroadcastController.Instance.OppoFault();
-                        this.doHandleFault(num, true, false);
+                        int faultId = GameBroadcastController.Instance.OppoFault();
+                        this.doHandleFault(faultId, true, false);
                     }
                     else
                     {
@@ -188,10 +188,10 @@ public class CueControllerWatchNine : CueControllerNine
         {
             this.hideLoseIcon();
             game_self_power_dir_syn_toc data = (game_self_power_dir_syn_toc)content;
-            Vector3[] array = new Vector3[data.Status.Count];
+            Vector3[] frame = new Vector3[data.Status.Count];
             for (int i = 0; i < data.Status.Count; i++)
             {
-                array[i] = GameUtils.getVector3(data.Status[i]);
+                frame[i] = GameUtils.getVector3(data.Status[i]);
             }
             // Counts frames since the last first-shot aim broadcast. The counter is reset to 0
             // there, so the first frame after it is 1.
@@ -200,38 +200,38 @@ public class CueControllerWatchNine : CueControllerNine
             // strictly between 0 and 10 and this is frame 1, the threshold drops to 0, so the cue
             // hides at once. Example: with steps.x = 5 it hides on frame 1; with steps.x = 12 it
             // waits for frame 4.
-            int num2 = 4;
+            int fixCounter = 4;
             if (this.multiFirstSteps.x > 0.0 && this.multiFirstSteps.x < 10.0 && this.counterFixPositionMulti == 1)
             {
-                num2 = 0;
+                fixCounter = 0;
             }
             // waitForShotOpponentTurn latches, so the cue and target line are disabled only once
             // per shot.
-            if (!this.waitForShotOpponentTurn && this.counterFixPositionMulti >= num2)
+            if (!this.waitForShotOpponentTurn && this.counterFixPositionMulti >= fixCounter)
             {
                 this.waitForShotOpponentTurn = true;
                 this.setCueEnable(false);
                 this.targetLine.SetActive(false);
             }
             // Frames are appended in arrival order; playback order depends on this list order.
-            this.multiplayerDataArray.Add(array);
+            this.multiplayerDataArray.Add(frame);
         }
         // First aim of a shot. It stores the initial cue state and clears the buffers, so frames
         // from the previous shot never get replayed.
         if (eventID == EventID.NEW_RANK_BROATCAST_SHOT_AIM)
         {
             this.hideLoseIcon();
-            game_first_power_dir_syn_toc game_first_power_dir_syn_toc = (game_first_power_dir_syn_toc)content;
+            game_first_power_dir_syn_toc firstPower = (game_first_power_dir_syn_toc)content;
             // The payload must have at least 5 vectors: cue, power, direction, rotation Euler
             // angles and steps, in that order. A shorter payload keeps the previous values but
             // still resets the buffers below.
-            if (game_first_power_dir_syn_toc.Status.Count >= 5)
+            if (firstPower.Status.Count >= 5)
             {
-                this.multiFirstShotQue = GameUtils.getVector3(game_first_power_dir_syn_toc.Status[0]);
-                this.multiFirstShotPower = GameUtils.getVector3(game_first_power_dir_syn_toc.Status[1]);
-                this.multiFirstShotDirection = GameUtils.getVector3(game_first_power_dir_syn_toc.Status[2]);
-                this.multiFirstShotRotationErler = GameUtils.getVector3(game_first_power_dir_syn_toc.Status[3]);
-                this.multiFirstSteps = GameUtils.getVector3(game_first_power_dir_syn_toc.Status[4]);
+                this.multiFirstShotQue = GameUtils.getVector3(firstPower.Status[0]);
+                this.multiFirstShotPower = GameUtils.getVector3(firstPower.Status[1]);
+                this.multiFirstShotDirection = GameUtils.getVector3(firstPower.Status[2]);
+                this.multiFirstShotRotationErler = GameUtils.getVector3(firstPower.Status[3]);
+                this.multiFirstSteps = GameUtils.getVector3(firstPower.Status[4]);
             }
             else
             {
@@ -273,27 +273,27 @@ public class CueControllerWatchNine : CueControllerNine
             // White-ball position sync. The same z check appears in both branches.
             if (eventID == EventID.NEW_RANK_BROATCAST_WHITE_POSITION)
             {
-                game_white_pos_syn_toc game_white_pos_syn_toc = (game_white_pos_syn_toc)content;
-                Vector3 vector3 = new Vector3
+                game_white_pos_syn_toc whitePosSyn = (game_white_pos_syn_toc)content;
+                Vector3 whitePos = new Vector3
                 {
-                    x = game_white_pos_syn_toc.Status.X,
-                    y = game_white_pos_syn_toc.Status.Y,
-                    z = game_white_pos_syn_toc.Status.Z
+                    x = whitePosSyn.Status.X,
+                    y = whitePosSyn.Status.Y,
+                    z = whitePosSyn.Status.Z
                 };
                 // Only positions whose z is approximately -0.24 are applied; anything else is
                 // ignored.
-                if (!GameUtils.Approximately(vector3.z, -0.24f))
+                if (!GameUtils.Approximately(whitePos.z, -0.24f))
                 {
                     return;
                 }
-                base.transform.position = vector3;
+                base.transform.position = whitePos;
                 // Clearing buffered aim frames stops stale playback from overriding the ball that
                 // was just moved.
                 this.multiplayerDataArray.Clear();
                 // Only x and y follow the ball; the cue keeps its own z depth.
                 Vector3 position = this.cue.transform.position;
-                position.x = vector3.x;
-                position.y = vector3.y;
+                position.x = whitePos.x;
+                position.y = whitePos.y;
                 this.cue.transform.position = position;
                 return;
             }
@@ -306,11 +306,11 @@ public class CueControllerWatchNine : CueControllerNine
                 }
                 if (eventID == EventID.NEW_RANK_BROATCAST_TO_NEXT_SHOT)
                 {
-                    game_opponent_power_dir_syn_toc game_opponent_power_dir_syn_toc = (game_opponent_power_dir_syn_toc)content;
-                    Vector3[] array2 = new Vector3[game_opponent_power_dir_syn_toc.Status.Count];
-                    for (int j = 0; j < game_opponent_power_dir_syn_toc.Status.Count; j++)
+                    game_opponent_power_dir_syn_toc opponentSyncPower = (game_opponent_power_dir_syn_toc)content;
+                    Vector3[] frame = new Vector3[opponentSyncPower.Status.Count];
+                    for (int j = 0; j < opponentSyncPower.Status.Count; j++)
                     {
-                        array2[j] = GameUtils.getVector3(game_opponent_power_dir_syn_toc.Status[j]);
+                        frame[j] = GameUtils.getVector3(opponentSyncPower.Status[j]);
                     }
                     if (!this.waitForShotOpponentTurn)
                     {
@@ -318,7 +318,7 @@ public class CueControllerWatchNine : CueControllerNine
                         this.setCueEnable(false);
                         this.targetLine.SetActive(false);
                     }
-                    this.multiplayerDataArray.Add(array2);
+                    this.multiplayerDataArray.Add(frame);
                     return;
                 }
                 // A draw or reseat hides the cue, line, hand and controllers, and turns the
@@ -355,20 +355,20 @@ public class CueControllerWatchNine : CueControllerNine
                 // controller; every other payload goes to the first.
                 if (eventID == EventID.NEW_RANK_BROATCAST_SPIN)
                 {
-                    game_spin_pos_syn_toc game_spin_pos_syn_toc = (game_spin_pos_syn_toc)content;
-                    if (game_spin_pos_syn_toc.Status.Y == -999f && game_spin_pos_syn_toc.Status.Y == game_spin_pos_syn_toc.Status.Z)
+                    game_spin_pos_syn_toc spinSyn = (game_spin_pos_syn_toc)content;
+                    if (spinSyn.Status.Y == -999f && spinSyn.Status.Y == spinSyn.Status.Z)
                     {
-                        this.cueSpinObject.GetComponent<SpinController2>().changePositionOpponent(GameUtils.getVector3(game_spin_pos_syn_toc.Status));
+                        this.cueSpinObject.GetComponent<SpinController2>().changePositionOpponent(GameUtils.getVector3(spinSyn.Status));
                         return;
                     }
-                    this.cueSpinObject.GetComponent<SpinController>().changePositionOpponent(GameUtils.getVector3(game_spin_pos_syn_toc.Status));
+                    this.cueSpinObject.GetComponent<SpinController>().changePositionOpponent(GameUtils.getVector3(spinSyn.Status));
                     return;
                 }
                 else if (eventID == EventID.GAME_CHECKTARGETBALLSTATUS)
                 {
-                    game_check_ball_types_syn_toc game_check_ball_types_syn_toc = (game_check_ball_types_syn_toc)content;
+                    game_check_ball_types_syn_toc ballTypesSyn = (game_check_ball_types_syn_toc)content;
                     Log.Info("更新分球", Array.Empty<object>());
-                    this.checkBallsTypes(false, false, game_check_ball_types_syn_toc.Status);
+                    this.checkBallsTypes(false, false, ballTypesSyn.Status);
                     return;
                 }
                 else
@@ -377,17 +377,17 @@ public class CueControllerWatchNine : CueControllerNine
                     // calledPockets, so it must be within that array's bounds.
                     if (eventID == EventID.GAME_CALL_POCKET)
                     {
-                        game_call_pot_syn_toc game_call_pot_syn_toc = (game_call_pot_syn_toc)content;
-                        this.calledPockets[game_call_pot_syn_toc.Status].SetActive(true);
+                        game_call_pot_syn_toc potSyn = (game_call_pot_syn_toc)content;
+                        this.calledPockets[potSyn.Status].SetActive(true);
                         // Pockets 1 and 4 use the half marker sprite and all other indices use the
                         // full sprite.
-                        if (game_call_pot_syn_toc.Status == 1 || game_call_pot_syn_toc.Status == 4)
+                        if (potSyn.Status == 1 || potSyn.Status == 4)
                         {
-                            this.calledPockets[game_call_pot_syn_toc.Status].GetComponent<SpriteRenderer>().sprite = this.opponentSurePocketHalf;
+                            this.calledPockets[potSyn.Status].GetComponent<SpriteRenderer>().sprite = this.opponentSurePocketHalf;
                         }
                         else
                         {
-                            this.calledPockets[game_call_pot_syn_toc.Status].GetComponent<SpriteRenderer>().sprite = this.opponentSurePocketFull;
+                            this.calledPockets[potSyn.Status].GetComponent<SpriteRenderer>().sprite = this.opponentSurePocketFull;
                         }
                         this.hidePocketButtons();
                         return;
@@ -396,20 +396,20 @@ public class CueControllerWatchNine : CueControllerNine
                     // ColorState[1] for any other seat.
                     if (eventID == EventID.WATCH_NINE_BROATCAST_COLOR_BALL)
                     {
-                        game_watch_color_state_notify_toc game_watch_color_state_notify_toc = (game_watch_color_state_notify_toc)content;
-                        int mySeatId2 = Singleton<TableData>.Instance.getMySeatId();
-                        int num3 = 0;
-                        if (mySeatId2 == 1)
+                        game_watch_color_state_notify_toc colorState = (game_watch_color_state_notify_toc)content;
+                        int mySeatId = Singleton<TableData>.Instance.getMySeatId();
+                        int mySeatColor = 0;
+                        if (mySeatId == 1)
                         {
-                            num3 = game_watch_color_state_notify_toc.ColorState[0];
+                            mySeatColor = colorState.ColorState[0];
                         }
                         else
                         {
-                            num3 = game_watch_color_state_notify_toc.ColorState[1];
+                            mySeatColor = colorState.ColorState[1];
                         }
                         // Zero means no group yet. A value of 1 means solids and any other
                         // positive value means the other group.
-                        if (num3 > 0)
+                        if (mySeatColor > 0)
                         {
                             // Types are assigned only once. A second positive assignment is logged
                             // as an error and ignored.
@@ -421,7 +421,7 @@ public class CueControllerWatchNine : CueControllerNine
                                 {
                                     FindObjectOfType<PotedBallsGUIController>().showPotedBallsBeforeHaveTypes(false);
                                 }
-                                bool ownSolids = num3 == 1;
+                                bool ownSolids = mySeatColor == 1;
                                 Log.Info("更新分球", Array.Empty<object>());
                                 this.potedBallsGUI.showPotedBalls(ownSolids, true, true);
                                 // During the guide, before the PVP aim step, the next guide target
@@ -445,25 +445,25 @@ public class CueControllerWatchNine : CueControllerNine
                     if (eventID == EventID.NEW_RANK_BROATCAST_ANGLE_TO_NEXT_SHOT)
                     {
                         this.hideLoseIcon();
-                        game_self_power_dir_syn_toc game_self_power_dir_syn_toc = (game_self_power_dir_syn_toc)content;
-                        Vector3[] array3 = new Vector3[game_self_power_dir_syn_toc.Status.Count];
-                        for (int k = 0; k < game_self_power_dir_syn_toc.Status.Count; k++)
+                        game_self_power_dir_syn_toc syncPower = (game_self_power_dir_syn_toc)content;
+                        Vector3[] frame = new Vector3[syncPower.Status.Count];
+                        for (int k = 0; k < syncPower.Status.Count; k++)
                         {
-                            array3[k] = GameUtils.getVector3(game_self_power_dir_syn_toc.Status[k]);
+                            frame[k] = GameUtils.getVector3(syncPower.Status[k]);
                         }
                         this.counterFixPositionMulti++;
-                        int num4 = 4;
+                        int fixCounter = 4;
                         if (this.multiFirstSteps.x > 0.0 && this.multiFirstSteps.x < 10.0 && this.counterFixPositionMulti == 1)
                         {
-                            num4 = 0;
+                            fixCounter = 0;
                         }
-                        if (!this.waitForShotOpponentTurn && this.counterFixPositionMulti >= num4)
+                        if (!this.waitForShotOpponentTurn && this.counterFixPositionMulti >= fixCounter)
                         {
                             this.waitForShotOpponentTurn = true;
                             this.setCueEnable(false);
                             this.targetLine.SetActive(false);
                         }
-                        this.multiplayerDataArray.Add(array3);
+                        this.multiplayerDataArray.Add(frame);
                         return;
                     }
                     // These two events are swallowed here and never reach base.OnEvent.
@@ -503,8 +503,8 @@ public class CueControllerWatchNine : CueControllerNine
     /// </summary>
     protected override bool ifNoWonAndNoLost()
     {
-        // flag stays false, so the negation in the respawn condition below always passes.
-        bool flag = false;
+        // newBall stays false, so the negation in the respawn condition below always passes.
+        bool newBall = false;
         // Break-type foul: nothing was struck yet, there was no valid pot, and fewer than 2 balls
         // were touched before the strike.
         if (!GameManager.Instance.ballsStriked && !GameManager.Instance.validPot && GameManager.Instance.ballTouchBeforeStrike.Count < 2)
@@ -513,7 +513,7 @@ public class CueControllerWatchNine : CueControllerNine
             GameManager.Instance.faultMessageID = GameBroadcastController.Instance.StartHitAtnoy(false);
             GameManager.Instance.ballsStriked = true;
             GameManager.Instance.ballTouchBeforeStrike.Clear();
-            if (!GameManager.Instance.pveMode && !GameManager.Instance.TeachMode && !GameManager.Instance.LuckyMode && !flag)
+            if (!GameManager.Instance.pveMode && !GameManager.Instance.TeachMode && !GameManager.Instance.LuckyMode && !newBall)
             {
                 this.GetNewWhiteBallPosition(false);
             }
@@ -589,9 +589,9 @@ public class CueControllerWatchNine : CueControllerNine
             }
             else
             {
-                GameManager instance = GameManager.Instance;
-                int num = instance.myLink;
-                instance.myLink = num + 1;
+                GameManager gameManager = GameManager.Instance;
+                int myLink = gameManager.myLink;
+                gameManager.myLink = myLink + 1;
                 GameManager.Instance.myNotPotCount = 0;
             }
         }
@@ -602,13 +602,13 @@ public class CueControllerWatchNine : CueControllerNine
         }
         else if (this.isServer && GameManager.Instance.validPot)
         {
-            GameManager instance2 = GameManager.Instance;
-            int num = instance2.myLink;
-            instance2.myLink = num + 1;
+            GameManager gameManager = GameManager.Instance;
+            int myLink = gameManager.myLink;
+            gameManager.myLink = myLink + 1;
             GameManager.Instance.myNotPotCount = 0;
             string str = "己方 ";
-            num = GameManager.Instance.myLink;
-            Log.Info(str + num.ToString() + " 连杆", Array.Empty<object>());
+            myLink = GameManager.Instance.myLink;
+            Log.Info(str + myLink.ToString() + " 连杆", Array.Empty<object>());
         }
         // Streak and miss effects are dispatched only for the local shooter.
         if (this.isServer)
@@ -617,28 +617,28 @@ public class CueControllerWatchNine : CueControllerNine
             if (GameManager.Instance.myNotPotCount >= 3)
             {
                 Log.Info("连续未进球 count = " + GameManager.Instance.myNotPotCount.ToString(), Array.Empty<object>());
-                int item = 27;
-                GameBroadcastController.Instance.DispatchEventEffectSelf(item, true);
-                GameManager.Instance.ballHitType.Add(item);
+                int effectId = 27;
+                GameBroadcastController.Instance.DispatchEventEffectSelf(effectId, true);
+                GameManager.Instance.ballHitType.Add(effectId);
             }
-            // flag2 stays true only if no ball registered a cushion hit.
-            bool flag2 = true;
+            // isNoCollideBand stays true only if no ball registered a cushion hit.
+            bool isNoCollideBand = true;
             for (int i = 0; i < GameManager.Instance.balls.Length; i++)
             {
                 if (GameManager.Instance.balls[i].GetComponent<LockZPosition>().hitAdgeCount != 0)
                 {
-                    flag2 = false;
+                    isNoCollideBand = false;
                     break;
                 }
             }
             // A shot with no pot, a target ball set and no cushion contact on any ball raises
             // effect 33.
-            if (!GameManager.Instance.validPot && GameManager.Instance.targetBall != null && flag2)
+            if (!GameManager.Instance.validPot && GameManager.Instance.targetBall != null && isNoCollideBand)
             {
                 Log.LogGroup("DevTrace", "击球无碰边", Array.Empty<object>());
-                int item2 = 33;
-                GameBroadcastController.Instance.DispatchEventEffectSelf(item2, true);
-                GameManager.Instance.ballHitType.Add(item2);
+                int effectId = 33;
+                GameBroadcastController.Instance.DispatchEventEffectSelf(effectId, true);
+                GameManager.Instance.ballHitType.Add(effectId);
             }
         }
         return false;
@@ -835,17 +835,17 @@ public class CueControllerWatchNine : CueControllerNine
         // Ball 0 keeps its move data while potted; every other ball is always reset.
         for (int i = 0; i < GameManager.Instance.balls.Length; i++)
         {
-            LockZPosition component = GameManager.Instance.balls[i].GetComponent<LockZPosition>();
+            LockZPosition ball = GameManager.Instance.balls[i].GetComponent<LockZPosition>();
             if (i == 0)
             {
-                if (!component.poted)
+                if (!ball.poted)
                 {
-                    component.resetMoveData();
+                    ball.resetMoveData();
                 }
             }
             else
             {
-                component.resetMoveData();
+                ball.resetMoveData();
             }
         }
     }
@@ -989,11 +989,11 @@ public class CueControllerWatchNine : CueControllerNine
         {
             if (Singleton<TableData>.Instance.OperateId == Singleton<TableData>.Instance.getMySeatId() && GameManager.Instance.BallsInPerSteps.Count > 0)
             {
-                List<int> list = new List<int>();
-                list.AddRange(GameManager.Instance.BallsInPerSteps);
+                List<int> pottedBalls = new List<int>();
+                pottedBalls.AddRange(GameManager.Instance.BallsInPerSteps);
                 object[] args = new object[]
                 {
-                    list
+                    pottedBalls
                 };
                 GameBroadcastController.Instance.ShowMessage(EBroadcastMessage.HITINCON, args, 3f, false, 0.2f);
                 GameManager.Instance.BallsInPerSteps.Clear();
@@ -1018,9 +1018,9 @@ public class CueControllerWatchNine : CueControllerNine
         if (GameManager.Instance.AIMode && !isTimeOut)
         {
             Log.Info("发送停球协议", Array.Empty<object>());
-            game_ball_stop_req_tos game_ball_stop_req_tos = new game_ball_stop_req_tos();
-            game_ball_stop_req_tos.Step = Singleton<TableData>.Instance.Step;
-            NetService.Instance.Send(game_ball_stop_req_tos, true);
+            game_ball_stop_req_tos msg = new game_ball_stop_req_tos();
+            msg.Step = Singleton<TableData>.Instance.Step;
+            NetService.Instance.Send(msg, true);
         }
         if (!GameManager.Instance.AIMode)
         {
@@ -1055,26 +1055,26 @@ public class CueControllerWatchNine : CueControllerNine
                     this.targetLine.SetActive(false);
                     this.setCueEnable(false);
                     this.checkPots.SetActive(false);
-                    bool flag = false;
+                    bool sendCallPocket = false;
                     // A pocket call is required when types are set and either every pocket must be
                     // called or the black rule applies. The group counts are read from
                     // offlinePlayer1OwnSolid.
                     if (GameManager.Instance.callPocketAll && GameManager.Instance.playersHaveTypes)
                     {
-                        flag = true;
+                        sendCallPocket = true;
                     }
                     if (GameManager.Instance.callPocketBlack && GameManager.Instance.playersHaveTypes)
                     {
                         if (GameManager.Instance.offlinePlayer1OwnSolid && GameManager.Instance.stripedPoted >= 7)
                         {
-                            flag = true;
+                            sendCallPocket = true;
                         }
                         else if (!GameManager.Instance.offlinePlayer1OwnSolid && GameManager.Instance.solidPoted >= 7)
                         {
-                            flag = true;
+                            sendCallPocket = true;
                         }
                     }
-                    if (flag)
+                    if (sendCallPocket)
                     {
                         this.callPocket(false);
                         return;
@@ -1099,10 +1099,10 @@ public class CueControllerWatchNine : CueControllerNine
         {
             GameManager.Instance.myLink++;
             GameManager.Instance.myNotPotCount = 0;
-            int num = GameBroadcastController.Instance.returnLinkID();
-            if (num != 0)
+            int linkId = GameBroadcastController.Instance.returnLinkID();
+            if (linkId != 0)
             {
-                GameBroadcastController.Instance.DispatchEventEffectSelf(num, true);
+                GameBroadcastController.Instance.DispatchEventEffectSelf(linkId, true);
             }
             if (!GameManager.Instance.wasFault)
             {
@@ -1225,8 +1225,8 @@ public class CueControllerWatchNine : CueControllerNine
         {
             this.ballHand.gameObject.SetActive(false);
         }
-        // flag is true while any ball is still moving.
-        bool flag = !this.spawnBallsScript.allBallStop();
+        // isBallsMoving is true while any ball is still moving.
+        bool isBallsMoving = !this.spawnBallsScript.allBallStop();
         if (!GameManager.Instance.whiteBall.activeSelf)
         {
             this.GetNewWhiteBallPosition(Singleton<TableData>.Instance.IsFirstHit);
@@ -1235,12 +1235,12 @@ public class CueControllerWatchNine : CueControllerNine
         {
             this.hideLoseIcon();
         }
-        bool flag2 = false;
+        bool autoShowController = false;
         this.HideHand();
         Vector3 position;
         // With balls moving, this client waits for the stop: controllers are hidden and the timer
         // frozen. Who waits for whom depends on isServer.
-        if (flag)
+        if (isBallsMoving)
         {
             this.CanShowControllers = true;
             this.HideAllControllers();
@@ -1302,12 +1302,12 @@ public class CueControllerWatchNine : CueControllerNine
                     {
                         this.CanShowControllers = true;
                         this.ShowAllControllers(false, true);
-                        flag2 = true;
+                        autoShowController = true;
                     }
                     else
                     {
                         this.ShowAllControllers(false, true);
-                        flag2 = true;
+                        autoShowController = true;
                     }
                     this.dataSent = false;
                 }
@@ -1315,7 +1315,7 @@ public class CueControllerWatchNine : CueControllerNine
                 {
                     this.CanShowControllers = true;
                     this.ShowAllControllers(false, true);
-                    flag2 = true;
+                    autoShowController = true;
                 }
                 // With no time left, the stop is forced right away.
                 if (Singleton<TableData>.Instance.LeftTime == 0U)
@@ -1336,7 +1336,7 @@ public class CueControllerWatchNine : CueControllerNine
             GameManager.Instance.stopTimer = false;
             this.cue.transform.position = new Vector3(GameManager.Instance.balls[0].transform.position.x, GameManager.Instance.balls[0].transform.position.y, this.cue.transform.position.z);
             // The cue is enabled directly only when ShowAllControllers was not called above.
-            if (!flag2)
+            if (!autoShowController)
             {
                 this.setCueEnable(true);
             }

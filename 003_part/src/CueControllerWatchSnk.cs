@@ -54,43 +54,43 @@ public class CueControllerWatchSnk : CueControllerSnk
                 var itemResp = (game_snk_ball_status_syn_toc)content;
                 // Converts the synced ball positions into one frame; each frame is queued in
                 // multiplayerDataArray for playback.
-                var coll_ball = new Vector3[itemResp.Status.Count];
+                var frame = new Vector3[itemResp.Status.Count];
                 for (int i = 0; i < itemResp.Status.Count; i++)
                 {
-                    coll_ball[i] = GameUtils.getVector3(itemResp.Status[i]);
+                    frame[i] = GameUtils.getVector3(itemResp.Status[i]);
                 }
                 // The cue is locked only once enough frames have arrived, normally the fourth.
                 // When multiFirstSteps.x is between 1 and 9, the first frame locks it at once
-                // (maxTimes2 = 0).
-                int maxTimes2 = 4;
+                // (maxTimes = 0).
+                int maxTimes = 4;
                 counterFixPositionMulti++;
                 if (multiFirstSteps.x > 0 && multiFirstSteps.x <10 && counterFixPositionMulti == 1)
                 {
-                    maxTimes2 = 0;
+                    maxTimes = 0;
                 }
                 // waitForShotOpponentTurn guards this block, so the cue is hidden only once per
                 // shot even though frames keep arriving.
-                if (!waitForShotOpponentTurn && counterFixPositionMulti >= maxTimes2)
+                if (!waitForShotOpponentTurn && counterFixPositionMulti >= maxTimes)
                 {
                     waitForShotOpponentTurn = true;
                     setCueEnable(false);
                     targetLine.SetActive(false);
                 }
-                multiplayerDataArray.Add(coll_ball);
+                multiplayerDataArray.Add(frame);
                 return;
             }
             case EventID.GAME_SNK_FIRST_POWER_DIR_SYN:
                 hideLoseIcon();
-                var item = (game_snk_first_power_dir_syn_toc)content;
+                var firstPower = (game_snk_first_power_dir_syn_toc)content;
                 // Five vectors are expected, in order: cue, power, direction, rotation, steps. A
                 // shorter list keeps the previous values and only logs.
-                if (item.Status.Count >= 5)
+                if (firstPower.Status.Count >= 5)
                 {
-                    multiFirstShotQue = GameUtils.getVector3(item.Status[0]);
-                    multiFirstShotPower = GameUtils.getVector3(item.Status[1]);
-                    multiFirstShotDirection = GameUtils.getVector3(item.Status[2]);
-                    multiFirstShotRotationErler = GameUtils.getVector3(item.Status[3]);
-                    multiFirstSteps = GameUtils.getVector3(item.Status[4]);
+                    multiFirstShotQue = GameUtils.getVector3(firstPower.Status[0]);
+                    multiFirstShotPower = GameUtils.getVector3(firstPower.Status[1]);
+                    multiFirstShotDirection = GameUtils.getVector3(firstPower.Status[2]);
+                    multiFirstShotRotationErler = GameUtils.getVector3(firstPower.Status[3]);
+                    multiFirstSteps = GameUtils.getVector3(firstPower.Status[4]);
                 }
                 else
                 {
@@ -115,33 +115,33 @@ public class CueControllerWatchSnk : CueControllerSnk
                 return;
 
             case EventID.SNK_CHANGE_PLAYER_NOTIFY:
-                var scpn = (game_snk_change_player_notify)content;
+                var changeNotify = (game_snk_change_player_notify)content;
                 // GoalType 3 shows a warning that carries the sprite of the lowest remaining ball.
-                if (scpn.GoalType == 3)
+                if (changeNotify.GoalType == 3)
                 {
-                    var l = new List<Sprite>();
-                    l.Add(potedBallsGUI.ReturnPotedBall(spawnBallsScript.MinBallID()));
-                    GameBroadcastController.Instance.AddWarnTip(false, 8, 3, false, 3f, PanelID.TableCtrl, l);
+                    var sprites = new List<Sprite>();
+                    sprites.Add(potedBallsGUI.ReturnPotedBall(spawnBallsScript.MinBallID()));
+                    GameBroadcastController.Instance.AddWarnTip(false, 8, 3, false, 3f, PanelID.TableCtrl, sprites);
                 }
                 // The fault score is reset and re-spotted balls are placed before the score and
                 // remaining-score displays are refreshed, so the displays read the updated table
                 // data.
                 TableDataSnk.Instance.ResetFaultScore();
-                getOutBall(scpn.ReviveBall.ToList());
+                getOutBall(changeNotify.ReviveBall.ToList());
 
                 gameControllerScript.SetScoreSnk(TableDataSnk.Instance.scoreList);
                 gameControllerScript.UpdateSurplusScore(TableDataSnk.Instance.SurplusScore);
 
-                showLinkScore(scpn.SeriesInScore);
+                showLinkScore(changeNotify.SeriesInScore);
                 showSurpassScore();
                 showPreFaultMsg();
                 // Shows the pot-score message only when balls were potted this turn and none of
                 // them is ball 0. The list is copied before BallsInPerSteps is cleared.
                 if (GameManager.Instance.BallsInPerSteps.Count > 0 && GameManager.Instance.BallsInPerSteps.IndexOf(0) < 0)
                 {
-                    var intarry = new List<int>();
-                    intarry.AddRange(GameManager.Instance.BallsInPerSteps);
-                    GameBroadcastController.Instance.ShowMessage(EBroadcastMessage.HITINSCORE, new object[] { intarry, TableDataSnk.Instance.OffsetScore });
+                    var pottedBalls = new List<int>();
+                    pottedBalls.AddRange(GameManager.Instance.BallsInPerSteps);
+                    GameBroadcastController.Instance.ShowMessage(EBroadcastMessage.HITINSCORE, new object[] { pottedBalls, TableDataSnk.Instance.OffsetScore });
                     GameManager.Instance.BallsInPerSteps.Clear();
                 }
 
@@ -162,11 +162,11 @@ public class CueControllerWatchSnk : CueControllerSnk
                     {
                         showHand();
                     }
-                    var list = new List<snk_restatus>();
-                    var snkRestatus = new snk_restatus();
-                    snkRestatus.Ballid = GameUtilsSnk.ReturnBlackBallID();
-                    list.Add(snkRestatus);
-                    getOutBall(list);
+                    var lastBalls = new List<snk_restatus>();
+                    var blackBall = new snk_restatus();
+                    blackBall.Ballid = GameUtilsSnk.ReturnBlackBallID();
+                    lastBalls.Add(blackBall);
+                    getOutBall(lastBalls);
                 }
                 
                 if (GameManager.Instance.AIMode)
@@ -197,7 +197,7 @@ public class CueControllerWatchSnk : CueControllerSnk
                                 GetNewWhiteBallPosition(true);
                             }
 
-                            if (scpn.WhiteFree)
+                            if (changeNotify.WhiteFree)
                             {
                                 showHand();
                             }
@@ -298,12 +298,12 @@ public class CueControllerWatchSnk : CueControllerSnk
                 HideHand();
                 gameControllerScript.SetLet(false);
                 gameControllerScript.SetGiveUp(false);
-                var gyb = (game_snk_yield_ball_toc)content;
+                var yieldBall = (game_snk_yield_ball_toc)content;
                 // Step and OperateId must be set before the seat comparison below, which reads
                 // them.
-                TableData.Instance.Step = gyb.Step;
-                TableData.Instance.OperateId = gyb.HitPos;
-                spawnBallsScript.ResetAllBalls(gyb.Status.ToList(), gyb.PotNum.ToList());
+                TableData.Instance.Step = yieldBall.Step;
+                TableData.Instance.OperateId = yieldBall.HitPos;
+                spawnBallsScript.ResetAllBalls(yieldBall.Status.ToList(), yieldBall.PotNum.ToList());
                 GameMain.AudioManager.PlayEffect(SoundID.SNOOKER_EFFECT_2);
 
                 if (TableData.Instance.OperateId == TableData.Instance.getMySeatId())
@@ -315,7 +315,7 @@ public class CueControllerWatchSnk : CueControllerSnk
                 {
                     if (TableData.Instance.OperateId == TableData.Instance.getMySeatId())
                     {
-                        changeTurnTargetBall(true,(SNK_GOAL_TYPE)gyb.GoalType);
+                        changeTurnTargetBall(true,(SNK_GOAL_TYPE)yieldBall.GoalType);
                         GameManager.Instance.offlinePlayerTurn = 1;
                         if (!GameManager.Instance.iWon && !GameManager.Instance.iLost)
                         {
@@ -324,7 +324,7 @@ public class CueControllerWatchSnk : CueControllerSnk
                     }
                     else
                     {
-                        changeTurnTargetBall(false, (SNK_GOAL_TYPE)gyb.GoalType);
+                        changeTurnTargetBall(false, (SNK_GOAL_TYPE)yieldBall.GoalType);
                         GameManager.Instance.offlinePlayerTurn = 2;
                         if (!GameManager.Instance.iWon && !GameManager.Instance.iLost)
                         {
@@ -337,7 +337,7 @@ public class CueControllerWatchSnk : CueControllerSnk
                 {
                     if (TableData.Instance.OperateId == TableData.Instance.getMySeatId())
                     {
-                        changeTurnTargetBall(true, (SNK_GOAL_TYPE)gyb.GoalType);
+                        changeTurnTargetBall(true, (SNK_GOAL_TYPE)yieldBall.GoalType);
                         if (GameManager.Instance.isReplay)
                         {
                             Invoke("_setSelfTurn", 0.1f);
@@ -349,7 +349,7 @@ public class CueControllerWatchSnk : CueControllerSnk
                     }
                     else
                     {
-                        changeTurnTargetBall(false, (SNK_GOAL_TYPE)gyb.GoalType);
+                        changeTurnTargetBall(false, (SNK_GOAL_TYPE)yieldBall.GoalType);
                         if (GameManager.Instance.isReplay)
                         {
                             Invoke("_setOtherTurn", 0.1f);
@@ -378,38 +378,38 @@ public class CueControllerWatchSnk : CueControllerSnk
                 }
 
                 bool isRight = true;
-                game_sync_poted_toc gsp = content as game_sync_poted_toc;
+                game_sync_poted_toc syncPoted = content as game_sync_poted_toc;
                 // Compares only when the server sends one entry per ball. Index 0 (the cue ball)
                 // is skipped by the loop.
-                if (gsp.PotNum.Count == GameManager.Instance.balls.Length)
+                if (syncPoted.PotNum.Count == GameManager.Instance.balls.Length)
                 {
                     for (int i = 1; i < GameManager.Instance.balls.Length; i++)
                     {
                         GameObject go = GameManager.Instance.balls[i];
                         if (go != null)
                         {
-                            LockZPosition isBallActive = go.GetComponent<LockZPosition>();
+                            LockZPosition script = go.GetComponent<LockZPosition>();
                             // On a mismatch the ball is marked wrong and skipped, so no move is
                             // applied for it.
-                            if (gsp.PotNum[i] != isBallActive.potedNum)
+                            if (syncPoted.PotNum[i] != script.potedNum)
                             {
                                 Log.Error("game_sync_poted_toc ball = " + i);
-                                Log.Error("game_sync_poted_toc server = " + gsp.PotNum[i]);
-                                Log.Error("game_sync_poted_toc ball = " + isBallActive.potedNum);
+                                Log.Error("game_sync_poted_toc server = " + syncPoted.PotNum[i]);
+                                Log.Error("game_sync_poted_toc ball = " + script.potedNum);
                                 isRight = false;
                                 continue;
                             }
 
                             // -1 appears to mean not potted. A ball the server counts as potted
                             // that is still active is moved off.
-                            if (gsp.PotNum[i] != -1 && go.activeSelf)
+                            if (syncPoted.PotNum[i] != -1 && go.activeSelf)
                             {
                                 go.GetComponent<LockZPosition>().MovePosition();
                             }
 
                             // A ball the server counts as on the table but inactive locally is
                             // also a mismatch.
-                            if (gsp.PotNum[i] == -1 && !go.activeSelf)
+                            if (syncPoted.PotNum[i] == -1 && !go.activeSelf)
                             {
                                 isRight = false;
                             }
@@ -443,8 +443,8 @@ public class CueControllerWatchSnk : CueControllerSnk
                 // Takes the final scores from the game result; the remaining score is shown as 0.
                 // The case then breaks to the base handler.
                 List<int> scoreList = new List<int>();
-                foreach (var item1 in TableData.Instance.GameResult.ThisScore) {
-                    scoreList.Add(item1);
+                foreach (var score in TableData.Instance.GameResult.ThisScore) {
+                    scoreList.Add(score);
                 }
                 
                 gameControllerScript.SetScoreSnk(scoreList);
@@ -453,10 +453,10 @@ public class CueControllerWatchSnk : CueControllerSnk
 
             case EventID.STOP_BALL_TIMEOUT_NOTIFY:
             {
-                game_stop_ball_timeout_notify itemResp2 = (game_stop_ball_timeout_notify)content;
+                game_stop_ball_timeout_notify timeoutNotify = (game_stop_ball_timeout_notify)content;
                 // Only a timeout of the other seat counts as a lost connection. In AI mode the
                 // other seat is the computer, so it is ignored.
-                if (itemResp2.Pos != TableData.Instance.getMySeatId())
+                if (timeoutNotify.Pos != TableData.Instance.getMySeatId())
                 {
                     if (GameManager.Instance.AIMode)
                     {
@@ -500,24 +500,24 @@ public class CueControllerWatchSnk : CueControllerSnk
             case EventID.WHITE_BALL_POS_SYN:
             {
                 var itemResp = (game_white_pos_syn_toc)content;
-                Vector3 nowPositionArr = new Vector3
+                Vector3 whitePos = new Vector3
                 {
                     x = itemResp.Status.X,
                     y = itemResp.Status.Y,
                     z = itemResp.Status.Z
                 };
                 // Accepts only positions on the ball plane z = -0.24; anything else is dropped.
-                if (!GameUtils.Approximately(nowPositionArr.z, -0.24f))
+                if (!GameUtils.Approximately(whitePos.z, -0.24f))
                 {
                     return;
                 }
-                transform.position = nowPositionArr;
+                transform.position = whitePos;
                 // A teleported cue ball invalidates queued frames. The cue keeps its own z and
                 // follows only in x and y.
                 multiplayerDataArray.Clear();
                 var cuepos = cue.transform.position;
-                cuepos.x = nowPositionArr.x;
-                cuepos.y = nowPositionArr.y;
+                cuepos.x = whitePos.x;
+                cuepos.y = whitePos.y;
                 cue.transform.position = cuepos;
                 return;
             }
@@ -882,7 +882,7 @@ public class CueControllerWatchSnk : CueControllerSnk
         
 
         var isCanMove = true;
-        var tem_position = GameUtilsSnk.WhiteBallInitPosSnk;
+        var pos = GameUtilsSnk.WhiteBallInitPosSnk;
         
         // Steps left 0.1 in x from the start position until IfCanMove allows it. The loop has no
         // bound, so it never ends if no free spot exists along that line.
@@ -890,18 +890,18 @@ public class CueControllerWatchSnk : CueControllerSnk
         {
             isCanMove = false;
                 
-            isCanMove = !spawnBallsScript.IfCanMove(0, tem_position);
+            isCanMove = !spawnBallsScript.IfCanMove(0, pos);
             if (!isCanMove)
             {
                 GameManager.Instance.whiteBall.GetComponent<FakeShadowController>().enabled = true;
-                GameManager.Instance.whiteBall.transform.position = tem_position;
-                var tempPos = GameManager.Instance.whiteBall.transform.position;
-                tempPos.z = ballHand.transform.position.z;
-                ballHand.transform.position = tempPos;
+                GameManager.Instance.whiteBall.transform.position = pos;
+                var handPos = GameManager.Instance.whiteBall.transform.position;
+                handPos.z = ballHand.transform.position.z;
+                ballHand.transform.position = handPos;
             }
             else
             {
-                tem_position.x -= 0.1f;
+                pos.x -= 0.1f;
             }    
         }
 
@@ -1047,9 +1047,9 @@ public class CueControllerWatchSnk : CueControllerSnk
     /// </summary>
     public override void doHandleFault(object data)
     {
-        var item = (game_snk_fault_syn_toc)data;
-        var mID = item.Faultid;
-        doHandleFault(mID);
+        var faultSyn = (game_snk_fault_syn_toc)data;
+        var faultID = faultSyn.Faultid;
+        doHandleFault(faultID);
         GameManager.Instance.faultMessageID = 0;
         multiplayerDataArray.Clear();
     }
@@ -1437,8 +1437,8 @@ public class CueControllerWatchSnk : CueControllerSnk
             int ballNum = i;
             if (ball.activeSelf && GameUtils.isBallInTable(ball)&&GameUtilsSnk.IsTargetBall(ballNum,TableDataSnk.Instance.TargetID))
             {
-                RaycastHit hitInfo;
-                canHit = ifCanHit(transform.position, ball.transform.position, out hitInfo,ball.transform);
+                RaycastHit hit;
+                canHit = ifCanHit(transform.position, ball.transform.position, out hit,ball.transform);
                 if (canHit)
                 {
                     canHit = true;
@@ -1461,7 +1461,7 @@ public class CueControllerWatchSnk : CueControllerSnk
                     while (!canHit)
                     {
                         tempPos = rotateRound(ball.transform.position, transform.position, angle);
-                        canHit = ifCanHit(transform.position, tempPos, out hitInfo,ball.transform);
+                        canHit = ifCanHit(transform.position, tempPos, out hit,ball.transform);
                         if (canHit)
                         {
                             m_canHitPos = tempPos;
@@ -1476,14 +1476,14 @@ public class CueControllerWatchSnk : CueControllerSnk
                         isBreak = true;
                     }
 
-                    canHit = fourAngleCanHit(transform.position, ball.transform.position, radius, out hitInfo,ball.transform);
+                    canHit = fourAngleCanHit(transform.position, ball.transform.position, radius, out hit,ball.transform);
                     if (canHit)
                     {
                         return canHit;
                     }
                 }
 
-                canHit = tangencyCanHit(transform.position, ball.transform.position, radius, out hitInfo,ball.transform, ifAll);
+                canHit = tangencyCanHit(transform.position, ball.transform.position, radius, out hit,ball.transform, ifAll);
                 if (canHit)
                 {
                     return canHit;
@@ -1562,9 +1562,9 @@ public class CueControllerWatchSnk : CueControllerSnk
         float angMin = 180;
         for (int i = 1; i < GameManager.Instance.balls.Length; i++)
         {
-            GameObject Ball = GameManager.Instance.balls[i];
-            var ballNum = GameUtils.BallTagNum(Ball);
-            if (Ball.activeSelf && GameUtils.isBallInTable(Ball) && canHitBall(ballNum))
+            GameObject ball = GameManager.Instance.balls[i];
+            var ballNum = GameUtils.BallTagNum(ball);
+            if (ball.activeSelf && GameUtils.isBallInTable(ball) && canHitBall(ballNum))
             {
                 for (int j = 0; j < potsList.Length; j++)
                 {
@@ -1588,31 +1588,31 @@ public class CueControllerWatchSnk : CueControllerSnk
                         {
                             potPos = pot.transform.position;
                         }
-                        Vector3 dirPot = new Vector3(potPos.x, potPos.y, Ball.transform.position.z) - Ball.transform.position;
+                        Vector3 dirPot = new Vector3(potPos.x, potPos.y, ball.transform.position.z) - ball.transform.position;
                         dirPot = dirPot.normalized;
                         // The contact point sits just under two radii behind the ball, opposite
                         // the pocket, so the cast does not start inside the ball.
-                        Vector3 castPointPos = dirPot * -1 * (2 - Physics.defaultContactOffset) * radius + Ball.transform.position;
-                        float distance = Vector3.Distance(new Vector3(potPos.x, potPos.y, Ball.transform.position.z),
+                        Vector3 castPointPos = dirPot * -1 * (2 - Physics.defaultContactOffset) * radius + ball.transform.position;
+                        float distance = Vector3.Distance(new Vector3(potPos.x, potPos.y, ball.transform.position.z),
                             castPointPos);
-                        RaycastHit hit1;
-                        if (!Physics.SphereCast(new Ray(castPointPos, dirPot), radius, out hit1,
+                        RaycastHit potHit;
+                        if (!Physics.SphereCast(new Ray(castPointPos, dirPot), radius, out potHit,
                             distance + Physics.defaultContactOffset, layerMask.value))
                         {
                             Vector3 dirAim = castPointPos - whitePos;
                             dirAim = dirAim.normalized;
-                            Ray ray1= new Ray(whitePos, dirAim);
-                            float distane2 = Vector3.Distance(castPointPos, whitePos);
-                            RaycastHit hit2;
-                            if (!Physics.SphereCast(ray1, radius, out hit2,distane2- Physics.defaultContactOffset,
+                            Ray aimRay= new Ray(whitePos, dirAim);
+                            float aimDistance = Vector3.Distance(castPointPos, whitePos);
+                            RaycastHit aimHit;
+                            if (!Physics.SphereCast(aimRay, radius, out aimHit,aimDistance- Physics.defaultContactOffset,
                                 layerMask.value))
                             {
-                                STHitInfo hitInfo;
-                                hitInfo.hitPotNum = potId;
-                                hitInfo.ang = Vector3.Angle(dirPot,dirAim);
-                                hitInfo.desPos = castPointPos;
+                                STHitInfo hitData;
+                                hitData.hitPotNum = potId;
+                                hitData.ang = Vector3.Angle(dirPot,dirAim);
+                                hitData.desPos = castPointPos;
                             
-                                stHitInfos.Add(hitInfo);
+                                stHitInfos.Add(hitData);
                             }
                         }
                     }

@@ -275,18 +275,18 @@ public class GameBroadcastController : MonoBehaviour,ITimer
                 else
                 {
                     int max = m_effectIdList.Count;
-                    bool flag = true;
+                    bool noHigherCombo = true;
                     for (int i = 0; i < max; i++)
                     {
                         if ((uint)m_effectIdList[i] >= 10 && (uint)m_effectIdList[i] <= 17 && (uint)m_effectIdList[i] != 16)
                         {
                             if ((uint)m_effectIdList[i] > effectId)
                             {
-                                flag = false;
+                                noHigherCombo = false;
                             }
                         }
                     }
-                    if (flag && m_effectIdList.Contains(effectId) == false)
+                    if (noHigherCombo && m_effectIdList.Contains(effectId) == false)
                     {
                         m_effectIdList.Add(effectId);
                     }
@@ -334,7 +334,7 @@ public class GameBroadcastController : MonoBehaviour,ITimer
         }
 
         //当前正在播放的播报
-        void showOneTips(uint effectId, int num = 0)
+        void showOneTips(uint effectId, int comboCount = 0)
         {
             uint nId = effectId;
             PotFeedback config = TableManager.Instance.GetTableItem<Config.PotFeedback>(nId, -1); 
@@ -342,7 +342,7 @@ public class GameBroadcastController : MonoBehaviour,ITimer
             {
                 // createPotedTips returns null for ids it has no prefab for. Then no object is
                 // shown and FXIsPlaying clears, but the sound below still plays.
-                m_effectGameObject = createPotedTips((int)effectId, config, num);
+                m_effectGameObject = createPotedTips((int)effectId, config, comboCount);
                 if (m_effectGameObject != null)
                 {
                     m_effectGameObject.GetComponent<RectTransform>().SetParent(tableEffectTipsParent.transform);
@@ -423,16 +423,16 @@ public class GameBroadcastController : MonoBehaviour,ITimer
                     {
                         string _sd1 = "";
                         
-                        string[] temp1 = sound[0].Split(',');
+                        string[] firstGroupSounds = sound[0].Split(',');
                         
-                        if (temp1.Length > 1)
+                        if (firstGroupSounds.Length > 1)
                         {
-                            int m1 = UnityEngine.Random.Range(0, temp1.Length);
-                            _sd1 = temp1[m1];
+                            int m1 = UnityEngine.Random.Range(0, firstGroupSounds.Length);
+                            _sd1 = firstGroupSounds[m1];
                         }
-                        else if (temp1.Length == 1)
+                        else if (firstGroupSounds.Length == 1)
                         {
-                            _sd1 = temp1[0];
+                            _sd1 = firstGroupSounds[0];
                         }
 
                         //播音效
@@ -446,16 +446,16 @@ public class GameBroadcastController : MonoBehaviour,ITimer
                     {
                         string _sd2 = "";
 
-                        string[] temp2 = sound[1].Split(',');
+                        string[] secondGroupSounds = sound[1].Split(',');
                         
-                        if (temp2.Length > 1)
+                        if (secondGroupSounds.Length > 1)
                         {
-                            int m2 = UnityEngine.Random.Range(0, temp2.Length);
-                            _sd2 = temp2[m2];
+                            int m2 = UnityEngine.Random.Range(0, secondGroupSounds.Length);
+                            _sd2 = secondGroupSounds[m2];
                         }
-                        else if (temp2.Length == 1)
+                        else if (secondGroupSounds.Length == 1)
                         {
-                            _sd2 = temp2[0];
+                            _sd2 = secondGroupSounds[0];
                         }
 
                         //播音效
@@ -488,9 +488,9 @@ public class GameBroadcastController : MonoBehaviour,ITimer
             m_isPlayedSadTips = false;
         }
 
-        GameObject createPotedTips(int effectId, PotFeedback config, int num = 0)
+        GameObject createPotedTips(int effectId, PotFeedback config, int comboCount = 0)
         {
-            GameObject tempGameObject = null;
+            GameObject tipsPrefab = null;
             GameObject res = null; 
             switch (effectId)
             {
@@ -511,7 +511,7 @@ public class GameBroadcastController : MonoBehaviour,ITimer
                 case 36:
                 case 37:
                 case 40:
-                    tempGameObject = potedTips_up_Prefabs;
+                    tipsPrefab = potedTips_up_Prefabs;
                     break;
                 case 21:
                 case 22:
@@ -527,53 +527,53 @@ public class GameBroadcastController : MonoBehaviour,ITimer
                 case 33:
                 case 34:
                 case 41:
-                    tempGameObject = potedTips_down_Prefabs;
+                    tipsPrefab = potedTips_down_Prefabs;
                     break;
                 case 10:
-                    tempGameObject = potedTips_continueshot2;
+                    tipsPrefab = potedTips_continueshot2;
                     break;
                 case 11:
-                    tempGameObject = potedTips_continueshot3;
+                    tipsPrefab = potedTips_continueshot3;
                     break;
                 case 12:
-                    tempGameObject = potedTips_continueshot4;
+                    tipsPrefab = potedTips_continueshot4;
                     break;
                 case 13:
-                    tempGameObject = potedTips_continueshot5;
+                    tipsPrefab = potedTips_continueshot5;
                     break;
                 case 14:
-                    tempGameObject = potedTips_continueshot6;
+                    tipsPrefab = potedTips_continueshot6;
                     break;
                 case 15:
-                    tempGameObject = potedTips_continueshot7;
+                    tipsPrefab = potedTips_continueshot7;
                     break;
                 case 17:
                 case 44:
                 case 45:
                 case 46:
-                    tempGameObject = potedTips_perfect_Prefabs;
+                    tipsPrefab = potedTips_perfect_Prefabs;
                     break;
                 case 35:
-                    tempGameObject = potedTips_continueshotCom;
+                    tipsPrefab = potedTips_continueshotCom;
                     break;
                 case 38:
-                    tempGameObject = potedTips_snk_linkScore;
+                    tipsPrefab = potedTips_snk_linkScore;
                     break;
                 case 42:
                 case 47:
-                    tempGameObject = tableEffectTips;
+                    tipsPrefab = tableEffectTips;
                     break;
                 case 43:
-                    tempGameObject = potedTips_bonus_linkCombo;
+                    tipsPrefab = potedTips_bonus_linkCombo;
                     break;
             }
 
-            if (tempGameObject != null )
+            if (tipsPrefab != null )
             {
 
                 if (effectId == 38)
                 {
-                    res = GameUtils.Instantiate(tempGameObject);
+                    res = GameUtils.Instantiate(tipsPrefab);
                     RawImage img = res.transform.Find("RawImage").GetComponent<RawImage>();
                     Text txt = res.transform.Find("Text").GetComponent<Text>();
                     // Id 38 also shows the current snooker link score next to its texture.
@@ -587,11 +587,11 @@ public class GameBroadcastController : MonoBehaviour,ITimer
                 }
                 else if(effectId == 43)
                 {
-                    res = GameUtils.Instantiate(tempGameObject);
+                    res = GameUtils.Instantiate(tipsPrefab);
                     Text txt1 = res.transform.Find("UI/txt1").GetComponent<Text>();                  
                     Text txt2 = res.transform.Find("UI/txt2").GetComponent<Text>();
                     Text txt3 = res.transform.Find("UI/txt3").GetComponent<Text>();
-                    if (num >= 10)
+                    if (comboCount >= 10)
                     {
                         txt3.gameObject.SetActive(false);
                         txt1.gameObject.SetActive(true);
@@ -602,22 +602,22 @@ public class GameBroadcastController : MonoBehaviour,ITimer
                         // Counts of 10 or more are split into two text fields. Example: 27 gives
                         // "2" and "7", and 123 gives "12" and "3". Counts below 10 use the single
                         // txt3 field.
-                        txt1.text = (num / 10).ToString();
-                        txt2.text = (num % 10).ToString();
+                        txt1.text = (comboCount / 10).ToString();
+                        txt2.text = (comboCount % 10).ToString();
                     }
                     else
                     {
                         txt3.gameObject.SetActive(true);
                         txt1.gameObject.SetActive(false);
                         txt2.gameObject.SetActive(false);
-                        txt3.text = num.ToString();
+                        txt3.text = comboCount.ToString();
                     }
 
                     
                 }
                 else
                 {
-                    res = GameUtils.Instantiate(tempGameObject);
+                    res = GameUtils.Instantiate(tipsPrefab);
                     RawImage img = res.transform.Find("RawImage").GetComponent<RawImage>();
                     string effectstr = config.Effect.Replace("effect_", "");
                     Texture tex = Singleton<GameMain.ResourceManager>.Instance.GetTexture("8ball/texture/effectTips/" + effectstr + ".tex").GetTexture();

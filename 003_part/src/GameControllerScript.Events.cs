@@ -30,28 +30,28 @@ public partial class GameControllerScript : MonoBehaviour {
                 // throws IndexOutOfRangeException.
                 int ballNumID = ((int[])content)[0];
                 int potID = ((int[])content)[1];
-                ballin temp = new ballin();
-                temp.Ballid = ballNumID;
-                temp.Posid = potID;
+                ballin ballInRecord = new ballin();
+                ballInRecord.Ballid = ballNumID;
+                ballInRecord.Posid = potID;
                 // The ball record carries flags taken from the level's goal type list (5, 1, 2, 3
                 // or 4) and goal type 6; it records them as they stand when the ball drops, not
                 // when it is reported.
-                temp.IsComboBall = GameManager.Instance.pveGoalType1.Contains(5);
-                temp.IsSloveBall = GameManager.Instance.pveGoalType1.Contains(1);
-                temp.IsBorrowBall = GameManager.Instance.pveGoalType1.Contains(3) || GameManager.Instance.pveGoalType1.Contains(4);
-                temp.IsFillBall = GameManager.Instance.pveGoalType1.Contains(2);
-                temp.IsNotouching = GameManager.Instance.pveGoalType == 6;
+                ballInRecord.IsComboBall = GameManager.Instance.pveGoalType1.Contains(5);
+                ballInRecord.IsSloveBall = GameManager.Instance.pveGoalType1.Contains(1);
+                ballInRecord.IsBorrowBall = GameManager.Instance.pveGoalType1.Contains(3) || GameManager.Instance.pveGoalType1.Contains(4);
+                ballInRecord.IsFillBall = GameManager.Instance.pveGoalType1.Contains(2);
+                ballInRecord.IsNotouching = GameManager.Instance.pveGoalType == 6;
                 Log.LogGroup("DevBall", "ballNumID:  {0}    potID: {1}  ", ballNumID, potID);
 
                 // The ball is appended to exactly one list, chosen by mode; PVE, PVE AI and bonus
                 // share one list, and in any other mode the event only logs.
                 if (GameManager.Instance.pveMode || GameManager.Instance.pveAIMode || GameManager.Instance.pveBonusMode)
                 {
-                    GameManager.Instance.pveBallIn.Balls.Add(temp);
+                    GameManager.Instance.pveBallIn.Balls.Add(ballInRecord);
                 }
                 else if (GameManager.Instance.TeachMode)
                 {
-                    GameManager.Instance.teachBallIn.Balls.Add(temp);
+                    GameManager.Instance.teachBallIn.Balls.Add(ballInRecord);
                 }
                 else if (GameManager.Instance.InfiniteMode)
                 {
@@ -64,7 +64,7 @@ public partial class GameControllerScript : MonoBehaviour {
                         this.cueControllerScript.infiniteScore[potID - 1].SetActive(false);
                         this.cueControllerScript.infiniteDoubleGoal[potID - 1].SetActive(true);
                     }
-                    GameManager.Instance.infiniteBallIn.Balls.Add(temp);
+                    GameManager.Instance.infiniteBallIn.Balls.Add(ballInRecord);
                 }
                 break;
             case GameMain.EventID.EVENT_GAME_HIT_STAR_UPDATE:
@@ -243,9 +243,9 @@ public partial class GameControllerScript : MonoBehaviour {
                         var broadInfo = Config.TableManager.Instance.GetTableItem<Config.Broadcast1>(1, -1);
                         if (broadInfo != null)
                         {
-                            var str = CommonFun.ReturnTxt(broadInfo.BroadcastName, GameMain.LanguageType.CN)
+                            var warnText = CommonFun.ReturnTxt(broadInfo.BroadcastName, GameMain.LanguageType.CN)
                                 .Replace("@$@", TableData.Instance.NowFault.ToString());
-                            GameBroadcastController.Instance.AddWarnTip(false,  1, str, 3);
+                            GameBroadcastController.Instance.AddWarnTip(false,  1, warnText, 3);
                         }
                     }
                     else
@@ -479,9 +479,9 @@ public partial class GameControllerScript : MonoBehaviour {
                 // The stored count is in units of 1/10000 yuan; 12345 shows as "1.23元" (rounded
                 // for display).
                 var ticketCount = Singleton<CashHandleData>.Instance.CurCashTicketCount * 0.0001f;
-                var text = Util.GetChildComponent<Text>(TotalRedpackatesParent, "Text");
-                text.text = ticketCount.ToString("0.00") + "元";
-                DOTween.Sequence().SetAutoKill().Append(text.transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.3f)).Append(text.transform.DOScale(Vector3.one, 0.2f));
+                var ticketText = Util.GetChildComponent<Text>(TotalRedpackatesParent, "Text");
+                ticketText.text = ticketCount.ToString("0.00") + "元";
+                DOTween.Sequence().SetAutoKill().Append(ticketText.transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.3f)).Append(ticketText.transform.DOScale(Vector3.one, 0.2f));
 
                 // The bank gain text clears after 3 s, and the sequence is kept in SequencesList
                 // until its callback removes it.
@@ -614,9 +614,9 @@ public partial class GameControllerScript : MonoBehaviour {
         hideFollowMsg();
         hideTableMsg();
         Invoke("hideFollowMsg", 10);
-        comm_follow_tos temp = new comm_follow_tos();
-        temp.Userid = TableData.Instance.getOpponentInfo().Userid;
-        NetService.Instance.Send(temp, true);
+        comm_follow_tos followRequest = new comm_follow_tos();
+        followRequest.Userid = TableData.Instance.getOpponentInfo().Userid;
+        NetService.Instance.Send(followRequest, true);
 
     }
     #endregion
@@ -667,8 +667,8 @@ public partial class GameControllerScript : MonoBehaviour {
     /// </summary>
     private void _setPveStar(game_pve_condition_sync_toc toc) {
 
-        var a = toc.Star.ToList();
-        if(a[1] != 0)
+        var stars = toc.Star.ToList();
+        if(stars[1] != 0)
         {
             if (star2.sprite != starL)
             {
@@ -685,7 +685,7 @@ public partial class GameControllerScript : MonoBehaviour {
             star2.sprite = starH as Sprite;
             star2.rectTransform.sizeDelta = new Vector2(23, 23);
         }
-        if (a[2] != 0)
+        if (stars[2] != 0)
         {
             if (star3.sprite != starL)
             {
@@ -709,8 +709,8 @@ public partial class GameControllerScript : MonoBehaviour {
     /// indexes 0 and 1 must exist.
     /// </summary>
     private void _setPveStar(game_pve_end_toc toc) {
-        var a = toc.Star.ToList();
-        if (a[0] != 0)
+        var stars = toc.Star.ToList();
+        if (stars[0] != 0)
         {
             if (star1.sprite != starL)
             {
@@ -727,7 +727,7 @@ public partial class GameControllerScript : MonoBehaviour {
             star1.sprite = starH as Sprite;
             star1.rectTransform.sizeDelta = new Vector2(23, 23);
         }
-        if (a[1] != 0)
+        if (stars[1] != 0)
         {
             if (star2.sprite != starL)
             {
@@ -744,9 +744,9 @@ public partial class GameControllerScript : MonoBehaviour {
             star2.sprite = starH as Sprite;
             star2.rectTransform.sizeDelta = new Vector2(23, 23);
         }
-        if (a.Count > 2)
+        if (stars.Count > 2)
         {
-            if (a[2] != 0)
+            if (stars[2] != 0)
             {
                 if (star3.sprite != starL)
                 {

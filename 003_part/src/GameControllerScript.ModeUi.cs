@@ -23,8 +23,8 @@ public partial class GameControllerScript : MonoBehaviour
 		TotalRedpackatesParent.localPosition = (GameManager.Instance.pveMode ? new Vector2(-117f, 40f) : new Vector2(199f, -20f));
 		// CurCashTicketCount is scaled by 0.0001 and shown with two decimals plus the "元" suffix.
 		// For example, 12345 becomes "1.23元".
-		float num = (float)Singleton<CashHandleData>.Instance.CurCashTicketCount * 0.0001f;
-		Util.GetChildComponent<Text>(TotalRedpackatesParent, "Text").text = num.ToString("0.00") + "元";
+		float cashAmount = (float)Singleton<CashHandleData>.Instance.CurCashTicketCount * 0.0001f;
+		Util.GetChildComponent<Text>(TotalRedpackatesParent, "Text").text = cashAmount.ToString("0.00") + "元";
 		starL = Singleton<ResourceManager>.Instance.getSpriteFromAtlas("ui_icon_star_1", HallAtlasID.ui_atlas_5);
 		starH = Singleton<ResourceManager>.Instance.getSpriteFromAtlas("ui_icon_star_2", HallAtlasID.ui_atlas_5);
 		heartL = Singleton<ResourceManager>.Instance.getSpriteFromAtlas("ui_cgjn_heart_2", HallAtlasID.ui_atlas_5);
@@ -41,18 +41,18 @@ public partial class GameControllerScript : MonoBehaviour
 		{
 			cueControllerScript = UnityEngine.Object.FindObjectOfType<CueController>();
 		}
-		RectTransform component = Util.FindTransform(uiCanvas, "UIRect").GetComponent<RectTransform>();
+		RectTransform uiRect = Util.FindTransform(uiCanvas, "UIRect").GetComponent<RectTransform>();
 		// Aspect ratio is divided by the 9:16 reference (0.5625). For example, 1080x2400 gives
 		// 0.45 / 0.5625 = 0.8.
-		float num2 = (float)Screen.width * 1f / (float)Screen.height;
-		float num3 = 9f / 16f;
-		float num4 = num2 / num3;
+		float screenAspect = (float)Screen.width * 1f / (float)Screen.height;
+		float referenceAspect = 9f / 16f;
+		float aspectScale = screenAspect / referenceAspect;
 		// Only screens narrower than 9:16 are adjusted; wider screens keep the authored height.
 		// The new height is 1280 / ratio * 0.95, so the 0.8 example gives 1280 / 0.8 * 0.95 =
 		// 1520.
 		if ((float)Screen.width * 1f / (float)Screen.height < 0.5625f)
 		{
-			component.GetComponent<RectTransform>().sizeDelta = new Vector2(component.GetComponent<RectTransform>().sizeDelta.x, 1280f / num4 * 0.95f);
+			uiRect.GetComponent<RectTransform>().sizeDelta = new Vector2(uiRect.GetComponent<RectTransform>().sizeDelta.x, 1280f / aspectScale * 0.95f);
 		}
 		// Every spin-panel label is switched to the simhei font loaded at high priority.
 		Util.GetChildComponent<Text>(uiCanvas, "CueSpin/CueSpin_2/cueSpinBallBg2/Text (1)").font = Singleton<ResourceManager>.Instance.GetFont("common/fonts/simhei.font", null, ELoadPriority.HIGHT).GetFont();
@@ -93,25 +93,25 @@ public partial class GameControllerScript : MonoBehaviour
 		Util.FindTransform(uiCanvas, "UIRect/Player1/Chat1/Follow1Msg1").gameObject.SetActive(value: false);
 		Util.FindTransform(uiCanvas, "UIRect/Player2/Chat2/Follow1Msg2").gameObject.SetActive(value: false);
 		Util.FindTransform(uiCanvas, "UIRect/Player2/Chat2/FollowMsg2").gameObject.SetActive(value: false);
-		RectTransform childComponent = Util.GetChildComponent<RectTransform>(uiCanvas, "UIRect/Pve_StarTypeParent");
+		RectTransform starTypeParent = Util.GetChildComponent<RectTransform>(uiCanvas, "UIRect/Pve_StarTypeParent");
 		// The star panel is hidden throughout the guide and shown only in the two PVE modes. The
 		// branches below then reposition it.
-		childComponent.gameObject.SetActive(!Singleton<GuideManager>.Instance.IsGuide && (GameManager.Instance.pveMode || GameManager.Instance.pveAIMode));
+		starTypeParent.gameObject.SetActive(!Singleton<GuideManager>.Instance.IsGuide && (GameManager.Instance.pveMode || GameManager.Instance.pveAIMode));
 		// pveAIMode forces the star panel on, even during the guide. This overrides the guide
 		// check applied on the line above.
 		if (GameManager.Instance.pveAIMode)
 		{
-			childComponent.anchorMax = new Vector2(0.5f, 1f);
-			childComponent.anchorMin = new Vector2(0.5f, 1f);
-			childComponent.anchoredPosition = new Vector2(-13f, -68f);
-			childComponent.gameObject.SetActive(value: true);
+			starTypeParent.anchorMax = new Vector2(0.5f, 1f);
+			starTypeParent.anchorMin = new Vector2(0.5f, 1f);
+			starTypeParent.anchoredPosition = new Vector2(-13f, -68f);
+			starTypeParent.gameObject.SetActive(value: true);
 		}
 		else if (GameManager.Instance.pveMode)
 		{
-			childComponent.anchorMax = new Vector2(0.5f, 1f);
-			childComponent.anchorMin = new Vector2(0.5f, 1f);
-			childComponent.anchoredPosition = new Vector2(-13f, -68f);
-			childComponent.gameObject.SetActive(!Singleton<GuideManager>.Instance.IsGuide);
+			starTypeParent.anchorMax = new Vector2(0.5f, 1f);
+			starTypeParent.anchorMin = new Vector2(0.5f, 1f);
+			starTypeParent.anchoredPosition = new Vector2(-13f, -68f);
+			starTypeParent.gameObject.SetActive(!Singleton<GuideManager>.Instance.IsGuide);
 		}
 		Util.FindTransform(uiCanvas, "UIRect/pveparent/PveGoalBallShowList").gameObject.SetActive(!Singleton<GuideManager>.Instance.IsGuide && GameManager.Instance.pveMode);
 		Util.FindTransform(uiCanvas, "UIRect/pveparent").gameObject.SetActive(!Singleton<GuideManager>.Instance.IsGuide && GameManager.Instance.pveMode);
@@ -383,7 +383,7 @@ public partial class GameControllerScript : MonoBehaviour
 			star2.rectTransform.sizeDelta = new Vector2(23f, 23f);
 			star3.rectTransform.sizeDelta = new Vector2(23f, 23f);
 		}
-		RectTransform component2;
+		RectTransform menuContent;
 		// This block runs only when PreviewMode is on and the list has at least one cue. With an
 		// empty list no selector is built and the default panels stay as set earlier.
 		if (GameManager.Instance.PreviewMode && GameManager.Instance.PracticeCueList.Count > 0)
@@ -413,9 +413,9 @@ public partial class GameControllerScript : MonoBehaviour
 						Singleton<EventEngine>.Instance.DispatchEvent(EventID.RequestSelectCue, GameManager.Instance.PracticeCueId);
 						// cueLvlSelectList is filled by the time any button can be clicked, so
 						// every entry is compared and only the clicked one stays marked.
-						foreach (Transform item7 in cueLvlSelectList)
+						foreach (Transform selectItem in cueLvlSelectList)
 						{
-							Util.GetChildComponent<Image>(item7, "Selected").gameObject.SetActive(item7 == cueLvlSelect);
+							Util.GetChildComponent<Image>(selectItem, "Selected").gameObject.SetActive(selectItem == cueLvlSelect);
 						}
 						AudioManager.PlayEffect(SoundID.ClickButtonSmall);
 					});
@@ -427,27 +427,27 @@ public partial class GameControllerScript : MonoBehaviour
 					cueLvlSelectList.Add(cueLvlSelect);
 					continue;
 				}
-				Transform transform = UnityEngine.Object.Instantiate(cueLvlSelect);
-				transform.SetParent(cueLvlSelect.transform.parent);
-				transform.localScale = cueLvlSelect.localScale;
-				transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, 0f);
+				Transform cueLvlSelectClone = UnityEngine.Object.Instantiate(cueLvlSelect);
+				cueLvlSelectClone.SetParent(cueLvlSelect.transform.parent);
+				cueLvlSelectClone.localScale = cueLvlSelect.localScale;
+				cueLvlSelectClone.localPosition = new Vector3(cueLvlSelectClone.localPosition.x, cueLvlSelectClone.localPosition.y, 0f);
 				// The offset is measured from the template's position. For example, index 2 sits
 				// 260 units to the right of the template.
-				transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(cueLvlSelect.GetComponent<RectTransform>().anchoredPosition.x + (float)index * 130f, cueLvlSelect.GetComponent<RectTransform>().anchoredPosition.y);
-				Util.GetChildComponent<Button>(transform, "BtnSelect").onClick.AddListener(delegate
+				cueLvlSelectClone.GetComponent<RectTransform>().anchoredPosition = new Vector2(cueLvlSelect.GetComponent<RectTransform>().anchoredPosition.x + (float)index * 130f, cueLvlSelect.GetComponent<RectTransform>().anchoredPosition.y);
+				Util.GetChildComponent<Button>(cueLvlSelectClone, "BtnSelect").onClick.AddListener(delegate
 				{
 					GameManager.Instance.PracticeCueId = GameManager.Instance.PracticeCueList[index].Id;
 					Singleton<EventEngine>.Instance.DispatchEvent(EventID.RequestSelectCue, GameManager.Instance.PracticeCueId);
-					foreach (Transform item8 in cueLvlSelectList)
+					foreach (Transform selectItem in cueLvlSelectList)
 					{
-						Util.GetChildComponent<Image>(item8, "Selected").gameObject.SetActive(item8 == transform);
+						Util.GetChildComponent<Image>(selectItem, "Selected").gameObject.SetActive(selectItem == cueLvlSelectClone);
 					}
 					AudioManager.PlayEffect(SoundID.ClickButtonSmall);
 				});
-				Util.GetChildComponent<Image>(transform, "Text").sprite = getQualitySprite(GameManager.Instance.PracticeCueList[index].Quality);
-				Util.GetChildComponent<Image>(transform, "Text").SetNativeSize();
-				Util.GetChildComponent<Image>(transform, "Selected").gameObject.SetActive(index == GameManager.Instance.PracticeCueList.Count - 1);
-				cueLvlSelectList.Add(transform);
+				Util.GetChildComponent<Image>(cueLvlSelectClone, "Text").sprite = getQualitySprite(GameManager.Instance.PracticeCueList[index].Quality);
+				Util.GetChildComponent<Image>(cueLvlSelectClone, "Text").SetNativeSize();
+				Util.GetChildComponent<Image>(cueLvlSelectClone, "Selected").gameObject.SetActive(index == GameManager.Instance.PracticeCueList.Count - 1);
+				cueLvlSelectList.Add(cueLvlSelectClone);
 			}
 		}
 		Util.FindTransform(uiCanvas, "UIRect/BtnCoinBank").gameObject.SetActive(value: true);
@@ -482,7 +482,7 @@ public partial class GameControllerScript : MonoBehaviour
 			}
 		}
 		UIMenuTran = Util.GetChildComponent<RectTransform>(uiCanvas, "UIRect/UIMenu");
-		component2 = Util.GetChildComponent<RectTransform>(uiCanvas, "UIRect/UIMenu/GameObject");
+		menuContent = Util.GetChildComponent<RectTransform>(uiCanvas, "UIRect/UIMenu/GameObject");
 		// Campaign, tutorial and bonus modes drop the restart and rule entries, leaving a 126-high
 		// menu.
 		if (GameManager.Instance.pveMode || GameManager.Instance.TeachMode || GameManager.Instance.pveBonusMode)
@@ -492,7 +492,7 @@ public partial class GameControllerScript : MonoBehaviour
 			Util.FindTransform(uiCanvas, "UIRect/UIMenu/GameObject/RuleButton").gameObject.SetActive(value: false);
 			Util.FindTransform(uiCanvas, "UIRect/UIMenu/GameObject/imageLine2").gameObject.SetActive(value: false);
 			UIMenuTran.sizeDelta = new Vector2(123f, 126f);
-			component2.sizeDelta = new Vector2(123f, 126f);
+			menuContent.sizeDelta = new Vector2(123f, 126f);
 			UIMenuTran.anchoredPosition = new Vector2(84f, 126f);
 		}
 		else if (GameManager.Instance.LuckyMode)
@@ -502,7 +502,7 @@ public partial class GameControllerScript : MonoBehaviour
 			Util.FindTransform(uiCanvas, "UIRect/UIMenu/GameObject/RuleButton").gameObject.SetActive(value: false);
 			Util.FindTransform(uiCanvas, "UIRect/UIMenu/GameObject/imageLine2").gameObject.SetActive(value: false);
 			UIMenuTran.sizeDelta = new Vector2(123f, 126f);
-			component2.sizeDelta = new Vector2(123f, 126f);
+			menuContent.sizeDelta = new Vector2(123f, 126f);
 			UIMenuTran.anchoredPosition = new Vector2(84f, 126f);
 		}
 		else
@@ -512,7 +512,7 @@ public partial class GameControllerScript : MonoBehaviour
 			// All remaining modes keep the rule entry, giving a 164-high menu. In every case the
 			// anchored y equals the menu height, so the menu's lower edge stays in the same place.
 			UIMenuTran.sizeDelta = new Vector2(123f, 164f);
-			component2.sizeDelta = new Vector2(123f, 164f);
+			menuContent.sizeDelta = new Vector2(123f, 164f);
 			UIMenuTran.anchoredPosition = new Vector2(84f, 164f);
 		}
 		// The six listed Multiplayer modes are checked after the size branches and override them.
@@ -526,7 +526,7 @@ public partial class GameControllerScript : MonoBehaviour
 			Util.FindTransform(uiCanvas, "UIRect/UIMenu/GameObject/SettingButton").gameObject.SetActive(value: false);
 			Util.FindTransform(uiCanvas, "UIRect/UIMenu/GameObject/imageLine1").gameObject.SetActive(value: false);
 			UIMenuTran.sizeDelta = new Vector2(123f, 55f);
-			component2.sizeDelta = new Vector2(123f, 55f);
+			menuContent.sizeDelta = new Vector2(123f, 55f);
 			UIMenuTran.anchoredPosition = new Vector2(84f, 55f);
 		}
 	}

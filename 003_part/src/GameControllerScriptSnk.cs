@@ -133,9 +133,9 @@ public class GameControllerScriptSnk : GameControllerScript
         UpdateSurplusScore(GameManager.Instance.RedBallNum * 8 + 27);
         // Only screens wider than 16:9 move the message bubble, scaled from the camera size and
         // the canvas height.
-        int i = Screen.width * 1f / Screen.height < 1.7777778f ? 0 : 1;
-        float g = Screen.width * 1f / Screen.height;
-        if (i == 1)
+        int wideScreen = Screen.width * 1f / Screen.height < 1.7777778f ? 0 : 1;
+        float aspectRatio = Screen.width * 1f / Screen.height;
+        if (wideScreen == 1)
         {
             float unit1 = 14f / (Camera.main.orthographicSize * 2 * Screen.width / Screen.height);
             float unit2 = 4 * GameObject.Find("UICanvas").transform.GetComponent<RectTransform>().sizeDelta.y / (Camera.main.orthographicSize * 720);
@@ -305,18 +305,18 @@ public class GameControllerScriptSnk : GameControllerScript
 
     public override int ReturnLetNum()
     {
-        int num = 0;
+        int letNum = 0;
         if (cueControllerScript.isServer && GameManager.Instance.PracticeMode) 
         {
             if (GameManager.Instance.offlinePlayerTurn == 1)
             {
-                num = Singleton<TableDataSnk>.Instance.LetNumSelf;
+                letNum = Singleton<TableDataSnk>.Instance.LetNumSelf;
             }else if(GameManager.Instance.offlinePlayerTurn == 2)
             {
-                num = Singleton<TableDataSnk>.Instance.LetNumOpponent;
+                letNum = Singleton<TableDataSnk>.Instance.LetNumOpponent;
             }
         }
-        return num;
+        return letNum;
     }
 
     public override void ResetLetNum()
@@ -476,11 +476,11 @@ public class GameControllerScriptSnk : GameControllerScript
         }
         else
         {
-            int str;
+            int ballScore;
             for (int i = 0; i < GameManager.Instance.BallsInPerSteps.Count; ++i)
             {
-                str = GameUtilsSnk.AddScore(GameManager.Instance.BallsInPerSteps[i], false);
-                score += str;
+                ballScore = GameUtilsSnk.AddScore(GameManager.Instance.BallsInPerSteps[i], false);
+                score += ballScore;
             }
         }
         return score;

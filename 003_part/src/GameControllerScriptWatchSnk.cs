@@ -156,10 +156,10 @@ public class GameControllerScriptWatchSnk : GameControllerScriptSnk
 
 		// Wider screens (16:9 or more) get the bubble placed from the camera width and canvas
 		// height. Narrower screens keep the bubble's layout position.
-		int Radio = (((double)Screen.width / Screen.height) < (16.0 / 9.0)) ? 0 : 1;
-		if (Radio == 1)
+		int wideScreen = (((double)Screen.width / Screen.height) < (16.0 / 9.0)) ? 0 : 1;
+		if (wideScreen == 1)
 		{
-			float ratio = (float)(14 / (Camera.main.orthographicSize * 2 * Screen.width / Screen.height));
+			float ratio = (14 / (Camera.main.orthographicSize * 2 * Screen.width / Screen.height));
 			float ratio_y = 4 * GameObject.Find("UICanvas").transform.GetComponent<RectTransform>().sizeDelta.y / (Camera.main.orthographicSize * 720);
 			snkScoreMessage.GetComponent<RectTransform>().anchoredPosition = new Vector2(-315 * ratio, -322 * ratio_y);
 		}
@@ -294,9 +294,9 @@ public class GameControllerScriptWatchSnk : GameControllerScriptSnk
 					// table.
 					if (!GameUtilsSnk.IsRedBall(i) || GameManager.Instance.balls[i].GetComponent<LockZPosition>().ballActive)
 					{
-						bool b = GameManager.Instance.ballsState[i].state;
-						GameManager.Instance.balls[i].SetActive(b);
-						GameManager.Instance.balls[i].GetComponent<LockZPosition>().ballActive = b;
+						bool state = GameManager.Instance.ballsState[i].state;
+						GameManager.Instance.balls[i].SetActive(state);
+						GameManager.Instance.balls[i].GetComponent<LockZPosition>().ballActive = state;
 						GameManager.Instance.balls[i].GetComponent<MeshRenderer>().enabled = true;
 						GameManager.Instance.balls[i].GetComponent<FakeShadowController>().enabled = true;
 						// Per-shot ball data is cleared so the rewound shot starts with no pots,
@@ -310,7 +310,7 @@ public class GameControllerScriptWatchSnk : GameControllerScriptSnk
 						GameManager.Instance.balls[i].GetComponent<LockZPosition>().resetMoveData();
 						GameManager.Instance.balls[i].GetComponent<LockZPosition>()._CanelInvoke();
 						GameManager.Instance.balls[i].transform.position = GameManager.Instance.ballsState[i].positon;
-						GameManager.Instance.balls[i].gameObject.SetActive(b);
+						GameManager.Instance.balls[i].gameObject.SetActive(state);
 					}
 				}
 				// The clock is stopped before the turn is handed back through the offline let.
@@ -347,22 +347,22 @@ public class GameControllerScriptWatchSnk : GameControllerScriptSnk
 	/// </summary>
 	public override int ReturnLetNum()
 	{
-		int value = 0;
+		int letNum = 0;
 		if(cueControllerScript.isServer)
 		{
 			if(GameManager.Instance.PracticeMode)
 			{
 				if (GameManager.Instance.offlinePlayerTurn == 1)
 				{
-					value = Singleton<GameMain.TableDataSnk>.Instance.LetNumSelf;
+					letNum = Singleton<GameMain.TableDataSnk>.Instance.LetNumSelf;
 				}
 				else if (GameManager.Instance.offlinePlayerTurn == 2)
 				{
-					value = Singleton<GameMain.TableDataSnk>.Instance.LetNumOpponent;
+					letNum = Singleton<GameMain.TableDataSnk>.Instance.LetNumOpponent;
 				}
 			}
 		}
-		return value;
+		return letNum;
 	}
 
 	/// <summary>
@@ -420,28 +420,28 @@ public class GameControllerScriptWatchSnk : GameControllerScriptSnk
 			if(GameManager.Instance.PracticeMode)
 			{
 				// A negative offset means the shot was a foul. The penalty goes to the other
-				// player as -num, not to the shooter.
-				int num = GetOffsetScore();
+				// player as -offsetScore, not to the shooter.
+				int offsetScore = GetOffsetScore();
 				if (GameManager.Instance.offlinePlayerTurn == 1)
 				{
-					if (num >= 0)
+					if (offsetScore >= 0)
 					{
-						Singleton<GameMain.TableDataSnk>.Instance.SelfSnkScore += num;
+						Singleton<GameMain.TableDataSnk>.Instance.SelfSnkScore += offsetScore;
 					}
 					else
 					{
-						Singleton<GameMain.TableDataSnk>.Instance.OpponentSnkScore -= num;
+						Singleton<GameMain.TableDataSnk>.Instance.OpponentSnkScore -= offsetScore;
 					}
 				}
 				else
 				{
-					if (num >= 0)
+					if (offsetScore >= 0)
 					{
-						Singleton<GameMain.TableDataSnk>.Instance.OpponentSnkScore += num;
+						Singleton<GameMain.TableDataSnk>.Instance.OpponentSnkScore += offsetScore;
 					}
 					else
 					{
-						Singleton<GameMain.TableDataSnk>.Instance.SelfSnkScore -= num;
+						Singleton<GameMain.TableDataSnk>.Instance.SelfSnkScore -= offsetScore;
 					}
 				}
 			}
@@ -485,8 +485,8 @@ public class GameControllerScriptWatchSnk : GameControllerScriptSnk
 		{
 			for (int i = 0; i < GameManager.Instance.BallsInPerSteps.Count; i++)
 			{
-				int value = GameUtilsSnk.AddScore(GameManager.Instance.BallsInPerSteps[i], false);
-				offsetScore += value;
+				int ballScore = GameUtilsSnk.AddScore(GameManager.Instance.BallsInPerSteps[i], false);
+				offsetScore += ballScore;
 			}
 		} 
 		return offsetScore;
@@ -498,15 +498,15 @@ public class GameControllerScriptWatchSnk : GameControllerScriptSnk
 		// The stored base fault score is read and then reset. A second call in the same shot
 		// starts from the reset value.
 		Singleton<GameMain.TableDataSnk>.Instance.ResetFaultScore();
-		int value = 0;
+		int faultScore = 0;
 		if (GameManager.Instance.faultMessageID.Equals(GameBroadcastController.Instance.NullHit(false)))
 		{
-			value = GameUtilsSnk.NullFaultScore();
+			faultScore = GameUtilsSnk.NullFaultScore();
 		}
 		else if (GameManager.Instance.faultMessageID.Equals(GameBroadcastController.Instance.OvertTime(false)))
 		{
 			// Running out of time costs a flat 4.
-			value = 4;
+			faultScore = 4;
 		}
 		else if (GameManager.Instance.faultMessageID.Equals(GameBroadcastController.Instance.HitError(false)))
 		{
@@ -516,19 +516,19 @@ public class GameControllerScriptWatchSnk : GameControllerScriptSnk
 				{
 					// Only balls potted that were not the target count here. Their values go
 					// through Math.Abs before the maximum is taken.
-					value = Math.Max(value, Math.Abs(GameUtilsSnk.ReturnBallScore(GameManager.Instance.BallsInPerSteps[i])));
+					faultScore = Math.Max(faultScore, Math.Abs(GameUtilsSnk.ReturnBallScore(GameManager.Instance.BallsInPerSteps[i])));
 				}
 			}
-			value = Math.Max(value, GameUtilsSnk.ReturnBallScore(Singleton<GameMain.TableDataSnk>.Instance.TargetID));
-			value = Math.Max(GameUtilsSnk.ReturnBallScore(GameManager.Instance.hitErrorBallID), value);
+			faultScore = Math.Max(faultScore, GameUtilsSnk.ReturnBallScore(Singleton<GameMain.TableDataSnk>.Instance.TargetID));
+			faultScore = Math.Max(GameUtilsSnk.ReturnBallScore(GameManager.Instance.hitErrorBallID), faultScore);
 			// An in-off or wrong-ball fault never costs less than 4, even when every ball involved
 			// is worth less.
-			value = Math.Max(4, value);
+			faultScore = Math.Max(4, faultScore);
 		}
 		else if (GameManager.Instance.faultMessageID.Equals(GameBroadcastController.Instance.ConHitRedScore()))
 		{
 			// This fault is a flat 7.
-			value = 7;
+			faultScore = 7;
 		}
 		else if (GameManager.Instance.faultMessageID.Equals(GameBroadcastController.Instance.ErrorBallIn()))
 		{
@@ -536,9 +536,9 @@ public class GameControllerScriptWatchSnk : GameControllerScriptSnk
 			{
 				for (int i = 0; i < GameManager.Instance.BallsInPerSteps.Count; i++)
 				{
-					value = Math.Max(GameUtilsSnk.ReturnBallScore(GameManager.Instance.BallsInPerSteps[i]), value);
+					faultScore = Math.Max(GameUtilsSnk.ReturnBallScore(GameManager.Instance.BallsInPerSteps[i]), faultScore);
 				}
-				value = Math.Max(4, value);
+				faultScore = Math.Max(4, faultScore);
 			}
 			else
 			{
@@ -547,31 +547,31 @@ public class GameControllerScriptWatchSnk : GameControllerScriptSnk
 					if (!GameUtilsSnk.IsTargetBall(GameManager.Instance.BallsInPerSteps[i], Singleton<GameMain.TableDataSnk>.Instance.TargetID))
 					{
 						int tempScore= Math.Abs(GameUtilsSnk.AddScore(GameManager.Instance.BallsInPerSteps[i], GameManager.Instance.wasFault));
-						if(tempScore > value)
+						if(tempScore > faultScore)
 						{
-							value = tempScore;
+							faultScore = tempScore;
 						}
 					}
 				}
-				value = Math.Max(GameUtilsSnk.ReturnBallScore(Singleton<GameMain.TableDataSnk>.Instance.TargetID), value);
-				value = Math.Max(4, value);
+				faultScore = Math.Max(GameUtilsSnk.ReturnBallScore(Singleton<GameMain.TableDataSnk>.Instance.TargetID), faultScore);
+				faultScore = Math.Max(4, faultScore);
 				
 			}
 			// Whatever branch ran, the value of the current target ball can still raise the
 			// penalty.
-			value = Math.Max(GameUtilsSnk.ReturnBallScore(GameUtils.BallTagNum(GameManager.Instance.targetBall)), value);
+			faultScore = Math.Max(GameUtilsSnk.ReturnBallScore(GameUtils.BallTagNum(GameManager.Instance.targetBall)), faultScore);
 		}
 		else if (GameManager.Instance.faultMessageID.Equals(GameBroadcastController.Instance.WhiteBallIn(false)))
 		{
 			for (int i = 0; i < GameManager.Instance.BallsInPerSteps.Count; i++)
 			{
-				value = Math.Max(value, Math.Abs(GameUtilsSnk.ReturnBallScore(GameManager.Instance.BallsInPerSteps[i])));
+				faultScore = Math.Max(faultScore, Math.Abs(GameUtilsSnk.ReturnBallScore(GameManager.Instance.BallsInPerSteps[i])));
 			}
 		}
 		// The base fault score read at the start is a floor for every fault type. Fault types not
 		// matched above get exactly that base.
-		value = Math.Max(faultBaseScore, value);
-		return value;
+		faultScore = Math.Max(faultBaseScore, faultScore);
+		return faultScore;
 	}
 
 	public override void UpdateOffsetScore(int score)
@@ -648,15 +648,15 @@ public class GameControllerScriptWatchSnk : GameControllerScriptSnk
 		if (GameMain.PlayerModule.language == GameMain.PlayerModule.ELanguage.Chinese)
 		{
 			Scene scene = SceneManager.GetActiveScene();
-			GameObject[] gos = scene.GetRootGameObjects();
-			for(int i = 0; i < gos.Length; i++)
+			GameObject[] rootObjects = scene.GetRootGameObjects();
+			for(int i = 0; i < rootObjects.Length; i++)
 			{
 				// Unity fills the given list and replaces what it held, so one list can be reused
 				// per root object without clearing it first.
-				gos[i].GetComponentsInChildren<Text>(m_TextTraditionalList);
+				rootObjects[i].GetComponentsInChildren<Text>(m_TextTraditionalList);
 				for (int tra = 0; tra < m_TextTraditionalList.Count; ++tra)
 					m_TextTraditionalList[tra].text = ChineseConvert.ToTraditional(m_TextTraditionalList[tra].text);
-				gos[i].GetComponentsInChildren<TextMesh>(m_TextMeshTraditionalList);
+				rootObjects[i].GetComponentsInChildren<TextMesh>(m_TextMeshTraditionalList);
 				for (int tra = 0; tra < m_TextMeshTraditionalList.Count; ++tra)
 					m_TextMeshTraditionalList[tra].text = ChineseConvert.ToTraditional(m_TextMeshTraditionalList[tra].text);
 			}

@@ -147,12 +147,12 @@ public class GameUtils {
         // Sound groups are built on first use and run from soft to loud.
         if (potedEffects == null) {
             potedEffects = new List<List<SoundID>>();
-            List<SoundID> temp = new List<SoundID>() { SoundID.pocket3, SoundID.pocket4, SoundID.pocket5 };
-            potedEffects.Add(temp);
-            temp = new List<SoundID>() { SoundID.pocket6, SoundID.pocket7, SoundID.pocket8 };
-            potedEffects.Add(temp);
-            temp = new List<SoundID>() { SoundID.pocket, SoundID.pocket1, SoundID.pocket2 };
-            potedEffects.Add(temp);
+            List<SoundID> soundGroup = new List<SoundID>() { SoundID.pocket3, SoundID.pocket4, SoundID.pocket5 };
+            potedEffects.Add(soundGroup);
+            soundGroup = new List<SoundID>() { SoundID.pocket6, SoundID.pocket7, SoundID.pocket8 };
+            potedEffects.Add(soundGroup);
+            soundGroup = new List<SoundID>() { SoundID.pocket, SoundID.pocket1, SoundID.pocket2 };
+            potedEffects.Add(soundGroup);
         }
         PlayTableEffect(potedEffects, curValue, maxValue);
     }
@@ -161,12 +161,12 @@ public class GameUtils {
     public static void playCollisionEffect(float curValue, float maxValue = 20) {
         if (collisionEffects == null) {
             collisionEffects = new List<List<SoundID>>();
-            List<SoundID> temp = new List<SoundID>() { SoundID.collision, SoundID.collision1, SoundID.collision2 };
-            collisionEffects.Add(temp);
-            temp = new List<SoundID>() { SoundID.collision3, SoundID.collision4, SoundID.collision5 };
-            collisionEffects.Add(temp);
-            temp = new List<SoundID>() { SoundID.wallcollision, SoundID.wallcollision1, SoundID.wallcollision2 };
-            collisionEffects.Add(temp);
+            List<SoundID> soundGroup = new List<SoundID>() { SoundID.collision, SoundID.collision1, SoundID.collision2 };
+            collisionEffects.Add(soundGroup);
+            soundGroup = new List<SoundID>() { SoundID.collision3, SoundID.collision4, SoundID.collision5 };
+            collisionEffects.Add(soundGroup);
+            soundGroup = new List<SoundID>() { SoundID.wallcollision, SoundID.wallcollision1, SoundID.wallcollision2 };
+            collisionEffects.Add(soundGroup);
         }
         PlayTableEffect(collisionEffects, curValue, maxValue);
     }
@@ -174,12 +174,12 @@ public class GameUtils {
     public static void playBumperEffect(float curValue, float maxValue = 20) {
         if (bumperEffects == null) {
             bumperEffects = new List<List<SoundID>>();
-            List<SoundID> temp = new List<SoundID>() { SoundID.ballbumper, SoundID.ballbumper1, SoundID.ballbumper2 };
-            bumperEffects.Add(temp);
-            temp = new List<SoundID>() { SoundID.ballbumper3, SoundID.ballbumper4, SoundID.ballbumper5 };
-            bumperEffects.Add(temp);
-            temp = new List<SoundID>() { SoundID.ballbumper6, SoundID.ballbumper7, SoundID.ballbumper8 };
-            bumperEffects.Add(temp);
+            List<SoundID> soundGroup = new List<SoundID>() { SoundID.ballbumper, SoundID.ballbumper1, SoundID.ballbumper2 };
+            bumperEffects.Add(soundGroup);
+            soundGroup = new List<SoundID>() { SoundID.ballbumper3, SoundID.ballbumper4, SoundID.ballbumper5 };
+            bumperEffects.Add(soundGroup);
+            soundGroup = new List<SoundID>() { SoundID.ballbumper6, SoundID.ballbumper7, SoundID.ballbumper8 };
+            bumperEffects.Add(soundGroup);
         }
         PlayTableEffect(bumperEffects, curValue, maxValue);
     }
@@ -188,12 +188,12 @@ public class GameUtils {
 
         if (cueEffects == null) {
             cueEffects = new List<List<SoundID>>();
-            List<SoundID> temp = new List<SoundID>() { SoundID.rod3, SoundID.rod4, SoundID.rod5 };
-            cueEffects.Add(temp);
-            temp = new List<SoundID>() { SoundID.rod6, SoundID.rod7, SoundID.rod8 };
-            cueEffects.Add(temp);
-            temp = new List<SoundID>() { SoundID.rod, SoundID.rod1, SoundID.rod2 };
-            cueEffects.Add(temp);
+            List<SoundID> soundGroup = new List<SoundID>() { SoundID.rod3, SoundID.rod4, SoundID.rod5 };
+            cueEffects.Add(soundGroup);
+            soundGroup = new List<SoundID>() { SoundID.rod6, SoundID.rod7, SoundID.rod8 };
+            cueEffects.Add(soundGroup);
+            soundGroup = new List<SoundID>() { SoundID.rod, SoundID.rod1, SoundID.rod2 };
+            cueEffects.Add(soundGroup);
 
         }
         PlayTableEffect(cueEffects, curValue, maxValue);
@@ -297,9 +297,9 @@ public class GameUtils {
                 if (instance != null) {
                     MethodInfo mi = type.GetMethod("Init");
                     if (mi != null) {
-                        object[] objs = new object[1];
-                        objs[0] = newObj;
-                        mi.Invoke(instance, objs);
+                        object[] initArgs = new object[1];
+                        initArgs[0] = newObj;
+                        mi.Invoke(instance, initArgs);
                     }
                 }
             }
@@ -308,10 +308,10 @@ public class GameUtils {
     }
 
     public static GameObject getObject(GameObject obj, String name) {
-        string str = name;
+        string searchName = name;
         // For a path, only the part after the first "/" is searched below the root.
         if (name.Contains("/")) {
-            str = name.Substring(name.IndexOf("/") + 1);
+            searchName = name.Substring(name.IndexOf("/") + 1);
         }
 
         if (obj.transform.name == name) {
@@ -321,7 +321,7 @@ public class GameUtils {
             return obj;
         }
         else {
-            Transform trans = QualeZo.Util.FindTransform(obj.transform, str);
+            Transform trans = QualeZo.Util.FindTransform(obj.transform, searchName);
             if (trans) {
                 return trans.gameObject;
             }
@@ -330,17 +330,17 @@ public class GameUtils {
     }
 
     public static GameObject getObject(Scene scene, String name) {
-        string str = name;
+        string searchName = name;
         if (name.Contains("/")) {
-            str = name.Substring(name.IndexOf("/") + 1);
+            searchName = name.Substring(name.IndexOf("/") + 1);
         }
-        GameObject[] objs = scene.GetRootGameObjects();
-        for (int i = 0; i < objs.Length; i++) {
-            if (objs[i].transform.name == name) {
-                return objs[i];
+        GameObject[] rootObjects = scene.GetRootGameObjects();
+        for (int i = 0; i < rootObjects.Length; i++) {
+            if (rootObjects[i].transform.name == name) {
+                return rootObjects[i];
             }
             else {
-                Transform trans = QualeZo.Util.FindTransform(objs[i].transform, str);
+                Transform trans = QualeZo.Util.FindTransform(rootObjects[i].transform, searchName);
                 if (trans) {
                     return trans.gameObject;
                 }
@@ -534,31 +534,31 @@ public class GameUtils {
 
     /**获取球号*/
     public static int BallTagNum(GameObject ball) {
-        int num = -1;
+        int ballNumber = -1;
         if (ball != null) {
-            num = BallTagNum(ball.transform);
+            ballNumber = BallTagNum(ball.transform);
         }
-        return num;
+        return ballNumber;
     }
     /// <summary>
     /// The white ball is 0, "BallN" gives N, and a null or unparsable name gives -1.
     /// </summary>
     public static int BallTagNum(Transform ball) {
-        int num = -1;
+        int ballNumber = -1;
         if (ball != null) {
             try {
                 if (ball.tag.Equals("WhiteBall")) {
-                    num = 0;
+                    ballNumber = 0;
                 } else {
-                    num = int.Parse(ball.transform.name.Replace("Ball", ""));
+                    ballNumber = int.Parse(ball.transform.name.Replace("Ball", ""));
                 }
             }
             catch (System.Exception) {
                 Log.Error("ball error  LockZPosition  {0}", ball.transform.name);
-                num = -1;
+                ballNumber = -1;
             }
         }
-        return num;
+        return ballNumber;
     }
 
     /**获取球ID*/
@@ -566,18 +566,18 @@ public class GameUtils {
         return BallID(ball.transform);
     }
     public static int BallID(Transform ball) {
-        LockZPosition temp = ball.GetComponent<LockZPosition>();
-        int num = -1;
-        if (temp != null) {
+        LockZPosition lockZPosition = ball.GetComponent<LockZPosition>();
+        int ballId = -1;
+        if (lockZPosition != null) {
             try {
-                num = temp.ballId;
+                ballId = lockZPosition.ballId;
             }
             catch (System.Exception) {
                 Log.Error("ball error  LockZPosition  {0}", ball.transform.name);
-                num = -1;
+                ballId = -1;
             }
         }
-        return num;
+        return ballId;
     }
 
     /**设置球位置*/
@@ -634,8 +634,8 @@ public class GameUtils {
                 else {
                     // Expects names of the form "Ball" followed by a number. Any other name makes
                     // int.Parse throw.
-                    string nums = name.Substring(4);
-                    ballstate.Ballid = int.Parse(nums);
+                    string ballNumberText = name.Substring(4);
+                    ballstate.Ballid = int.Parse(ballNumberText);
                 }
                 
                 GameManager.Instance.BallStatuses.Add(ballstate);

@@ -87,9 +87,9 @@ public class LockZPositionVideo:LockZPosition
             if (ballActive)
             {
                 Vector3 velocity = GetComponent<Rigidbody>().velocity;
-                float y = Mathf.Abs(velocity.x) + Mathf.Abs(velocity.y) + Mathf.Abs(velocity.z);
-                Vector3 velocity2 = collision.gameObject.GetComponent<Rigidbody>().velocity;
-                float y2 = Mathf.Abs(velocity2.x) + Mathf.Abs(velocity2.y) + Mathf.Abs(velocity2.z);
+                float speed = Mathf.Abs(velocity.x) + Mathf.Abs(velocity.y) + Mathf.Abs(velocity.z);
+                Vector3 otherVelocity = collision.gameObject.GetComponent<Rigidbody>().velocity;
+                float otherSpeed = Mathf.Abs(otherVelocity.x) + Mathf.Abs(otherVelocity.y) + Mathf.Abs(otherVelocity.z);
                 // Collision sounds below minVelocity are skipped so resting or creeping balls stay
                 // silent.
                 if(rigid.velocity.magnitude >= minVelocity)
@@ -254,21 +254,21 @@ public class LockZPositionVideo:LockZPosition
             hitAdgeCount++;
             // The world radius is the collider radius scaled by x, so a uniform scale is assumed.
             float sphereRaidus = GetComponent<SphereCollider>().radius * transform.localScale.x;
-            // A starting value of 10 is the cap. If no pot is closer, num stays at 10.
-            float num = 10;
+            // A starting value of 10 is the cap. If no pot is closer, minDistance stays at 10.
+            float minDistance = 10;
             for (int i = 0; i < potsScript.pots.Length; i++)
             {
-                float num2 = Vector3.Distance(potsScript.pots[i].transform.position, gameObject.transform.position);
+                float distance = Vector3.Distance(potsScript.pots[i].transform.position, gameObject.transform.position);
                 // For corner and side pots the ball radius is subtracted to give a distance to the
                 // ball's edge. Pots tagged "Center" keep the distance to the ball's centre.
                 if (!potsScript.pots[i].tag.Contains("Center"))
-                    num2 -= sphereRaidus;
-                num = (num2 < num) ? num2 : num;
+                    distance -= sphereRaidus;
+                minDistance = (distance < minDistance) ? distance : minDistance;
             }
             // A cushion hit within two ball radii of the nearest pot counts as near a pot. For
             // example, with radius 0.5 the threshold is 1.0. Otherwise it counts as a cushion hit
             // away from the pots.
-            if (num < sphereRaidus * 2)
+            if (minDistance < sphereRaidus * 2)
                 isHitAdgeColosePot = true;
             else
                 hitAdgeLeavePotCount++;
@@ -315,7 +315,7 @@ public class LockZPositionVideo:LockZPosition
             callPocketFail = false;
             // A potted ball also counts as a band touch.
             GameManager.Instance.ballTouchedBand++;
-            int num = 0;
+            int ballNum = 0;
             Log.Info("LockZPosition   firstBallPot=" + firstBallPot.ToString() + " poted=" + poted.ToString(), new object[0]);
             // The first object ball potted on this ball decides the open-table state. The 8 loses,
             // 1–7 marks solids, and 9–15 marks stripes. Infinite and preview modes only set the
@@ -328,18 +328,18 @@ public class LockZPositionVideo:LockZPosition
                 }
                 else
                 {
-                    num = GameUtils.BallTagNum(transform);
-                    if (num == 8)
+                    ballNum = GameUtils.BallTagNum(transform);
+                    if (ballNum == 8)
                     {
                         GameManager.Instance.iLost = true;
                         GameManager.Instance.isStopPlayAudio = true;
                     }
-                    else if (num < 8)
+                    else if (ballNum < 8)
                     {
                         firstBallPot = true;
                         GameManager.Instance.noTypesPotedSolid = true;
                     }
-                    else if (num > 8)
+                    else if (ballNum > 8)
                     {
                         firstBallPot = true;
                         GameManager.Instance.noTypesPotedStriped = true;
@@ -389,9 +389,9 @@ public class LockZPositionVideo:LockZPosition
                 {
                     GameManager.Instance.curLookIndex = 3;
                 }
-                // The number is read again here because num is only set above on the first-pot
+                // The number is read again here because ballNum is only set above on the first-pot
                 // path.
-                num = GameUtils.BallTagNum(transform);
+                ballNum = GameUtils.BallTagNum(transform);
                 if(GameManager.Instance.AIMode || GameManager.Instance.PVPMode || GameManager.Instance.pveAIMode) 
                 {
                     if(GameManager.Instance.playersHaveTypes)
@@ -402,29 +402,29 @@ public class LockZPositionVideo:LockZPosition
                     }
                     else
                     {
-                        if(!GameManager.Instance.BallsInBeforeHaveTypes.Contains(num))
-                            GameManager.Instance.BallsInBeforeHaveTypes.Add(num);
+                        if(!GameManager.Instance.BallsInBeforeHaveTypes.Contains(ballNum))
+                            GameManager.Instance.BallsInBeforeHaveTypes.Add(ballNum);
                     }
                 }
                 if (cueController.isServer)
                 {
                     if (GameManager.Instance.PVPMode || GameManager.Instance.FriendMode)
                     {
-                        GameManager.Instance.BallsInPerSteps.Add(num);
+                        GameManager.Instance.BallsInPerSteps.Add(ballNum);
                     }
                     else if (GameManager.Instance.pveAIMode || GameManager.Instance.AIMode)
                     {
                         // In AI modes only the seat whose turn it is records the steps.
                         if (TableData.Instance.OperateId == TableData.Instance.getMySeatId())
                         {
-                            GameManager.Instance.BallsInPerSteps.Add(num);
+                            GameManager.Instance.BallsInPerSteps.Add(ballNum);
                         }
                     }
                     if (GameManager.Instance.playersHaveTypes)
                     {
                         if ((GameManager.Instance.ownSolids && GameManager.Instance.solidPoted >= 7) || (!GameManager.Instance.ownSolids && GameManager.Instance.stripedPoted >= 7))
                         {
-                            if (num == 8)
+                            if (ballNum == 8)
                             {
                                 // With a called pocket, the 8 wins only in the pocket whose tag is
                                 // "Pot" followed by calledPocketID; any other pocket loses.
@@ -467,7 +467,7 @@ public class LockZPositionVideo:LockZPosition
                         }
                         else if (GameManager.Instance.ownSolids)
                         {
-                            if (num < 8)
+                            if (ballNum < 8)
                             {
                                 if (GameManager.Instance.callPocketAll)
                                 {
@@ -496,7 +496,7 @@ public class LockZPositionVideo:LockZPosition
                                     validPot = true;
                                 }
                             }
-                            else if (num == 8)
+                            else if (ballNum == 8)
                             {
                                 UnityEngine.Debug.Log("Poted 8 ball - game over");
                                 GameManager.Instance.iLost = true;
@@ -517,7 +517,7 @@ public class LockZPositionVideo:LockZPosition
                                 }
                             }
                         }
-                        else if (num > 8)
+                        else if (ballNum > 8)
                         {
                             if (GameManager.Instance.callPocketAll)
                             {
@@ -544,7 +544,7 @@ public class LockZPositionVideo:LockZPosition
                                 validPot = true;
                             }
                         }
-                        else if (num == 8)
+                        else if (ballNum == 8)
                         {
                             UnityEngine.Debug.Log("Poted 8 ball - game over");
                             GameManager.Instance.iLost = true;
@@ -567,7 +567,7 @@ public class LockZPositionVideo:LockZPosition
                     }
                     else
                     {
-                        if (num != 8)
+                        if (ballNum != 8)
                         {
                             GameManager.Instance.validPotsCount++;
                             GameManager.Instance.validPot = true;

@@ -102,7 +102,7 @@ public class LockZPositionVideoNine : LockZPositionNine
             hitAdgeCount++;
             // Ball radius in world units, assuming uniform scale so localScale.x stands for all
             // axes.
-            float rr = GetComponent<SphereCollider>().radius * transform.localScale.x;
+            float ballRadius = GetComponent<SphereCollider>().radius * transform.localScale.x;
             float minDis = 10.0f;
             // Finds the nearest pocket; non-centre pockets are measured to the ball's edge rather
             // than its centre, while centre pockets keep centre-to-centre distance.
@@ -111,7 +111,7 @@ public class LockZPositionVideoNine : LockZPositionNine
                 float dis = Vector3.Distance(potsScript.pots[i].transform.position, gameObject.transform.position);
                 if (!potsScript.pots[i].tag.Contains("Center"))
                 {
-                    dis -= rr;
+                    dis -= ballRadius;
                 }
                 if (dis < minDis)
                 {
@@ -121,7 +121,7 @@ public class LockZPositionVideoNine : LockZPositionNine
             // A cushion hit counts as near a pocket when the nearest distance is under one ball
             // diameter; with no pocket within 10 units, minDis stays 10 and the hit counts as
             // leaving the pocket.
-            if (minDis < rr * 2)
+            if (minDis < ballRadius * 2)
             {
                 isHitAdgeColosePot = true;
 
@@ -141,11 +141,11 @@ public class LockZPositionVideoNine : LockZPositionNine
     {
         if (other.tag.Contains("Pot") && other.gameObject.layer == GameUtils.PotsLayerIndex)
         {
-            var rr = other.transform.localScale.x * other.transform.GetComponent<SphereCollider>().radius;
+            var potRadius = other.transform.localScale.x * other.transform.GetComponent<SphereCollider>().radius;
             var otherPos = other.transform.position;
             // Pocket entry is tested in the XY plane only; the ball must be inside the pocket
             // sphere's scaled radius, otherwise the trigger is ignored.
-            if (Vector2.Distance(new Vector2(otherPos.x, otherPos.y), new Vector2(transform.position.x, transform.position.y)) >= rr)
+            if (Vector2.Distance(new Vector2(otherPos.x, otherPos.y), new Vector2(transform.position.x, transform.position.y)) >= potRadius)
             {
                 return;
             }
@@ -174,7 +174,7 @@ public class LockZPositionVideoNine : LockZPositionNine
             validPot = false;
             callPocketFail = false;
             GameManager.Instance.ballTouchedBand += 1;
-            int num = 0;
+            int ballNum = 0;
             Log.Info($"LockZPosition   firstBallPot={firstBallPot} poted={poted}");
             // 目标球的处理
             if (!firstBallPot && !transform.tag.Equals("WhiteBall"))
@@ -187,10 +187,10 @@ public class LockZPositionVideoNine : LockZPositionNine
                 }
                 else
                 {
-                    num = GameUtils.BallTagNum(transform);
+                    ballNum = GameUtils.BallTagNum(transform);
                     // Potting the nine wins, unless a foul was already recorded this shot, in
                     // which case it loses.
-                    if (num == 9)
+                    if (ballNum == 9)
                     {
                         if (GameManager.Instance.wasFault)
                         {
@@ -202,8 +202,8 @@ public class LockZPositionVideoNine : LockZPositionNine
                             // still false.
                             if (!GameManager.Instance.ballsStriked)
                             {
-                                int id = 44;//现身
-                                GameBroadcastController.Instance.DispatchEventEffectSelf(id, true);
+                                int effectId = 44;//现身
+                                GameBroadcastController.Instance.DispatchEventEffectSelf(effectId, true);
                             }
                             GameManager.Instance.iWon = true;
                         }
@@ -245,10 +245,10 @@ public class LockZPositionVideoNine : LockZPositionNine
             else
             {
                 // 其它球的处理
-                num = GameUtils.BallTagNum(transform);
-                if (num != 9)
+                ballNum = GameUtils.BallTagNum(transform);
+                if (ballNum != 9)
                 {
-                    GameManager.Instance.BallsInPerTurn.Add(num);
+                    GameManager.Instance.BallsInPerTurn.Add(ballNum);
                 }
                 if (GameManager.Instance.curLookIndex != 3 && GameManager.Instance.cameraLookList.Count>0)
                 {
@@ -257,15 +257,15 @@ public class LockZPositionVideoNine : LockZPositionNine
                         GameManager.Instance.curLookIndex = 3;
                     }
                 }
-                // Read again so num holds this ball's tag number for the server-side checks
+                // Read again so ballNum holds this ball's tag number for the server-side checks
                 // below.
-                num = GameUtils.BallTagNum(transform);
+                ballNum = GameUtils.BallTagNum(transform);
 
                 if (cueController.isServer)
                 {
                     if (GameManager.Instance.PVPMode || GameManager.Instance.FriendMode)
                     {
-                        GameManager.Instance.BallsInPerSteps.Add(num);
+                        GameManager.Instance.BallsInPerSteps.Add(ballNum);
                     }
                     else if (GameManager.Instance.pveAIMode || GameManager.Instance.AIMode)
                     {
@@ -273,10 +273,10 @@ public class LockZPositionVideoNine : LockZPositionNine
                         // playing.
                         if (TableData.Instance.OperateId == TableData.Instance.getMySeatId())
                         {
-                            GameManager.Instance.BallsInPerSteps.Add(num);
+                            GameManager.Instance.BallsInPerSteps.Add(ballNum);
                         }
                     }
-                    if (num == 9)
+                    if (ballNum == 9)
                     {
                         if (GameManager.Instance.wasFault)
                         {

@@ -9,9 +9,9 @@ public class LockZPositionVideoSnk : LockZPositionSnk
     {
         if (other.tag.Contains("Pot") && other.gameObject.layer == GameUtils.PotsLayerIndex)
         {
-            var rr = other.transform.localScale.x * other.transform.GetComponent<SphereCollider>().radius;
+            var potRadius = other.transform.localScale.x * other.transform.GetComponent<SphereCollider>().radius;
             var otherPos = other.transform.position;
-            if (Vector2.Distance(new Vector2(otherPos.x, otherPos.y), new Vector2(transform.position.x, transform.position.y)) >= rr)
+            if (Vector2.Distance(new Vector2(otherPos.x, otherPos.y), new Vector2(transform.position.x, transform.position.y)) >= potRadius)
             {
                 return;
             }
@@ -37,7 +37,7 @@ public class LockZPositionVideoSnk : LockZPositionSnk
             }
             cueController.setBallStaticFriction(true);
             validPot = false;
-            int num = 0;
+            int ballNum = 0;
             // 白球
             if (transform.tag.Equals("WhiteBall"))
             {
@@ -75,8 +75,8 @@ public class LockZPositionVideoSnk : LockZPositionSnk
                         GameManager.Instance.curLookIndex = 3;
                     }
                 }
-                num = GameUtils.BallTagNum(transform);
-                GameManager.Instance.BallsInPerSteps.Add(num);
+                ballNum = GameUtils.BallTagNum(transform);
+                GameManager.Instance.BallsInPerSteps.Add(ballNum);
 
                 if (cueController.isServer)
                 {
@@ -84,7 +84,7 @@ public class LockZPositionVideoSnk : LockZPositionSnk
                     {
                         // A pot of a ball that is not a legal target becomes a foul, but only if
                         // no foul was recorded earlier in the shot.
-                        GameManager.Instance.wasFault = GameUtilsSnk.IsFault(num);
+                        GameManager.Instance.wasFault = GameUtilsSnk.IsFault(ballNum);
                         if (GameManager.Instance.wasFault == false)
                         {
                             if ((GameUtilsSnk.IsColorBall(TableDataSnk.Instance.TargetID) || GameUtilsSnk.IsFreeBall(TableDataSnk.Instance.TargetID)))
@@ -123,7 +123,7 @@ public class LockZPositionVideoSnk : LockZPositionSnk
     {
         try
         {
-            int num = int.Parse(ii.Replace("Ball", ""));
+            int ballNum = int.Parse(ii.Replace("Ball", ""));
         }
         catch (System.Exception)
         {

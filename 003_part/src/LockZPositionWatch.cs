@@ -265,17 +265,17 @@ public class LockZPositionWatch : LockZPosition
                 // nearest pocket distance starts capped at 10. For pockets not tagged Center, the
                 // ball radius is subtracted from the distance.
                 float radius = GetComponent<SphereCollider>().radius * transform.localScale.x;
-                float num2 = 10f;
+                float minDistance = 10f;
                 for (int index = 0; index < potsScript.pots.Length; ++index)
                 {
-                    float num3 = Vector3.Distance(potsScript.pots[index].transform.position, gameObject.transform.position);
+                    float distance = Vector3.Distance(potsScript.pots[index].transform.position, gameObject.transform.position);
                     if (!potsScript.pots[index].tag.Contains("Center"))
-                        num3 -= radius;
-                    num2 = num3 < num2 ? num3 : num2;
+                        distance -= radius;
+                    minDistance = distance < minDistance ? distance : minDistance;
                 }
                 // A cushion hit counts as close to a pocket when the nearest pocket is within two
                 // ball radii. For example, with a radius of 0.5, the limit is 1.
-                if (num2 < radius * 2)
+                if (minDistance < radius * 2)
                     isHitAdgeColosePot = true;
                 else
                     ++hitAdgeLeavePotCount;
@@ -394,8 +394,8 @@ public class LockZPositionWatch : LockZPosition
                     // Pot tags are expected to be "Pot" followed by a number, so the pocket index
                     // is one-based. If the suffix is not an integer, int.Parse throws. Tag "Pot3"
                     // gives potedNum 2.
-                    int num = int.Parse(other.tag.Replace("Pot", ""));
-                    potedNum = num - 1;
+                    int potId = int.Parse(other.tag.Replace("Pot", ""));
+                    potedNum = potId - 1;
                     // The cue ball always uses key 0 and keeps only its latest pocket. The old
                     // entry is removed first because Dictionary.Add throws on a duplicate key.
                     if (GameManager.Instance.potedBallList.TryGetValue(0, out _))
@@ -652,8 +652,8 @@ public class LockZPositionWatch : LockZPosition
                     }
                 }
                 poted = true;
-                int num = int.Parse(other.tag.Replace("Pot", ""));
-                potedNum = num - 1;
+                int potId = int.Parse(other.tag.Replace("Pot", ""));
+                potedNum = potId - 1;
                 // Only networked and AI modes report pocket numbers through the spawn script. The
                 // script is looked up lazily the first time it is needed.
                 if (GameManager.Instance.PVPMode || GameManager.Instance.AIMode || GameManager.Instance.FriendMode)
@@ -667,7 +667,7 @@ public class LockZPositionWatch : LockZPosition
 
                 Debug.LogError("进袋球的名字 = " + transform.name);
 
-                DisableBall(transform.name, num);
+                DisableBall(transform.name, potId);
             }
             // The pot event fires only when this ball was potted, it is not the cue ball, and the
             // shot has a valid pot.

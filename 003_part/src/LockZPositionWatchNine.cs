@@ -38,18 +38,18 @@ public class LockZPositionWatchNine : LockZPositionNine
             Mathf.Abs(velo.y);
             Mathf.Abs(velo.z);
             GameUtils.playBumperEffect(rigid.velocity.magnitude, 20f);
-            bool flag;
+            bool isFirstHitAdge;
             // The first cushion contact is recorded only on the server, only once per shot, and
             // only before any object ball has been hit.
             if (cueController.isServer && GameManager.Instance.firstHitAdge == null)
             {
-                flag = (GameManager.Instance.targetBall == null);
+                isFirstHitAdge = (GameManager.Instance.targetBall == null);
             }
             else
             {
-                flag = false;
+                isFirstHitAdge = false;
             }
-            if (flag)
+            if (isFirstHitAdge)
             {
                 GameManager.Instance.firstHitAdge = base.gameObject;
             }
@@ -117,23 +117,23 @@ public class LockZPositionWatchNine : LockZPositionNine
             }
             hitAdgeCount++;
             // Ball radius in world units, scaled by the x axis only.
-            float num = GetComponent<SphereCollider>().radius * base.transform.localScale.x;
+            float ballRadius = GetComponent<SphereCollider>().radius * base.transform.localScale.x;
             // Starts the nearest-pocket search at 10 units, so a cushion hit farther than that
             // from every pocket leaves 10 as the result.
-            float num2 = 10f;
+            float minDistance = 10f;
             for (int i = 0; i < potsScript.pots.Length; i++)
             {
-                float num3 = Vector3.Distance(potsScript.pots[i].transform.position, gameObject.transform.position);
+                float distance = Vector3.Distance(potsScript.pots[i].transform.position, gameObject.transform.position);
                 // Distances to pockets not tagged Center are reduced by one ball radius.
                 if (!potsScript.pots[i].tag.Contains("Center"))
                 {
-                    num3 -= num;
+                    distance -= ballRadius;
                 }
-                num2 = ((num3 < num2) ? num3 : num2);
+                minDistance = ((distance < minDistance) ? distance : minDistance);
             }
             // A cushion hit within two ball radii of the nearest pocket counts as near a pot;
             // otherwise hitAdgeLeavePotCount is raised.
-            if (num2 < num * 2f)
+            if (minDistance < ballRadius * 2f)
             {
                 isHitAdgeColosePot = true;
             }
@@ -153,11 +153,11 @@ public class LockZPositionWatchNine : LockZPositionNine
     {
         if (other.tag.Contains("Pot") && other.gameObject.layer == GameUtils.PotsLayerIndex)
         {
-            float num = other.transform.localScale.x * other.transform.GetComponent<SphereCollider>().radius;
+            float potRadius = other.transform.localScale.x * other.transform.GetComponent<SphereCollider>().radius;
             Vector3 position = other.transform.position;
             // Distance is taken in the x/y plane only; the ball must be inside the pocket's scaled
             // sphere radius before anything else happens.
-            if (Vector2.Distance(new Vector2(position.x, position.y), new Vector2(transform.position.x, transform.position.y)) >= num)
+            if (Vector2.Distance(new Vector2(position.x, position.y), new Vector2(transform.position.x, transform.position.y)) >= potRadius)
             {
                 return;
             }
@@ -188,7 +188,7 @@ public class LockZPositionWatchNine : LockZPositionNine
         validPot = false;
         callPocketFail = false;
         GameManager.Instance.ballTouchedBand++;
-        int num2 = 0;
+        int ballNum = 0;
         Log.Info("LockZPosition   firstBallPot=" + firstBallPot + " poted=" + poted, Array.Empty<object>());
         // Only the first object ball potted in this state goes through the nine-ball win/loss
         // check; infinite and preview modes skip it.
@@ -200,10 +200,10 @@ public class LockZPositionWatchNine : LockZPositionNine
             }
             else
             {
-                num2 = GameUtils.BallTagNum(transform);
+                ballNum = GameUtils.BallTagNum(transform);
                 // Potting the 9 without a foul wins and with a foul loses; event 44 fires when the
                 // 9 drops before balls were struck.
-                if (num2 == 9)
+                if (ballNum == 9)
                 {
                     if (!GameManager.Instance.wasFault)
                     {
@@ -237,8 +237,8 @@ public class LockZPositionWatchNine : LockZPositionNine
             GameManager.Instance.isStopPlayAudio = true;
             // Pocket tags are "Pot" followed by a number, e.g. "Pot3" gives potedNum 2; a
             // non-numeric suffix throws here.
-            int num3 = int.Parse(other.tag.Replace("Pot", ""));
-            potedNum = num3 - 1;
+            int potId = int.Parse(other.tag.Replace("Pot", ""));
+            potedNum = potId - 1;
             // Key 0 holds the cue ball's pocket, replaced on every cue-ball pot so Add cannot hit
             // a duplicate key.
             if (GameManager.Instance.potedBallList.TryGetValue(0, out _))
@@ -254,22 +254,22 @@ public class LockZPositionWatchNine : LockZPositionNine
         }
         else
         {
-            // num2 is read from the tag first, as it is set above only on the first pot.
-            num2 = GameUtils.BallTagNum(transform);
-            if (num2 != 9)
+            // ballNum is read from the tag first, as it is set above only on the first pot.
+            ballNum = GameUtils.BallTagNum(transform);
+            if (ballNum != 9)
             {
-                GameManager.Instance.BallsInPerTurn.Add(num2);
+                GameManager.Instance.BallsInPerTurn.Add(ballNum);
             }
             if (GameManager.Instance.curLookIndex != 3 && GameManager.Instance.cameraLookList.Count > 0 && GameManager.Instance.cameraLookList[1] == base.gameObject)
             {
                 GameManager.Instance.curLookIndex = 3;
             }
-            num2 = GameUtils.BallTagNum(transform);
+            ballNum = GameUtils.BallTagNum(transform);
             if (cueController.isServer)
             {
                 if (GameManager.Instance.PVPMode || GameManager.Instance.FriendMode)
                 {
-                    GameManager.Instance.BallsInPerSteps.Add(num2);
+                    GameManager.Instance.BallsInPerSteps.Add(ballNum);
                 }
                 else if (GameManager.Instance.pveAIMode || GameManager.Instance.AIMode)
                 {
@@ -277,10 +277,10 @@ public class LockZPositionWatchNine : LockZPositionNine
                     // turn.
                     if (GameMain.TableData.Instance.OperateId == GameMain.TableData.Instance.getMySeatId())
                     {
-                        GameManager.Instance.BallsInPerSteps.Add(num2);
+                        GameManager.Instance.BallsInPerSteps.Add(ballNum);
                     }
                 }
-                if (num2 == 9)
+                if (ballNum == 9)
                 {
                     if (!GameManager.Instance.wasFault)
                     {
@@ -304,9 +304,9 @@ public class LockZPositionWatchNine : LockZPositionNine
                 }
             }
             poted = true;
-            int num4 = int.Parse(other.tag.Replace("Pot", ""));
-            potedNum = num4 - 1;
-            DisableBall(base.transform.tag, num4);
+            int potId = int.Parse(other.tag.Replace("Pot", ""));
+            potedNum = potId - 1;
+            DisableBall(base.transform.tag, potId);
         }
         // Logs the step only after a valid object-ball pot in this shot.
         if (poted && !isWhitePot && GameManager.Instance.validPot)

@@ -11,9 +11,9 @@ public class LockZPositionWatchSnk : LockZPositionWatch
     {
         if (other.tag.Contains("Pot") && other.gameObject.layer == GameUtils.PotsLayerIndex)
         {
-            float num = other.transform.localScale.x * other.transform.GetComponent<SphereCollider>().radius;
+            float potRadius = other.transform.localScale.x * other.transform.GetComponent<SphereCollider>().radius;
             Vector3 position = other.transform.position;
-            if (Vector2.Distance(new Vector2(position.x, position.y), new Vector2(transform.position.x, transform.position.y)) >= num)
+            if (Vector2.Distance(new Vector2(position.x, position.y), new Vector2(transform.position.x, transform.position.y)) >= potRadius)
             {
                 return;
             }
@@ -41,7 +41,7 @@ public class LockZPositionWatchSnk : LockZPositionWatch
         }
         cueController.setBallStaticFriction(true);
         validPot = false;
-        int num2 = 0;
+        int ballNum = 0;
         if (transform.tag.Equals("WhiteBall"))
         {
             if (isWhitePot)
@@ -56,8 +56,8 @@ public class LockZPositionWatchSnk : LockZPositionWatch
             // targetBall must already be set.
             int fault = GameUtilsSnk.WhiteBallInFaultScore(GameUtils.BallTagNum(GameManager.Instance.targetBall));
             TableDataSnk.Instance.FaultScore = fault;
-            int num3 = int.Parse(other.tag.Replace("Pot", ""));
-            potedNum = num3 - 1;
+            int potId = int.Parse(other.tag.Replace("Pot", ""));
+            potedNum = potId - 1;
             if (GameManager.Instance.potedBallList.TryGetValue(0, out _))
             {
                 GameManager.Instance.potedBallList.Remove(0);
@@ -74,15 +74,15 @@ public class LockZPositionWatchSnk : LockZPositionWatch
                 GameManager.Instance.curLookIndex = 3;
             }
 
-            num2 = GameUtils.BallTagNum(transform);
+            ballNum = GameUtils.BallTagNum(transform);
             // Every potted object ball is logged, even on clients, so the count check below sees
             // all balls potted this shot.
-            GameManager.Instance.BallsInPerSteps.Add(num2);
+            GameManager.Instance.BallsInPerSteps.Add(ballNum);
             if (cueController.isServer)
             {
                 if (!GameManager.Instance.wasFault)
                 {
-                    GameManager.Instance.wasFault = GameUtilsSnk.IsFault(num2);
+                    GameManager.Instance.wasFault = GameUtilsSnk.IsFault(ballNum);
                     // When a colour or free ball is on, potting more than one ball, or a ball
                     // other than the one first hit, is a foul.
                     if (!GameManager.Instance.wasFault && (GameUtilsSnk.IsColorBall(TableDataSnk.Instance.TargetID) || GameUtilsSnk.IsFreeBall(TableDataSnk.Instance.TargetID)) 
@@ -94,9 +94,9 @@ public class LockZPositionWatchSnk : LockZPositionWatch
                 GameManager.Instance.validPot = !GameManager.Instance.wasFault;
             }
             poted = true;
-            int num4 = int.Parse(other.tag.Replace("Pot", ""));
-            potedNum = num4 - 1;
-            DisableBall(base.transform.name, num4);
+            int potId = int.Parse(other.tag.Replace("Pot", ""));
+            potedNum = potId - 1;
+            DisableBall(base.transform.name, potId);
         }
         if (poted)
         {

@@ -53,13 +53,13 @@ public class SpawnBallsScriptVideoNine : SpawnBallsScriptNine
         {
             // Sized for every ball, so a short BallStatus leaves the tail at zero; those balls go
             // to the origin and are then taken as off the table.
-            Vector3[] tempPos = new Vector3[GameManager.Instance.balls.Length * 4];
+            Vector3[] ballsData = new Vector3[GameManager.Instance.balls.Length * 4];
             for (var i = 0; i < Singleton<TableData>.Instance.BallStatus.Count; i++)
             {
-                tempPos[i] = GameUtils.getVector3(Singleton<TableData>.Instance.BallStatus[i]);
+                ballsData[i] = GameUtils.getVector3(Singleton<TableData>.Instance.BallStatus[i]);
             }
 
-            var endIndex = tempPos.Length - 4;
+            var endIndex = ballsData.Length - 4;
             // A single entry still restores the first ball: endIndex 0 runs the loop once.
             if (Singleton<TableData>.Instance.BallStatus.Count == 1)
             {
@@ -71,44 +71,44 @@ public class SpawnBallsScriptVideoNine : SpawnBallsScriptNine
             // endIndex is 36 and the last ball is index 9.
             for (var i = 0; i <= endIndex; i += 4)
             {
-                var tempIndex = i / 4;
+                var ballIndex = i / 4;
 
                 //如果不在球台内，则停留
-                balls[tempIndex].GetComponent<Rigidbody>().velocity = tempPos[i + 1];
-                balls[tempIndex].GetComponent<Rigidbody>().angularVelocity = tempPos[i + 2];
-                balls[tempIndex].transform.rotation = Quaternion.Euler(tempPos[i + 3]);
+                balls[ballIndex].GetComponent<Rigidbody>().velocity = ballsData[i + 1];
+                balls[ballIndex].GetComponent<Rigidbody>().angularVelocity = ballsData[i + 2];
+                balls[ballIndex].transform.rotation = Quaternion.Euler(ballsData[i + 3]);
                 // Position is set after the rotation; the in-table test below reads the recorded
                 // position, not this transform.
-                balls[tempIndex].transform.position = tempPos[i];
+                balls[ballIndex].transform.position = ballsData[i];
 
 
-                if (GameUtils.isBallInTable(tempPos[i]))
+                if (GameUtils.isBallInTable(ballsData[i]))
                 {
-                    balls[tempIndex].SetActive(true);
+                    balls[ballIndex].SetActive(true);
                 }
                 else
                 {
                     // Sleeping and zeroing the body before deactivating leaves no motion to carry
                     // over when the ball is shown again.
-                    Rigidbody ballRigid = balls[tempIndex].GetComponent<Rigidbody>();
+                    Rigidbody ballRigid = balls[ballIndex].GetComponent<Rigidbody>();
                     ballRigid.Sleep();
                     ballRigid.velocity = Vector3.zero;
                     ballRigid.angularVelocity = Vector3.zero;
-                    balls[tempIndex].SetActive(false);
-                    Vector3 pos = balls[tempIndex].transform.position;
+                    balls[ballIndex].SetActive(false);
+                    Vector3 pos = balls[ballIndex].transform.position;
                     // A z of 10 keeps a hidden ball clear of the playing plane, which other code
                     // tests at about -0.24.
                     pos.z = 10f;
-                    balls[tempIndex].transform.position = pos;
+                    balls[ballIndex].transform.position = pos;
                 }
 
                 if (!isStep)
                 {
-                    if (tempPos[i + 1] != Vector3.zero || tempPos[i + 2] != Vector3.zero)
+                    if (ballsData[i + 1] != Vector3.zero || ballsData[i + 2] != Vector3.zero)
                     {
                         // A ball counts as moving on the table only when it has motion and its z
                         // lies in the narrow band round -0.24.
-                        if (tempPos[i].z > -0.25f && tempPos[i].z < -0.23f)
+                        if (ballsData[i].z > -0.25f && ballsData[i].z < -0.23f)
                         {
                             isStep = true;
                         }
@@ -166,7 +166,7 @@ public class SpawnBallsScriptVideoNine : SpawnBallsScriptNine
         }
 
         // Ids start at 1 because index 0 in balls is the cue ball.
-        var tempId = 1;
+        var ballId = 1;
         for (var i = 0; i < GameManager.Instance.initPositions.Length; i++)
         {
             var ball = GameUtils.Instantiate<GameObject>(ballPrefab);
@@ -174,10 +174,10 @@ public class SpawnBallsScriptVideoNine : SpawnBallsScriptNine
             ball.GetComponent<Transform>().localScale = Vector3.one * 0.33f;
             // The collider stays off after spawning.
             ball.GetComponent<SphereCollider>().enabled = false;
-            setBallMaterial(ball, tempId);
-            ball.GetComponent<LockZPosition>().ballId = tempId;
+            setBallMaterial(ball, ballId);
+            ball.GetComponent<LockZPosition>().ballId = ballId;
 
-            ball.transform.name = "Ball" + tempId;
+            ball.transform.name = "Ball" + ballId;
             ball.transform.tag = "Ball";
 
             balls.Add(ball);
@@ -193,7 +193,7 @@ public class SpawnBallsScriptVideoNine : SpawnBallsScriptNine
 
             ball.transform.position = GameManager.Instance.initPositions[i];
             ball.SetActive(true);
-            tempId++;
+            ballId++;
         }
 
         GameManager.Instance.balls = balls.ToArray();
@@ -297,16 +297,16 @@ public class SpawnBallsScriptVideoNine : SpawnBallsScriptNine
 
                         // Snapshot uses the same four-vectors-per-ball layout that resetReplay
                         // reads.
-                        Vector3[] tempVecArr = new Vector3[balls.Count * 4];
+                        Vector3[] state = new Vector3[balls.Count * 4];
                         for (int i = 0; i < balls.Count; i++)
                         {
-                            tempVecArr[i * 4] = balls[i].transform.position;
-                            tempVecArr[i * 4 + 1] = balls[i].GetComponent<Rigidbody>().velocity;
-                            tempVecArr[i * 4 + 2] = balls[i].GetComponent<Rigidbody>().angularVelocity;
-                            tempVecArr[i * 4 + 3] = balls[i].transform.rotation.eulerAngles;
+                            state[i * 4] = balls[i].transform.position;
+                            state[i * 4 + 1] = balls[i].GetComponent<Rigidbody>().velocity;
+                            state[i * 4 + 2] = balls[i].GetComponent<Rigidbody>().angularVelocity;
+                            state[i * 4 + 3] = balls[i].transform.rotation.eulerAngles;
                         }
 
-                        dd.Add(tempVecArr);
+                        dd.Add(state);
                         dd.Clear();
 
                         if (GameManager.Instance.offlineMode)

@@ -66,21 +66,21 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
             GameManager.Instance.initPositions = GameUtilsSnk.InitBallsPosSnk(GameUtilsSnk.InitPosSnk, whiteBallPrefab.GetComponent<SphereCollider>().radius * GameUtilsSnk.SnkModeScale);
         }
 
-        var tempId = 1;
+        var ballId = 1;
         // Reds take ids 1 to RedBallNum, then the colours follow.
         for (var i = 0; i < GameManager.Instance.initPositions.Length; i++)
         {
             var ball = GameUtils.Instantiate<GameObject>(ballPrefab);
             ball.GetComponent<Transform>().localScale = Vector3.one * 0.3f;
             ball.GetComponent<SphereCollider>().enabled = false;
-            setBallMaterial(ball, tempId);
-            ball.GetComponent<LockZPosition>().ballId = tempId;
+            setBallMaterial(ball, ballId);
+            ball.GetComponent<LockZPosition>().ballId = ballId;
 
             // Position is set before the ball joins the lists, unlike the nine-ball path; the
             // order has no effect because the body is slept below.
             ball.transform.position = GameManager.Instance.initPositions[i];
 
-            ball.transform.name = "Ball" + tempId;
+            ball.transform.name = "Ball" + ballId;
             ball.transform.tag = "Ball";
 
             balls.Add(ball);
@@ -95,7 +95,7 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
             ballRigid.Sleep();
 
             ball.SetActive(true);
-            tempId++;
+            ballId++;
         }
 
         GameManager.Instance.balls = balls.ToArray();
@@ -106,7 +106,7 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
     protected override void setBallMaterial(GameObject ball, int i)
     {
         ball.GetComponent<MeshRenderer>().materials[0].shader = Shader.Find("ShenZhen/BallShader");
-        Material tempMat = ball.GetComponent<Renderer>().material;
+        Material material = ball.GetComponent<Renderer>().material;
         // With 15 reds, every red uses texture index 15 and colours 16 to 21 use indices 16 to 21.
         if (i <= GameManager.Instance.RedBallNum) //红球共用一张图
         {
@@ -117,7 +117,7 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
             i = i - GameManager.Instance.RedBallNum + 16;
         }
 
-        tempMat.SetTexture("_BaseRGB", texturesArray[i - 1]);
+        material.SetTexture("_BaseRGB", texturesArray[i - 1]);
     }
 
     /// <summary>
@@ -126,7 +126,7 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
     /// <returns></returns>
     public override bool IfHasRedBalls()
     {
-        bool tempFlag = false;
+        bool hasRedBall = false;
         if (GameManager.Instance.balls.Length > 0)
         {
             for (int i = 1; i < GameManager.Instance.balls.Length; i++)
@@ -140,15 +140,15 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
                         // in "Ball" plus number form.
                         if (GameUtilsSnk.IsRedBall(int.Parse(GameManager.Instance.balls[i].transform.name.Substring(4))))
                         {
-                            tempFlag = true;
-                            return tempFlag;
+                            hasRedBall = true;
+                            return hasRedBall;
                         }
                     }
                 }
             }
         }
 
-        return tempFlag;
+        return hasRedBall;
     }
 
     /// <summary>
@@ -171,9 +171,9 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
             {
                 if (GameUtils.Approximately(rigidbodies[i].transform.position.z, -0.24f))
                 {
-                    int tempID = int.Parse(GameManager.Instance.balls[i].transform.name.Substring(4));
-                    if (tempID < minID)
-                        minID = tempID;
+                    int ballID = int.Parse(GameManager.Instance.balls[i].transform.name.Substring(4));
+                    if (ballID < minID)
+                        minID = ballID;
                 }
             }
         }
@@ -190,14 +190,14 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
         if (needGet)
         {
             // The spot is chosen before any state is reset.
-            Vector3 tempPos = optimalPos(ballIndex);
+            Vector3 pos = optimalPos(ballIndex);
 
             GameObject ballGo = balls[ballIndex];
             ballGo.GetComponent<LockZPosition>().MovePosition();
 
             // Position is set both before and after the state reset, so the final placement is
-            // tempPos whatever the reset moves.
-            ballGo.transform.position = tempPos;
+            // pos whatever the reset moves.
+            ballGo.transform.position = pos;
 
             Rigidbody rigidbody = ballGo.GetComponent<Rigidbody>();
             rigidbody.velocity = Vector3.zero;
@@ -215,7 +215,7 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
             ballGo.GetComponent<MeshRenderer>().enabled = true;
             ballGo.GetComponent<FakeShadowController>().enabled = true;
 
-            ballGo.transform.position = tempPos;
+            ballGo.transform.position = pos;
             ballGo.SetActive(true);
         }
     }
@@ -306,19 +306,19 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
     /// <param name="ballID"></param>
     /// <param name="tempPos"></param>
     /// <returns></returns>
-    private Vector3 setOptimalPos(int ballID, Vector3 tempPos)
+    private Vector3 setOptimalPos(int ballID, Vector3 startPos)
     {
-        Vector3 optimalPos = tempPos;
-        bool flag = true;
+        Vector3 optimalPos = startPos;
+        bool blocked = true;
         float distance = 0;
         int moveDirection = 1;
         // Loops while the trial x fails IfCanMove and returns the first x that passes.
-        while (flag)
+        while (blocked)
         {
-            flag = false;
+            blocked = false;
             optimalPos.x += distance;
-            flag = !IfCanMove(ballID, optimalPos);
-            if (flag)
+            blocked = !IfCanMove(ballID, optimalPos);
+            if (blocked)
             {
                 if (moveDirection == -1)
                 {
@@ -343,7 +343,7 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
     /// <returns></returns>
     public override bool IfOverScoreOffline(bool isSelf)
     {
-        bool flag = false;
+        bool isOver = false;
         int offlineScore = 0;
         for (int i = 1; i < GameManager.Instance.balls.Length; i++)
         {
@@ -368,20 +368,20 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
             // opponent's.
             if ((Singleton<TableDataSnk>.Instance.SelfSnkScore + offlineScore) < Singleton<TableDataSnk>.Instance.OpponentSnkScore)
             {
-                flag = true;
-                return flag;
+                isOver = true;
+                return isOver;
             }
         }
         else
         {
             if ((Singleton<TableDataSnk>.Instance.OpponentSnkScore + offlineScore) < Singleton<TableDataSnk>.Instance.SelfSnkScore)
             {
-                flag = true;
-                return flag;
+                isOver = true;
+                return isOver;
             }
         }
 
-        return flag;
+        return isOver;
     }
 
     public override void setAllBalls()
@@ -409,9 +409,9 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
             // others are left unchanged.
             if (ballsList.Count > (i * 4) && tagList[i] == -1)
             {
-                bool ballAC = true;
-                GameManager.Instance.balls[i].SetActive(ballAC);
-                GameManager.Instance.balls[i].GetComponent<LockZPosition>().ballActive = ballAC;
+                bool isActive = true;
+                GameManager.Instance.balls[i].SetActive(isActive);
+                GameManager.Instance.balls[i].GetComponent<LockZPosition>().ballActive = isActive;
                 GameManager.Instance.balls[i].GetComponent<MeshRenderer>().enabled = true;
                 GameManager.Instance.balls[i].GetComponent<FakeShadowController>().enabled = true;
                 GameManager.Instance.balls[i].GetComponent<LockZPosition>().poted = false;
@@ -536,18 +536,18 @@ public class SpawnBallsScriptVideoSnk : SpawnBallsScriptSnk
                         Debug.Log("STOP - Data Sent");
                         cueController.shotMyTurnDone = false;
 
-                        Vector3[] tempVecArr = new Vector3[balls.Count * 4];
+                        Vector3[] state = new Vector3[balls.Count * 4];
                         for (int i = 0; i < balls.Count; i++)
                         {
-                            tempVecArr[i * 4] = balls[i].transform.position;
-                            tempVecArr[i * 4 + 1] = balls[i].GetComponent<Rigidbody>().velocity;
-                            tempVecArr[i * 4 + 2] = balls[i].GetComponent<Rigidbody>().angularVelocity;
-                            tempVecArr[i * 4 + 3] = balls[i].transform.rotation.eulerAngles;
+                            state[i * 4] = balls[i].transform.position;
+                            state[i * 4 + 1] = balls[i].GetComponent<Rigidbody>().velocity;
+                            state[i * 4 + 2] = balls[i].GetComponent<Rigidbody>().angularVelocity;
+                            state[i * 4 + 3] = balls[i].transform.rotation.eulerAngles;
                         }
 
                         // The snapshot is added and then cleared at once, so dd never holds it
                         // after this frame.
-                        dd.Add(tempVecArr);
+                        dd.Add(state);
                         dd.Clear();
 
                         if (GameManager.Instance.offlineMode)

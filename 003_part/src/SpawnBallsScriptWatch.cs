@@ -53,7 +53,7 @@ public class SpawnBallsScriptWatch : SpawnBallsScript
 			return;
         }
         // Sampled once per frame and used by both branches below.
-        bool flag = allBallStop();
+        bool stop = allBallStop();
         if (!cueController.isServer)
         {
             // Waits until more than 30 frames have counted since the last stop before the shot
@@ -61,7 +61,7 @@ public class SpawnBallsScriptWatch : SpawnBallsScript
             // taken as over.
             if (!cueController.isServer && cueController.ballsInMovement)
             {
-                if (flag && updatesCount > 30)
+                if (stop && updatesCount > 30)
                 {
                     cueController.opponentShotStart = false;
                     cueController.ballsInMovement = false;
@@ -82,7 +82,7 @@ public class SpawnBallsScriptWatch : SpawnBallsScript
             {
                 if (cueController.dataSent)
                 {
-                    if (flag)
+                    if (stop)
                     {
 						// handleSomeBallinData runs at once and again 0.2 s later, so balls that
 						// settle just after the stop are also handled.
@@ -108,15 +108,15 @@ public class SpawnBallsScriptWatch : SpawnBallsScript
                         cueController.shotMyTurnDone = false;
                         // Four Vector3 per ball in the order position, velocity, angular velocity,
                         // Euler rotation; resetReplay reads the same layout.
-                        Vector3[] array = new Vector3[balls.Count * 4];
+                        Vector3[] state = new Vector3[balls.Count * 4];
                         for (int i = 0; i < balls.Count; i++)
                         {
-                            array[i * 4] = balls[i].transform.position;
-                            array[i * 4 + 1] = balls[i].GetComponent<Rigidbody>().velocity;
-                            array[i * 4 + 2] = balls[i].GetComponent<Rigidbody>().angularVelocity;
-                            array[i * 4 + 3] = balls[i].transform.rotation.eulerAngles;
+                            state[i * 4] = balls[i].transform.position;
+                            state[i * 4 + 1] = balls[i].GetComponent<Rigidbody>().velocity;
+                            state[i * 4 + 2] = balls[i].GetComponent<Rigidbody>().angularVelocity;
+                            state[i * 4 + 3] = balls[i].transform.rotation.eulerAngles;
                         }
-                        dd.Add(array);
+                        dd.Add(state);
                         dd.Clear();
                         if (GameManager.Instance.offlineMode)
                         {
@@ -138,7 +138,7 @@ public class SpawnBallsScriptWatch : SpawnBallsScript
                 }
                 // lastAllStoped makes this block run only on the first frame that the balls are
                 // found stopped.
-                if (!lastAllStoped && flag)
+                if (!lastAllStoped && stop)
                 {
                     lastAllStoped = true;
                     canSendStopMsg = true;
@@ -187,25 +187,25 @@ public class SpawnBallsScriptWatch : SpawnBallsScript
 		ballId = 1;
 		for (int j = 0; j < GameManager.Instance.initPositions.Length; j++)
 		{
-			GameObject gameObject = GameUtils.Instantiate<GameObject>(ballPrefab);
-			gameObject.GetComponent<Transform>().localScale = Vector3.one * 0.33f;
+			GameObject ball = GameUtils.Instantiate<GameObject>(ballPrefab);
+			ball.GetComponent<Transform>().localScale = Vector3.one * 0.33f;
 			// The colliders stay off, so these balls move only where their state is set from
 			// recorded data.
-			gameObject.GetComponent<SphereCollider>().enabled = false;
-			setBallMaterial(gameObject, ballId);
-			gameObject.transform.name = "Ball" + ballId;
-			gameObject.transform.tag = "Ball";
-			balls.Add(gameObject);
-			renderers.Add(gameObject.GetComponent<MeshRenderer>());
-			rigidbodies.Add(gameObject.GetComponent<Rigidbody>());
-			enabledScripts.Add(gameObject.GetComponent<LockZPosition>());
-			gameObject.GetComponent<LockZPosition>().ballId = ballId;
-			Rigidbody component = gameObject.GetComponent<Rigidbody>();
-			component.velocity = (component.angularVelocity = Vector3.zero);
-			component.maxAngularVelocity = GameManager.Instance.ballMaxAngularVelocity;
-			component.Sleep();
-			gameObject.transform.position = GameManager.Instance.initPositions[j];
-			gameObject.SetActive(value: true);
+			ball.GetComponent<SphereCollider>().enabled = false;
+			setBallMaterial(ball, ballId);
+			ball.transform.name = "Ball" + ballId;
+			ball.transform.tag = "Ball";
+			balls.Add(ball);
+			renderers.Add(ball.GetComponent<MeshRenderer>());
+			rigidbodies.Add(ball.GetComponent<Rigidbody>());
+			enabledScripts.Add(ball.GetComponent<LockZPosition>());
+			ball.GetComponent<LockZPosition>().ballId = ballId;
+			Rigidbody rig = ball.GetComponent<Rigidbody>();
+			rig.velocity = (rig.angularVelocity = Vector3.zero);
+			rig.maxAngularVelocity = GameManager.Instance.ballMaxAngularVelocity;
+			rig.Sleep();
+			ball.transform.position = GameManager.Instance.initPositions[j];
+			ball.SetActive(value: true);
 			ballId++;
 		}
 		// Entry 0 is the cue ball from SetSomeArr, so it gets the ball shader here, while the
@@ -224,46 +224,46 @@ public class SpawnBallsScriptWatch : SpawnBallsScript
 	{
 		if (TableData.Instance.BallStatus.Count > 0)
 		{
-			Vector3[] array = new Vector3[GameManager.Instance.balls.Length * 4];
+			Vector3[] ballsData = new Vector3[GameManager.Instance.balls.Length * 4];
 			for (int i = 0; i < TableData.Instance.BallStatus.Count; i++)
 			{
 				// BallStatus must not hold more entries than four per ball, or this write runs
 				// past the end of the array.
-				array[i] = GameUtils.getVector3(TableData.Instance.BallStatus[i]);
+				ballsData[i] = GameUtils.getVector3(TableData.Instance.BallStatus[i]);
 			}
-			int num = array.Length - 4;
+			int endIndex = ballsData.Length - 4;
 			if (TableData.Instance.BallStatus.Count == 1)
 			{
-				num = 0;
+				endIndex = 0;
 			}
-			bool flag = false;
-			for (int j = 0; j <= num; j += 4)
+			bool anyBallMoving = false;
+			for (int j = 0; j <= endIndex; j += 4)
 			{
-				int num2 = j / 4;
-				balls[num2].GetComponent<Rigidbody>().velocity = array[j + 1];
-				balls[num2].GetComponent<Rigidbody>().angularVelocity = array[j + 2];
-				balls[num2].transform.rotation = Quaternion.Euler(array[j + 3]);
-				balls[num2].transform.position = array[j];
-				if (GameUtils.isBallInTable(array[j]))
+				int ballIndex = j / 4;
+				balls[ballIndex].GetComponent<Rigidbody>().velocity = ballsData[j + 1];
+				balls[ballIndex].GetComponent<Rigidbody>().angularVelocity = ballsData[j + 2];
+				balls[ballIndex].transform.rotation = Quaternion.Euler(ballsData[j + 3]);
+				balls[ballIndex].transform.position = ballsData[j];
+				if (GameUtils.isBallInTable(ballsData[j]))
 				{
-					balls[num2].SetActive(value: true);
+					balls[ballIndex].SetActive(value: true);
 				}
 				else
 				{
 					// An off-table ball is stopped, hidden and moved to z = 10 so it is out of the
 					// play area.
-					Rigidbody component = balls[num2].GetComponent<Rigidbody>();
-					component.Sleep();
-					component.velocity = Vector3.zero;
-					component.angularVelocity = Vector3.zero;
-					balls[num2].SetActive(value: false);
-					Vector3 position = balls[num2].transform.position;
+					Rigidbody rig = balls[ballIndex].GetComponent<Rigidbody>();
+					rig.Sleep();
+					rig.velocity = Vector3.zero;
+					rig.angularVelocity = Vector3.zero;
+					balls[ballIndex].SetActive(value: false);
+					Vector3 position = balls[ballIndex].transform.position;
 					position.z = 10f;
-					balls[num2].transform.position = position;
+					balls[ballIndex].transform.position = position;
 				}
-				if (!flag && (array[j + 1] != Vector3.zero || array[j + 2] != Vector3.zero) && array[j].z > -0.25f && array[j].z < -0.23f)
+				if (!anyBallMoving && (ballsData[j + 1] != Vector3.zero || ballsData[j + 2] != Vector3.zero) && ballsData[j].z > -0.25f && ballsData[j].z < -0.23f)
 				{
-					flag = true;
+					anyBallMoving = true;
 				}
 			}
 		}

@@ -66,30 +66,30 @@ public class SpawnBallsScriptWatchSnk : SpawnBallsScriptSnk
 
             // The "Ball" + id name set below is parsed back with Substring(4) in IfHasRedBalls and
             // MinBallID, so the name format must stay the same.
-            GameObject temp = GameUtils.Instantiate(ballPrefab);
-            temp.GetComponent<Transform>().localScale = Vector3.one * 0.3f;
+            GameObject ball = GameUtils.Instantiate(ballPrefab);
+            ball.GetComponent<Transform>().localScale = Vector3.one * 0.3f;
             // Spawned balls have their collider turned off, so they do not collide with each
             // other.
-            temp.GetComponent<SphereCollider>().enabled = false;
-            setBallMaterial(temp, ballId);
+            ball.GetComponent<SphereCollider>().enabled = false;
+            setBallMaterial(ball, ballId);
 
-            temp.GetComponent<LockZPosition>().ballId = ballId;
-            temp.transform.position = GameManager.Instance.initPositions[i];
-            temp.transform.name = "Ball" + ballId;
-            temp.transform.tag = "Ball";
+            ball.GetComponent<LockZPosition>().ballId = ballId;
+            ball.transform.position = GameManager.Instance.initPositions[i];
+            ball.transform.name = "Ball" + ballId;
+            ball.transform.tag = "Ball";
 
-            balls.Add(temp);
-            renderers.Add(temp.GetComponent<MeshRenderer>());
-            rigidbodies.Add(temp.GetComponent<Rigidbody>());
-            enabledScripts.Add(temp.GetComponent<LockZPosition>());
+            balls.Add(ball);
+            renderers.Add(ball.GetComponent<MeshRenderer>());
+            rigidbodies.Add(ball.GetComponent<Rigidbody>());
+            enabledScripts.Add(ball.GetComponent<LockZPosition>());
 
             //velocity       
 
-            Rigidbody rigidbody = temp.GetComponent<Rigidbody>();
+            Rigidbody rigidbody = ball.GetComponent<Rigidbody>();
             rigidbody.velocity = rigidbody.angularVelocity = Vector3.zero;
             rigidbody.maxAngularVelocity = GameManager.Instance.ballMaxAngularVelocity;
             rigidbody.Sleep();
-            temp.SetActive(true);
+            ball.SetActive(true);
 
             ballId++;
         }
@@ -103,7 +103,7 @@ public class SpawnBallsScriptWatchSnk : SpawnBallsScriptSnk
     protected override void setBallMaterial(GameObject ball, int i)
     {
         ball.GetComponent<MeshRenderer>().materials[0].shader = Shader.Find("ShenZhen/BallShader");
-        Material tempMat = ball.GetComponent<Renderer>().material;
+        Material material = ball.GetComponent<Renderer>().material;
 
         // All reds share one texture and each colour gets its own. With RedBallNum 15, ids 1–15
         // use texturesArray[15], id 16 uses [16] and id 21 uses [21].
@@ -115,12 +115,12 @@ public class SpawnBallsScriptWatchSnk : SpawnBallsScriptSnk
         {
             i = i - GameManager.Instance.RedBallNum + 16;
         }
-        tempMat.SetTexture("_BaseRGB", texturesArray[i - 1]);
+        material.SetTexture("_BaseRGB", texturesArray[i - 1]);
     }
 
     public override bool IfHasRedBalls()
     {
-        bool _value = false;
+        bool hasRedBall = false;
         if (GameManager.Instance.balls.Length > 0)
         {
             for (int j = 1; j < GameManager.Instance.balls.Length; j++)
@@ -129,42 +129,42 @@ public class SpawnBallsScriptWatchSnk : SpawnBallsScriptSnk
                 // Returns on the first red found.
                 if (GameManager.Instance.balls[j].activeSelf && GameUtils.Approximately(GameManager.Instance.balls[j].transform.position.z, -0.24f) && GameUtilsSnk.IsRedBall(int.Parse(GameManager.Instance.balls[j].transform.name.Substring(4))))
                 {
-                    _value = true;
-                    return _value;
+                    hasRedBall = true;
+                    return hasRedBall;
                 }
             }
         }
-        return _value;
+        return hasRedBall;
     }
 
     public override int MinBallID()
     {
         // If reds remain, the red id is returned. Otherwise this is the upper bound for the search
         // below, and it is also what is returned when no colour is on the table.
-        int _value = GameUtilsSnk.ReturnColorBallID();
+        int minId = GameUtilsSnk.ReturnColorBallID();
         if (IfHasRedBalls())
         {
-            _value = GameUtilsSnk.ReturnRedBallID();
-            return _value;
+            minId = GameUtilsSnk.ReturnRedBallID();
+            return minId;
         }
         else
         {
-            int tempBallId;
+            int ballId;
             for (int j = 1; j < GameManager.Instance.balls.Length; j++)
             {
                 // rigidbodies shares its indexing with GameManager.Instance.balls, so index j
                 // refers to the same ball in both.
                 if (GameManager.Instance.balls[j].activeSelf && GameUtils.Approximately(rigidbodies[j].transform.position.z, -0.24f))
                 {
-                    tempBallId = int.Parse(GameManager.Instance.balls[j].transform.name.Substring(4));
-                    if (tempBallId < _value)
+                    ballId = int.Parse(GameManager.Instance.balls[j].transform.name.Substring(4));
+                    if (ballId < minId)
                     {
-                        _value = tempBallId;
+                        minId = ballId;
                     }
                 }
             }
         }
-        return _value;
+        return minId;
     }
 
     public override void GetBallOnTable(int ballIndex, bool needGet)
@@ -172,25 +172,25 @@ public class SpawnBallsScriptWatchSnk : SpawnBallsScriptSnk
         if (needGet)
         {
             // The spot is chosen before the ball is reset and moved.
-            Vector3 _outPos = optimalPos(ballIndex);
-            GameObject _newBall = balls[ballIndex];
-            _newBall.GetComponent<LockZPosition>().MovePosition();
-            _newBall.transform.position = _outPos;
-            Rigidbody rigidbody = _newBall.GetComponent<Rigidbody>();
+            Vector3 pos = optimalPos(ballIndex);
+            GameObject targetBall = balls[ballIndex];
+            targetBall.GetComponent<LockZPosition>().MovePosition();
+            targetBall.transform.position = pos;
+            Rigidbody rigidbody = targetBall.GetComponent<Rigidbody>();
             rigidbody.velocity = Vector3.zero;
             rigidbody.angularVelocity = Vector3.zero;
             // Keeps the respotted ball on the table plane.
             rigidbody.constraints = RigidbodyConstraints.FreezePositionZ;
             rigidbody.maxAngularVelocity = GameManager.Instance.ballMaxAngularVelocity;
-            _newBall.GetComponent<LockZPosition>()._CanelInvoke();
-            _newBall.GetComponent<LockZPosition>().resetMoveData();
-            _newBall.GetComponent<LockZPosition>().ballActive = true;
-            _newBall.GetComponent<LockZPosition>().poted = false;
-            _newBall.GetComponent<LockZPosition>().potedNum = -1;
-            _newBall.GetComponent<MeshRenderer>().enabled = true;
-            _newBall.GetComponent<FakeShadowController>().enabled = true;
-            _newBall.transform.position = _outPos;
-            _newBall.SetActive(true);
+            targetBall.GetComponent<LockZPosition>()._CanelInvoke();
+            targetBall.GetComponent<LockZPosition>().resetMoveData();
+            targetBall.GetComponent<LockZPosition>().ballActive = true;
+            targetBall.GetComponent<LockZPosition>().poted = false;
+            targetBall.GetComponent<LockZPosition>().potedNum = -1;
+            targetBall.GetComponent<MeshRenderer>().enabled = true;
+            targetBall.GetComponent<FakeShadowController>().enabled = true;
+            targetBall.transform.position = pos;
+            targetBall.SetActive(true);
         }
     }
 
@@ -198,87 +198,87 @@ public class SpawnBallsScriptWatchSnk : SpawnBallsScriptSnk
     {
         // Vector3.zero means "no spot" throughout this search. It is returned unchanged for an id
         // that has no colour spot.
-        Vector3 _value = GameUtilsSnk.ReturnColorBallPos(ballID);
-        if (_value != Vector3.zero)
+        Vector3 pos = GameUtilsSnk.ReturnColorBallPos(ballID);
+        if (pos != Vector3.zero)
         {
-            if (IfCanMove(ballID, _value))
+            if (IfCanMove(ballID, pos))
             {
-                return _value;
+                return pos;
             }
             // If the ball's own spot is taken, the highest free colour spot is used, tried from
             // black down to yellow.
-            _value = judgeColorPosIfCanMove(ballID);
-            if (_value == Vector3.zero) //其他颜色球位置置放满了，则找最优位置
+            pos = judgeColorPosIfCanMove(ballID);
+            if (pos == Vector3.zero) //其他颜色球位置置放满了，则找最优位置
             {
-                _value = setOptimalPos(ballID, GameUtilsSnk.ReturnColorBallPos(ballID));
+                pos = setOptimalPos(ballID, GameUtilsSnk.ReturnColorBallPos(ballID));
             }
             else
             {
-                return _value;
+                return pos;
             }
         }
-        return _value;
+        return pos;
     }
 
     private Vector3 judgeColorPosIfCanMove(int ballID)
     {
-        Vector3 _value = Vector3.zero;
+        Vector3 pos = Vector3.zero;
         // The order of these checks sets the preference: black first, yellow last.
         if (IfCanMove(ballID, GameUtilsSnk.SnkBlackBallPos))
         {
-            _value = GameUtilsSnk.SnkBlackBallPos;
-            return _value;
+            pos = GameUtilsSnk.SnkBlackBallPos;
+            return pos;
         }
         if (IfCanMove(ballID, GameUtilsSnk.SnkPinkBallPos))
         {
-            _value = GameUtilsSnk.SnkPinkBallPos;
-            return _value;
+            pos = GameUtilsSnk.SnkPinkBallPos;
+            return pos;
         }
         if (IfCanMove(ballID, GameUtilsSnk.SnkBlueBallPos))
         {
-            _value = GameUtilsSnk.SnkBlueBallPos;
-            return _value;
+            pos = GameUtilsSnk.SnkBlueBallPos;
+            return pos;
         }
         if (IfCanMove(ballID, GameUtilsSnk.SnkCoffeeBallPos))
         {
-            _value = GameUtilsSnk.SnkCoffeeBallPos;
-            return _value;
+            pos = GameUtilsSnk.SnkCoffeeBallPos;
+            return pos;
         }
         if (IfCanMove(ballID, GameUtilsSnk.SnkGreenBallPos))
         {
-            _value = GameUtilsSnk.SnkGreenBallPos;
-            return _value;
+            pos = GameUtilsSnk.SnkGreenBallPos;
+            return pos;
         }
         if (IfCanMove(ballID, GameUtilsSnk.SnkYellowBallPos))
         {
-            _value = GameUtilsSnk.SnkYellowBallPos;
-            return _value;
+            pos = GameUtilsSnk.SnkYellowBallPos;
+            return pos;
         }
-        return _value;
+        return pos;
     }
 
-    private Vector3 setOptimalPos(int ballID, Vector3 tempPos)
+    private Vector3 setOptimalPos(int ballID, Vector3 startPos)
     {
-        Vector3 testPos = tempPos;
-        bool ifCanMove = true;
-        float dis = 0;
-        int pos = 1;
-        while (ifCanMove)
+        Vector3 testPos = startPos;
+        bool blocked = true;
+        float distance = 0;
+        int moveDirection = 1;
+        while (blocked)
         {
-            ifCanMove = false;
-            testPos.x += dis;
-            ifCanMove = !IfCanMove(ballID, testPos);
-            if (ifCanMove)
+            blocked = false;
+            testPos.x += distance;
+            blocked = !IfCanMove(ballID, testPos);
+            if (blocked)
             {
-                if (pos == -1)
+                if (moveDirection == -1)
                 {
-                    dis = dis * pos;
+                    distance = distance * moveDirection;
                 }
                 else
                 {
-                    dis = Math.Abs(dis) + 0.1f;
+                    distance = Math.Abs(distance) + 0.1f;
                 }
-                pos *= -1;
+                moveDirection *= -1;
             }
         }
         return testPos;
@@ -286,7 +286,7 @@ public class SpawnBallsScriptWatchSnk : SpawnBallsScriptSnk
 
     public override bool IfOverScoreOffline(bool isSelf)
     {
-        bool _value = false;
+        bool isOver = false;
         int offlineScore = 0;
         for (int i = 1; i < GameManager.Instance.balls.Length; i++)
         {
@@ -310,19 +310,19 @@ public class SpawnBallsScriptWatchSnk : SpawnBallsScriptSnk
         {
             if ((Singleton<TableDataSnk>.Instance.SelfSnkScore + offlineScore) < Singleton<TableDataSnk>.Instance.OpponentSnkScore)
             {
-                _value = true;
-                return _value;
+                isOver = true;
+                return isOver;
             }
         }
         else
         {
             if ((Singleton<TableDataSnk>.Instance.OpponentSnkScore + offlineScore) < Singleton<TableDataSnk>.Instance.SelfSnkScore)
             {
-                _value = true;
-                return _value;
+                isOver = true;
+                return isOver;
             }
         }
-        return _value;
+        return isOver;
     }
 
     /// <summary>
@@ -353,9 +353,9 @@ public class SpawnBallsScriptWatchSnk : SpawnBallsScriptSnk
         {
             if (ballsList.Count > i * 4 && tagList[i] == -1)
             {
-                bool _value = true;
-                GameManager.Instance.balls[i].SetActive(_value);
-                GameManager.Instance.balls[i].GetComponent<LockZPosition>().ballActive = _value;
+                bool isActive = true;
+                GameManager.Instance.balls[i].SetActive(isActive);
+                GameManager.Instance.balls[i].GetComponent<LockZPosition>().ballActive = isActive;
                 GameManager.Instance.balls[i].GetComponent<MeshRenderer>().enabled = true;
                 GameManager.Instance.balls[i].GetComponent<FakeShadowController>().enabled = true;
                 GameManager.Instance.balls[i].GetComponent<LockZPosition>().poted = false;
@@ -418,14 +418,14 @@ public class SpawnBallsScriptWatchSnk : SpawnBallsScriptSnk
         {
             return;
         }
-        bool _value = allBallStop();
+        bool stop = allBallStop();
         if (!cueController.isServer)
         {
             if (!cueController.isServer && cueController.ballsInMovement)
             {
                 // This fires only after more than 30 Update calls have been counted since the last
                 // reset.
-                if (_value && updatesCount > 30)
+                if (stop && updatesCount > 30)
                 {
                     cueController.opponentShotStart = false;
                     cueController.ballsInMovement = false;
@@ -445,7 +445,7 @@ public class SpawnBallsScriptWatchSnk : SpawnBallsScriptSnk
             {
                 if (cueController.dataSent)
                 {
-                    if (_value)
+                    if (stop)
                     {
                         sendPotedNum(true);
                         handleSomeBallinData();
@@ -472,15 +472,15 @@ public class SpawnBallsScriptWatchSnk : SpawnBallsScriptSnk
                         cueController.shotMyTurnDone = false;
                         // Same layout that ResetAllBalls reads: position, velocity, angular
                         // velocity and euler angles at j * 4 through j * 4 + 3.
-                        Vector3[] tempDelta = new Vector3[balls.Count * 4];
+                        Vector3[] state = new Vector3[balls.Count * 4];
                         for (int j = 0; j < balls.Count; j++)
                         {
-                            tempDelta[j * 4] = balls[j].transform.position;
-                            tempDelta[j * 4 + 1] = balls[j].GetComponent<Rigidbody>().velocity;
-                            tempDelta[j * 4 + 2] = balls[j].GetComponent<Rigidbody>().angularVelocity;
-                            tempDelta[j * 4 + 3] = balls[j].transform.rotation.eulerAngles;
+                            state[j * 4] = balls[j].transform.position;
+                            state[j * 4 + 1] = balls[j].GetComponent<Rigidbody>().velocity;
+                            state[j * 4 + 2] = balls[j].GetComponent<Rigidbody>().angularVelocity;
+                            state[j * 4 + 3] = balls[j].transform.rotation.eulerAngles;
                         }
-                        dd.Add(tempDelta);
+                        dd.Add(state);
                         dd.Clear();
                         if (GameManager.Instance.offlineMode)
                         {
@@ -504,7 +504,7 @@ public class SpawnBallsScriptWatchSnk : SpawnBallsScriptSnk
                 }
                 if (!lastAllStoped)
                 {
-                    if (_value)
+                    if (stop)
                     {
                         lastAllStoped = true;
                         canSendStopMsg = true;

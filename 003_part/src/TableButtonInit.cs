@@ -29,11 +29,11 @@ public class TableButtonInit
 	}
 	
 	private void init()
-	{  SelectedTabluButtonClicked temp3 = getObject("TableButton").AddComponent<SelectedTabluButtonClicked>();
+	{  SelectedTabluButtonClicked tableButtonClicked = getObject("TableButton").AddComponent<SelectedTabluButtonClicked>();
 		// Table 1 with an entry fee of 50; both are fixed here, not read from data.
-		temp3.tableNumber = 1;
-		temp3.fee = 50;
+		tableButtonClicked.tableNumber = 1;
+		tableButtonClicked.fee = 50;
 		// Enabled explicitly, though a newly added component is already enabled.
-		temp3.enabled = true;
+		tableButtonClicked.enabled = true;
 	}
 }

@@ -13,7 +13,7 @@ public class TableInit : MonoBehaviour
     /// Both the scene name that is loaded and the names checked on load carry this suffix, so
     /// changing it in one place breaks the match.
     /// </summary>
-    private string flag = "_@tmp";
+    private string sceneNameSuffix = "_@tmp";
     private void Awake()
     {
         // The listener is registered in Awake and never removed here, so each instance keeps
@@ -26,7 +26,7 @@ public class TableInit : MonoBehaviour
     {
         if ((EventID)nEventID == EventID.GameModeChanged)
         {
-            doEnterScene("GameScene" + flag);
+            doEnterScene("GameScene" + sceneNameSuffix);
         }
 
 
@@ -42,7 +42,7 @@ public class TableInit : MonoBehaviour
     {
 
         // A new GameSceneInit replaces the static instance on every load of the game scene.
-        if (scene.name == "GameScene" + flag)
+        if (scene.name == "GameScene" + sceneNameSuffix)
         {
 
             gameSceneInit = new GameSceneInit();
@@ -55,7 +55,7 @@ public class TableInit : MonoBehaviour
             Invoke("matchSwitchAnim", 0.01f);
 
         }
-        else if (scene.name == "EmptyScene" + flag)
+        else if (scene.name == "EmptyScene" + sceneNameSuffix)
         {
             EmptySceneInit emptyScene = new EmptySceneInit();
             emptyScene.Init(scene);

@@ -29,9 +29,9 @@ public class potedTipsInit
 	}
 	
 	private void init()
-	{  BillboardTips temp2 = getObject("potedTips").AddComponent<BillboardTips>();
+	{  BillboardTips billboardTips = getObject("potedTips").AddComponent<BillboardTips>();
 		// Left null here; the camera to face must be supplied later or resolved by the script.
-		temp2.cameraToLookAt = null;
-		temp2.enabled = true;
+		billboardTips.cameraToLookAt = null;
+		billboardTips.enabled = true;
 	}
 }
