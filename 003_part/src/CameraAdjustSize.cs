@@ -95,11 +95,11 @@ public class CameraAdjustSize : MonoBehaviour
             }
             else
             {
-                if ((int)GameManager.Instance.GameMode == 1001 || (int)GameManager.Instance.GameMode == 1002 || (int)GameManager.Instance.GameMode == 1003)
+                if (GameManager.Instance.GameMode == GameModeEnum.Multiplayer1001 || GameManager.Instance.GameMode == GameModeEnum.Multiplayer1002 || GameManager.Instance.GameMode == GameModeEnum.Multiplayer1003)
                 {
                     return;
                 }
-                if ((int)GameManager.Instance.GameMode == 2001 || (int)GameManager.Instance.GameMode == 2002 || (int)GameManager.Instance.GameMode == 2003)
+                if (GameManager.Instance.GameMode == GameModeEnum.Multiplayer2001 || GameManager.Instance.GameMode == GameModeEnum.Multiplayer2002 || GameManager.Instance.GameMode == GameModeEnum.Multiplayer2003)
                 {
                     return;
                 }

@@ -862,7 +862,7 @@ public class GameBroadcastController : MonoBehaviour,ITimer
                     {
                         Singleton<RecordTableData>.Instance.IsGetGoldNine = true;
                     }
-                    this.DoShowTips(46);
+                    this.DoShowTips((uint)EBroadcastEffect.SMALLGOLD);
                     break;
                 default:
                     break;

@@ -240,8 +240,7 @@ public class LockZPositionNine : LockZPosition
                                 {
                                     RecordTableData.Instance.IsGetGoldNine = true;
                                 }
-                                var effectId = 44;
-                                GameBroadcastController.Instance.DispatchEventEffectSelf(effectId, true);
+                                GameBroadcastController.Instance.DispatchEventEffectSelf(EBroadcastEffect.GOLDNINE, true);
                             }
                             GameManager.Instance.iWon = true;
                         }

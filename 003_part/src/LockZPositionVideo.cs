@@ -376,7 +376,7 @@ public class LockZPositionVideo:LockZPosition
 				if(GameManager.Instance.pveBonusMode)
                 {
                     GameManager.Instance.pveBonusLinkIn++;
-                    GameBroadcastController.Instance.ShowTipsImmediately(43u, GameManager.Instance.pveBonusLinkIn);
+                    GameBroadcastController.Instance.ShowTipsImmediately((uint)EBroadcastEffect.BONUSCOMBO, GameManager.Instance.pveBonusLinkIn);
                 }
                 // The 8 is never added to BallsInPerTurn.
                 if (!GameManager.Instance.InfiniteMode && GameUtils.BallTagNum(transform) != 8)

@@ -202,8 +202,7 @@ public class LockZPositionVideoNine : LockZPositionNine
                             // still false.
                             if (!GameManager.Instance.ballsStriked)
                             {
-                                int effectId = 44;//现身
-                                GameBroadcastController.Instance.DispatchEventEffectSelf(effectId, true);
+                                GameBroadcastController.Instance.DispatchEventEffectSelf(EBroadcastEffect.GOLDNINE, true);//现身
                             }
                             GameManager.Instance.iWon = true;
                         }

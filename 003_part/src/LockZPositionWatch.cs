@@ -414,7 +414,7 @@ public class LockZPositionWatch : LockZPosition
                 if (GameManager.Instance.pveBonusMode)
                 {
                     GameManager.Instance.pveBonusLinkIn++;
-                    GameBroadcastController.Instance.ShowTipsImmediately(43, GameManager.Instance.pveBonusLinkIn);
+                    GameBroadcastController.Instance.ShowTipsImmediately((uint)EBroadcastEffect.BONUSCOMBO, GameManager.Instance.pveBonusLinkIn);
                 }
 
                 // ballId is read from this ball's tag before it is recorded in BallsInPerTurn.

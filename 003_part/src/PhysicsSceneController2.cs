@@ -285,7 +285,7 @@ public class PhysicsSceneController2 : MonoBehaviour
             Vector3 dir2CircleDir = angularVelocity2.normalized;
             float distance = Vector3.Distance(trickShotAdd, cueController.transform.position);
 
-            float percent = (float)cueController.steps / cueController.getMaxSteps();
+            float percent = cueController.steps / cueController.getMaxSteps();
  
             // The cross product is zero when the spin offset is parallel to the shot direction. A
             // fixed +z axis is used then, and the lever arm is scaled from the spin value, e.g. 45

@@ -253,7 +253,7 @@ public class PhysicsSceneController3 : MonoBehaviour
             Vector3 dir2CircleDir = angularVelocity2.normalized;
             float distance = Vector3.Distance(trickShotAdd, cueController.transform.position);
 
-            float percent = (float)cueController.steps / cueController.getMaxSteps();
+            float percent = cueController.steps / cueController.getMaxSteps();
  
             if (dir2CircleDir == Vector3.zero && cueController.trickShotAdd.x > 0){
                 Vector3 dwriePos = cueController.transform.position;

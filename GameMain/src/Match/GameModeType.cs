@@ -94,7 +94,7 @@ public static class EMode
 }
 
 /// <summary>
-/// 多人模式（GameControllerScript.ModeUi 精简菜单、不发 AI 聊天；CameraAdjustSize 按 1001..2003 判断）。别的游戏的，本项目不会进。
+/// 多人模式（GameControllerScript.ModeUi 精简菜单、不发 AI 聊天；CameraAdjustSize 也按它们判断）。别的游戏的，本项目不会进。
 /// </summary>
 public static class GameModeEnum
 {
