@@ -16,7 +16,7 @@ namespace Tests
     {
         public readonly string Folder;
         public readonly Launch Launch;
-        public readonly List<string> Log = new List<string>();
+        readonly List<string> mLog = new List<string>();
 
         public LaunchRun(string folder = null, Action<string> prepareServed = null, string platform = "android")
         {
@@ -33,9 +33,9 @@ namespace Tests
 
         void Record(string condition, string stackTrace, LogType type)
         {
-            lock (Log)
+            lock (mLog)
             {
-                Log.Add(type == LogType.Log ? condition : type + ": " + condition);
+                mLog.Add(type == LogType.Log ? condition : type + ": " + condition);
             }
         }
 
@@ -44,12 +44,21 @@ namespace Tests
             get { return Application.persistentDataPath; }
         }
 
+        /// <summary>What was logged so far: a copy, as other threads go on logging.</summary>
+        public List<string> Log
+        {
+            get
+            {
+                lock (mLog)
+                {
+                    return new List<string>(mLog);
+                }
+            }
+        }
+
         public bool Logged(string line)
         {
-            lock (Log)
-            {
-                return Log.Exists(l => l.StartsWith(line, System.StringComparison.Ordinal));
-            }
+            return Log.Exists(l => l.StartsWith(line, System.StringComparison.Ordinal));
         }
 
         /// <summary>Starts the entry and runs frames until the line is logged.</summary>

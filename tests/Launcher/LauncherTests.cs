@@ -66,7 +66,7 @@ namespace Tests
                 using (LaunchRun second = new LaunchRun(first.Folder))
                 {
                     second.StartUntil(End);
-                    Assert.False(second.Logged("LoadRes 1"));
+                    Assert.DoesNotContain(second.Log, l => l.StartsWith("LoadRes 1"));
                     Assert.False(File.Exists(res + "version.json"));
                 }
             }
