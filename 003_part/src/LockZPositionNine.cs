@@ -295,8 +295,8 @@ public class LockZPositionNine : LockZPosition
             }
             else
             {
-                // ballId is read from the tag first, as the nine-ball branch above may have been
-                // skipped.
+                // ballId is read from the tag here, as the nine-ball branch above may have been
+                // skipped; the list and the server logic below both use it.
                 ballId = GameUtils.BallTagNum(transform);
                 if (ballId != 9)
                 {
@@ -309,8 +309,6 @@ public class LockZPositionNine : LockZPosition
                         GameManager.Instance.curLookIndex = 3;
                     }
                 }
-                // ballId is read again so the server logic below always has the real number.
-                ballId = GameUtils.BallTagNum(transform);
                 if (cueController.isServer)
                 {
                     // In AI modes a pot is only listed when it is the local seat's turn, which

@@ -378,10 +378,12 @@ public class LockZPositionVideo:LockZPosition
                     GameManager.Instance.pveBonusLinkIn++;
                     GameBroadcastController.Instance.ShowTipsImmediately((uint)EBroadcastEffect.BONUSCOMBO, GameManager.Instance.pveBonusLinkIn);
                 }
-                // The 8 is never added to BallsInPerTurn.
-                if (!GameManager.Instance.InfiniteMode && GameUtils.BallTagNum(transform) != 8)
+                // The number is read here because ballNum is only set above on the first-pot
+                // path. The 8 is never added to BallsInPerTurn.
+                ballNum = GameUtils.BallTagNum(transform);
+                if (!GameManager.Instance.InfiniteMode && ballNum != 8)
                 {
-                    GameManager.Instance.BallsInPerTurn.Add(GameUtils.BallTagNum(transform));
+                    GameManager.Instance.BallsInPerTurn.Add(ballNum);
                 }
                 // When the ball held in cameraLookList[1] is potted, the camera moves to look
                 // index 3.
@@ -389,9 +391,6 @@ public class LockZPositionVideo:LockZPosition
                 {
                     GameManager.Instance.curLookIndex = 3;
                 }
-                // The number is read again here because ballNum is only set above on the first-pot
-                // path.
-                ballNum = GameUtils.BallTagNum(transform);
                 if(GameManager.Instance.AIMode || GameManager.Instance.PVPMode || GameManager.Instance.pveAIMode) 
                 {
                     if(GameManager.Instance.playersHaveTypes)

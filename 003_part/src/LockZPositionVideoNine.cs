@@ -244,6 +244,8 @@ public class LockZPositionVideoNine : LockZPositionNine
             else
             {
                 // 其它球的处理
+                // ballNum holds this ball's tag number for the list and the server-side checks
+                // below.
                 ballNum = GameUtils.BallTagNum(transform);
                 if (ballNum != 9)
                 {
@@ -256,9 +258,6 @@ public class LockZPositionVideoNine : LockZPositionNine
                         GameManager.Instance.curLookIndex = 3;
                     }
                 }
-                // Read again so ballNum holds this ball's tag number for the server-side checks
-                // below.
-                ballNum = GameUtils.BallTagNum(transform);
 
                 if (cueController.isServer)
                 {

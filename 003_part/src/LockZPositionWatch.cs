@@ -417,7 +417,8 @@ public class LockZPositionWatch : LockZPosition
                     GameBroadcastController.Instance.ShowTipsImmediately((uint)EBroadcastEffect.BONUSCOMBO, GameManager.Instance.pveBonusLinkIn);
                 }
 
-                // ballId is read from this ball's tag before it is recorded in BallsInPerTurn.
+                // From this point on, ballId is always read from this ball's tag: the list and the
+                // decisions below depend on it, not on the earlier value.
                 ballId = GameUtils.BallTagNum(transform);
                 if (!GameManager.Instance.InfiniteMode)
                 {
@@ -431,9 +432,6 @@ public class LockZPositionWatch : LockZPosition
                     //切换相机位置 看第一个进球
                     GameManager.Instance.curLookIndex = 3;
                 }
-                // From this point on, ballId is always read from this ball's tag. The decisions
-                // below depend on it, not on the earlier value.
-                ballId = GameUtils.BallTagNum(transform);
                 if (GameManager.Instance.AIMode || GameManager.Instance.PVPMode || GameManager.Instance.pveAIMode)
                 {
                     // Once the groups are decided, the list of balls potted before that is

@@ -254,7 +254,8 @@ public class LockZPositionWatchNine : LockZPositionNine
         }
         else
         {
-            // ballNum is read from the tag first, as it is set above only on the first pot.
+            // ballNum is read from the tag here, as it is set above only on the first pot; the
+            // list and the server logic below both use it.
             ballNum = GameUtils.BallTagNum(transform);
             if (ballNum != 9)
             {
@@ -264,7 +265,6 @@ public class LockZPositionWatchNine : LockZPositionNine
             {
                 GameManager.Instance.curLookIndex = 3;
             }
-            ballNum = GameUtils.BallTagNum(transform);
             if (cueController.isServer)
             {
                 if (GameManager.Instance.PVPMode || GameManager.Instance.FriendMode)
