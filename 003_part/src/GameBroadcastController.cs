@@ -1129,15 +1129,7 @@ public class GameBroadcastController : MonoBehaviour,ITimer
                     //参数错误保护
                     try
                     {
-                        txt = "";
-                        for (int i = 0; i < tempTxt.Length; i++)
-                        {
-                            txt += tempTxt[i];
-                            if (i != tempTxt.Length - 1 && msg.param.Length > i)
-                            {
-                                txt += msg.param[i];
-                            }
-                        }
+                        txt = fillParams(tempTxt, msg.param);
                     }
                     catch (Exception)
                     {
@@ -1155,6 +1147,23 @@ public class GameBroadcastController : MonoBehaviour,ITimer
                 if (msg.isForver == false)
                     HideBubble(msg.hideTime);
             }
+        }
+
+        /// <summary>
+        /// Puts param[i] after pieces[i] for every piece but the last; extra params are ignored.
+        /// </summary>
+        static string fillParams(string[] pieces, object[] param)
+        {
+            string txt = "";
+            for (int i = 0; i < pieces.Length; i++)
+            {
+                txt += pieces[i];
+                if (i != pieces.Length - 1 && param.Length > i)
+                {
+                    txt += param[i];
+                }
+            }
+            return txt;
         }
 
         void updateMsgTxt(string txt = "" , string txt1 = "")
@@ -1227,12 +1236,7 @@ public class GameBroadcastController : MonoBehaviour,ITimer
             if (config != null)
             {
                 string[] parts = CommonFun.ReturnTxt(config.BroadcastName).Split(new string[] { "@$@" }, StringSplitOptions.None);
-                string txt = parts[0];
-                for (int i = 1; i < parts.Length; i++)
-                {
-                    txt += (i == 1 ? m_disconnectTime + "s" : "") + parts[i];
-                }
-                updateMsgTxt(txt, "");
+                updateMsgTxt(fillParams(parts, new object[] { m_disconnectTime + "s" }), "");
             }
             if (m_disconnectTime <= 0)
             {
