@@ -58,7 +58,10 @@ namespace Tests
 
         public bool Logged(string line)
         {
-            return Log.Exists(l => l.StartsWith(line, System.StringComparison.Ordinal));
+            lock (mLog)
+            {
+                return mLog.Exists(l => l.StartsWith(line, System.StringComparison.Ordinal));
+            }
         }
 
         /// <summary>Starts the entry and runs frames until the line is logged.</summary>
