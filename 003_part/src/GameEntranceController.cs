@@ -72,10 +72,7 @@ public class GameEntranceController : MonoBehaviour {
         // The cue and animation bind to the placeholder role objects. The async role swap in
         // updateRole can replace them later, and it applies the same binding to the new instances.
         wave1 = waveType;
-        Singleton<ForUI3DManager>.Instance.BindCue(role1, 100001);
-        Animation anim = role1.GetComponentInChildren<Animation>();
-        anim.Play("wave" + waveType);
-        anim.wrapMode = WrapMode.Loop;
+        bindRole(role1, waveType);
 
         // Gives the opponent the other wave so both characters never play the same one.
         if (waveType == 1)
@@ -84,10 +81,7 @@ public class GameEntranceController : MonoBehaviour {
             waveType = 1;
         }
         wave2 = waveType;
-        Singleton<ForUI3DManager>.Instance.BindCue(role2, 100001);
-        Animation anim2 = role2.GetComponentInChildren<Animation>();
-        anim2.Play("wave" + waveType);
-        anim2.wrapMode = WrapMode.Loop;
+        bindRole(role2, waveType);
     }
 
     void initBall() {
