@@ -669,7 +669,7 @@ public class GameControllerScriptVideoSnk : GameControllerScriptSnk {
 
         // For this language every Text and TextMesh under each root is converted to Traditional
         // Chinese every frame, so text set later is also converted.
-        if (GameMain.PlayerModule.language == GameMain.PlayerModule.ELanguage.MAL)
+        if (GameMain.PlayerModule.language == GameMain.PlayerModule.ELanguage.TRADITIONAL_CHINESE)
         {
             Scene scene = SceneManager.GetActiveScene();
             GameObject[] tempRootObject = scene.GetRootGameObjects();

@@ -50,7 +50,7 @@ public class GameControllerScriptWatch : GameControllerScript {
                 return;
             }
         }
-        if (GameMain.PlayerModule.language == GameMain.PlayerModule.ELanguage.MAL)
+        if (GameMain.PlayerModule.language == GameMain.PlayerModule.ELanguage.TRADITIONAL_CHINESE)
         {
             Scene scene = SceneManager.GetActiveScene();
             GameObject[] tempRootObject = scene.GetRootGameObjects();

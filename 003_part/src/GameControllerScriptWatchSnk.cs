@@ -643,9 +643,9 @@ public class GameControllerScriptWatchSnk : GameControllerScriptSnk
 			}
 		}
 
-		// Every frame, all Text and TextMesh under each root object is run through the Traditional
-		// conversion, so text set at any time gets converted.
-		if (GameMain.PlayerModule.language == GameMain.PlayerModule.ELanguage.Chinese)
+		// Every frame while Traditional Chinese is chosen, all Text and TextMesh under each root object
+		// is run through the Traditional conversion, so text set at any time gets converted.
+		if (GameMain.PlayerModule.language == GameMain.PlayerModule.ELanguage.TRADITIONAL_CHINESE)
 		{
 			Scene scene = SceneManager.GetActiveScene();
 			GameObject[] rootObjects = scene.GetRootGameObjects();

@@ -144,6 +144,22 @@ namespace GameTests
                 Receive(frame(start + new Vector3(0.5f, 2f, 0f)));
                 Engine.RunFrames(2);
                 Assert.True(Vector3.Distance(start + new Vector3(0.5f, 2f, 0f), White) < 0.001f);
+
+                // the table's texts stay as they are for a Chinese viewer and turn Traditional for a Traditional one
+                Text label = new GameObject("Label").AddComponent<Text>();
+                label.text = "剩余";
+                Engine.RunFrames(1);
+                Assert.Equal("剩余", label.text);
+                PlayerModule.language = PlayerModule.ELanguage.TRADITIONAL_CHINESE;
+                try
+                {
+                    Engine.RunFrames(1);
+                }
+                finally
+                {
+                    PlayerModule.language = PlayerModule.ELanguage.Chinese;
+                }
+                Assert.Equal("剩餘", label.text);
                 Assert.True(run.Errors.Count == 0, string.Join("\n", run.Errors));
             }
         }

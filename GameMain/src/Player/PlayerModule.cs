@@ -5,14 +5,14 @@ namespace GameMain
     /// </summary>
     public class PlayerModule
     {
-        /// <summary>界面语言：中文或几种繁体</summary>
+        /// <summary>界面语言：中文、繁体（各处叫法不同，是同一个值）或 MAL</summary>
         public enum ELanguage
         {
             Chinese,
             Traditional,
-            TRADITIONAL_CHINESE,
-            TC,
-            HongKong,
+            TRADITIONAL_CHINESE = Traditional,
+            TC = Traditional,
+            HongKong = Traditional,
             MAL,
         }
 
