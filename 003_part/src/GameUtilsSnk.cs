@@ -524,9 +524,9 @@ public class GameUtilsSnk
         if ( ballNumber == ReturnPinkBallID() )
         {
             Vector3 ballColor = new Vector3();
-            ballColor.x = 247;
-            ballColor.y = 207;
-            ballColor.z = 66;
+            ballColor.x = 255;
+            ballColor.y = 105;
+            ballColor.z = 180;
 
             return ballColor;
         }

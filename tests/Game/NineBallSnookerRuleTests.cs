@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using GameMain;
 using UnityEngine;
@@ -144,6 +145,25 @@ namespace GameTests
                 Assert.Equal(2, GameManager.Instance.offlinePlayerTurn);
                 Assert.Equal(points, TableDataSnk.Instance.OpponentSnkScore);
                 Assert.Equal(0, TableDataSnk.Instance.SelfSnkScore);
+            }
+        }
+
+        [Fact]
+        public void SnookerTheAimLineTakesTheColourOfEachColourBallItPointsAt()
+        {
+            using (Match("EMGT_ONLINE_SNK"))
+            {
+                DrawLineController line = (DrawLineController)typeof(CueController).GetField("lineRenderer_2", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Cue());
+                FieldInfo color = typeof(DrawLineController).GetField("arrColor", BindingFlags.Instance | BindingFlags.NonPublic);
+                int[] colours = { GameUtilsSnk.ReturnYellowBallID(), GameUtilsSnk.ReturnGreenBallID(), GameUtilsSnk.ReturnCoffeeBallID(),
+                    GameUtilsSnk.ReturnBlueBallID(), GameUtilsSnk.ReturnPinkBallID(), GameUtilsSnk.ReturnBlackBallID() };
+                HashSet<Vector3> seen = new HashSet<Vector3>();
+                foreach (int ball in colours)
+                {
+                    line.updateLine(Vector3.zero, new Vector3(3f, 0f, 0f), ball);
+                    seen.Add((Vector3)color.GetValue(line));
+                }
+                Assert.Equal(colours.Length, seen.Count);
             }
         }
 
