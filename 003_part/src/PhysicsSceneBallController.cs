@@ -21,7 +21,7 @@ public class PhysicsSceneBallController : MonoBehaviour
 
     private Vector3 lastV;
 
-    public PhysicsSceneController3 physicsSceneController;
+    public PhysicsSceneController2 physicsSceneController;
 
     private int hitBallCount = 0;
 

@@ -41,6 +41,8 @@ public class PhysicsSceneController2 : MonoBehaviour
 
     public float steps;
     float lastStep = -1;
+    // Bounds the preview of a ball that never settles: 1000 fixed steps, 20 s at 0.02 s a step.
+    const int maxSimulateSteps = 1000;
 
     Vector3 lastTrickShotAdd = Vector3.one * -999;
     Vector3 lastPosDetector = Vector3.one * -999;
@@ -100,6 +102,7 @@ public class PhysicsSceneController2 : MonoBehaviour
 
                 ballsScript[i].lineRenderer2 = lineRenderer2;
                 ballsScript[i].lineRenderer3 = lineRenderer3;
+                ballsScript[i].physicsSceneController = this;
             }
         }
 
@@ -194,9 +197,9 @@ public class PhysicsSceneController2 : MonoBehaviour
             // One step runs before the loop so the first recorded point already shows the ball
             // moving. A ball at rest after that step would stop the loop at once.
             mPhysicsScene.Simulate(Time.fixedDeltaTime);
-            // Runs until the cue ball's velocity and angular velocity are both exactly zero, with
-            // no step limit, so the ball must settle to exact zero for the loop to finish.
-            while (true){
+            // Runs until the cue ball's velocity and angular velocity are both exactly zero, or for
+            // at most maxSimulateSteps steps when the ball never settles (off the table, say).
+            while (lists.Count < maxSimulateSteps){
                 bool end = true;
 
                 List<Vector3> list = new List<Vector3>();

@@ -45,6 +45,8 @@ public class PhysicsSceneController3 : MonoBehaviour
 
     public float steps;
     float lastStep = -1;
+    // Bounds the preview of a ball that never settles: 1000 fixed steps, 20 s at 0.02 s a step.
+    const int maxSimulateSteps = 1000;
 
     Vector3 lastTrickShotAdd = Vector3.one * -999;
     Vector3 lastPosDetector = Vector3.one * -999;
@@ -174,7 +176,8 @@ public class PhysicsSceneController3 : MonoBehaviour
             lists.Clear();
             mPhysicsScene.Simulate(Time.fixedDeltaTime);
             int count = 0;
-            while (true){
+            // At most maxSimulateSteps steps, for a ball that never settles (off the table, say).
+            while (count < maxSimulateSteps){
                 // The loop stops if the ball is deactivated during a step, so the preview can end
                 // early.
                 if (whiteBall.activeSelf == false){

@@ -267,6 +267,21 @@ namespace GameTests
                 Assert.True(Vector3.Cross(end - white, aim.normalized).magnitude < 1e-3f);
                 Assert.Equal(white, cue.transform.position);
                 NoErrors(run);
+
+                // The whole-table preview copies every ball; struck with side spin, its cue ball's copy
+                // rolls, stops and tells it so. (Its first frames, before the copies are made and
+                // started, log errors of their own.)
+                PhysicsSceneController2 all = new GameObject("TablePreview").AddComponent<PhysicsSceneController2>();
+                all.ball = Prefab("Ball_PhysicsScene");
+                all.table = Prefab("Table_PhysicsScene");
+                all.cueController = cue;
+                all.lineRenderer = new GameObject("line").AddComponent<LineRenderer>();
+                all.lineRenderer2 = preview.lineRenderer2;
+                all.lineRenderer3 = preview.lineRenderer3;
+                Engine.RunFrames(10);
+                cue.trickShotAdd = new Vector3(0f, 0.5f, 0f);
+                Engine.Step();
+                Assert.True(all.lineRenderer.positionCount > 10);
             }
         }
 
