@@ -556,6 +556,10 @@ public class LockZPositionVideo:LockZPosition
                             Log.Info("进了敌方的球", new object[0]);
                             isOtherPot = true;
                             GameManager.Instance.pveIsOtherPot = true;
+                            if(GameManager.Instance.pveMode)
+                            {
+                                validPot = true;
+                            }
                         }
                     }
                     else if (GameManager.Instance.InfiniteMode || GameManager.Instance.PreviewMode || GameManager.Instance.pveBonusMode)

@@ -618,6 +618,11 @@ public class LockZPositionWatch : LockZPosition
                                     isOtherPot = true;
 
                                     GameManager.Instance.pveIsOtherPot = true;
+
+                                    if (GameManager.Instance.pveMode)
+                                    {
+                                        validPot = true;
+                                    }
                                 }
                             }
                         }
